@@ -1,0 +1,7 @@
+public enum BotLevel
+{
+    EASY,
+    MEDIUM,
+    HARD,
+    TUTORIAL
+}

@@ -1,0 +1,6 @@
+public enum FistTimeRewardPanelState
+{
+    NOT_PURCHASED,
+    PURCHASED,
+    CLAIMED
+}

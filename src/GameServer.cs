@@ -1,0 +1,6 @@
+/// <summary>
+/// Which game server the client connects to.
+/// </summary>
+public enum GameServer
+{
+}

@@ -1,0 +1,7 @@
+public enum MissionDifficulty
+{
+    EASY,
+    MEDIUM,
+    HARD,
+    LEGENDARY
+}

@@ -1,0 +1,6 @@
+public enum NetworkStatus
+{
+    GOOD,
+    NORMAL,
+    POOR
+}

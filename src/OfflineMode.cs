@@ -1,0 +1,6 @@
+public enum OfflineMode
+{
+    NORMAL,
+    MISSION,
+    TUTORIAL
+}

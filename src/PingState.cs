@@ -1,0 +1,5 @@
+public enum PingState
+{
+    READY,
+    WAITING
+}

@@ -1,0 +1,5 @@
+public enum ProxyServer
+{
+    NOT_USE,
+    PRODUCTION
+}

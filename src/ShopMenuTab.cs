@@ -1,0 +1,6 @@
+public enum ShopMenuTab
+{
+    RIFLE,
+    PISTOL,
+    KNIFE
+}

@@ -1,0 +1,6 @@
+public enum SubMissionState
+{
+    DOING,
+    SUCCESS,
+    FAILED
+}

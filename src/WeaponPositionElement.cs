@@ -1,0 +1,6 @@
+/// <summary>
+/// One entry of WeaponPositionList.swich_gun.
+/// </summary>
+public class WeaponPositionElement
+{
+}

@@ -1,0 +1,6 @@
+public enum ZombieItemType
+{
+    GOLD,
+    AMMO_BOX,
+    MED_KIT
+}

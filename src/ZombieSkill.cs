@@ -1,0 +1,7 @@
+/// <summary>
+/// Skill of a zombie (its stat's skill value); 0 is none.
+/// </summary>
+public enum ZombieSkill
+{
+    POISON = 1
+}

@@ -1,0 +1,5 @@
+public enum ZombieTargetPriority
+{
+    PLAYER,
+    WALL
+}

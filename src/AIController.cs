@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Text;
-using Network;
 
 public class AIController : BaseAgent
 {

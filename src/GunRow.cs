@@ -1,6 +1,4 @@
 using System;
-using RubyRealtime;
-using RubyRealtime.NcmsService;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using BestHTTP.SignalR.Hubs;
 using BestHTTP.SignalR.Messages;
 using UnityEngine;
-using TDM3;
 using UnityEngine.SceneManagement;
 
 /// <summary>

@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using BestHTTP.SignalR.Hubs;
 using BestHTTP.SignalR.Messages;
 using UnityEngine;
-using TDM3;
 
 /// <summary>
 /// Measures round-trip latency with "P" calls, keeps a rolling average of the last SAMPLE_RATE

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityStandardAssets.Utility;
 using Newtonsoft.Json;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;

@@ -1,0 +1,15 @@
+// Stand-in for the BestHTTP plug-in (HTTP client): the request methods.
+namespace BestHTTP
+{
+    public enum HTTPMethods
+    {
+        Get,
+        Head,
+        Post,
+        Put,
+        Delete,
+        Patch,
+        Merge,
+        Options
+    }
+}

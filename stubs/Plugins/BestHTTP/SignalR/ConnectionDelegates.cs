@@ -1,0 +1,13 @@
+// Stand-in for the BestHTTP plug-in's SignalR client: the delegates of the connection's events.
+namespace BestHTTP.SignalR
+{
+    public delegate void OnConnectedDelegate(Connection connection);
+
+    public delegate void OnClosedDelegate(Connection connection);
+
+    public delegate void OnErrorDelegate(Connection connection, string error);
+
+    public delegate void OnStateChanged(Connection connection, ConnectionStates oldState, ConnectionStates newState);
+
+    public delegate void OnNonHubMessageDelegate(Connection connection, object data);
+}

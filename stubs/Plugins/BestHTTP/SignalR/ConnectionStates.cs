@@ -1,0 +1,14 @@
+// Stand-in for the BestHTTP plug-in's SignalR client: the states of a connection.
+namespace BestHTTP.SignalR
+{
+    public enum ConnectionStates
+    {
+        Initial,
+        Authenticating,
+        Negotiating,
+        Connecting,
+        Connected,
+        Reconnecting,
+        Closed
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for the Facebook SDK for Unity (sign-in service): the error result every log-in or API call gets here.
+namespace Facebook.Unity
+{
+    internal class FacebookErrorResult : ILoginResult, IGraphResult
+    {
+        public FacebookErrorResult(string error)
+        {
+            Error = error;
+            RawResult = "{\"error\":\"" + error + "\"}";
+        }
+
+        public string Error { get; private set; }
+
+        public bool Cancelled
+        {
+            get { return false; }
+        }
+
+        public string RawResult { get; private set; }
+
+        public AccessToken AccessToken
+        {
+            get { return null; }
+        }
+    }
+}

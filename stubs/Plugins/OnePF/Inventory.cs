@@ -1,0 +1,37 @@
+// Stand-in for the OpenIAB plug-in (OnePF, in-app billing): the products owned and described by the store.
+// No store is reachable here, so no product is described.
+using System.Collections.Generic;
+
+namespace OnePF
+{
+    public class Inventory
+    {
+        private readonly Dictionary<string, Purchase> purchaseMap = new Dictionary<string, Purchase>();
+
+        internal Inventory(IEnumerable<Purchase> purchases)
+        {
+            foreach (Purchase purchase in purchases)
+            {
+                purchaseMap[purchase.Sku] = purchase;
+            }
+        }
+
+        /// <summary>The owned purchase of that product, or null.</summary>
+        public Purchase GetPurchase(string sku)
+        {
+            Purchase purchase;
+            return purchaseMap.TryGetValue(sku, out purchase) ? purchase : null;
+        }
+
+        /// <summary>Always null: no store describes its products here.</summary>
+        public SkuDetails GetSkuDetails(string sku)
+        {
+            return null;
+        }
+
+        public override string ToString()
+        {
+            return "{purchaseMap:{" + string.Join(",", purchaseMap.Keys) + "}}";
+        }
+    }
+}

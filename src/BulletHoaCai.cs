@@ -143,7 +143,7 @@ public class BulletHoaCai : ExtendBehaviour2D
             }
             // In offline deathmatch any shooter hurts bots; otherwise bot shots deal no damage to
             // bots but are still consumed.
-            if (ChooseMapData.ModeName == mode.Deathmatch)
+            if (ChooseMapData.ModeName == GameMode.DEATH_MATCH)
             {
                 if (other.name.Equals("Head"))
                 {

@@ -83,7 +83,7 @@ public class BulletRocket : ExtendBehaviour2D
         else if (other.transform.parent.CompareTag("Bot"))
         {
             
-            if (ChooseMapData.ModeName == mode.Deathmatch)
+            if (ChooseMapData.ModeName == GameMode.DEATH_MATCH)
             {
                 ApplyDamage();
                 gameObject.SetActive(false);      
@@ -200,7 +200,7 @@ public class BulletRocket : ExtendBehaviour2D
                 var botController = GameController.Instance.offlineController.GetAiControlByGameobjectName(firstParent.name);
                 if(botController)
                 {
-                    if (ChooseMapData.ModeName == mode.Deathmatch)
+                    if (ChooseMapData.ModeName == GameMode.DEATH_MATCH)
                     {
                         botController.GetDamage(this.isCrit ? this.damageCrit : damage, this.id, WeaponType.GUN_MEDIC, BodyPart.BODY, transform.position, this.isCrit, shooterTag);
                     }

@@ -55,7 +55,7 @@ public class DoubleReward : MonoBehaviour
 
     private void Awake()
     {
-        if (GameManager.playMode == GameManager.GameMode.MASTER && !FB.IsInitialized)
+        if (!FB.IsInitialized)
         {
             FB.Init(InitResult);
         }

@@ -30,7 +30,7 @@ public class HpDisplay : ExtendBehaviour2D
         spriteRenderer = GetComponent<SpriteRenderer>();
     }
 
-    public void SetHp(int newHp, bool isOtherPlayer)
+    public void SetHp(int newHp, bool isOtherPlayer = false)
     {
         // Remote players' bars are left unchanged. Zombie bars use SetZombieHp, which has no such
         // check.

@@ -13,7 +13,7 @@ public class StatusController
     AIController aiController;
     HeroController heroController;
 
-    public StatusController(AIController ai, HeroController hero)
+    public StatusController(AIController ai, HeroController hero = null)
     {
         aiController = ai;
         heroController = hero;

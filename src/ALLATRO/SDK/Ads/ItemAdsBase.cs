@@ -11,6 +11,7 @@ namespace ALLATRO.SDK.Ads
 		string urlGameStore;
 		string adsId;
 		protected AdsManager adsManager;
+		protected AdsCacheImage cacheImage { get { return AdsManager.cacheImage; } }
 
 		public void SetInfoBase (string id, string urlStore, AdsManager adsManager)
 		{

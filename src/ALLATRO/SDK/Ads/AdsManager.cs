@@ -27,6 +27,7 @@ namespace ALLATRO.SDK.Ads
         public int numOfAds = 1;
         public string apiKey = string.Empty;
         public string passwordConfig = string.Empty;
+        public string serverAddress = "http://192.168.117.99:8082/";
         public AdsEnums.ShowType showType;
         protected bool isAdsLoading;
         protected bool isAdsShowing;
@@ -301,7 +302,7 @@ namespace ALLATRO.SDK.Ads
             {
                 hostAddress = dataEncryption.Decrypt(secretAddressReal);
             }
-            hostAddress = "http://192.168.117.99:8082/";
+            hostAddress = serverAddress;
         }
     }
 }

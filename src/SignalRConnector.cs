@@ -11,7 +11,8 @@ using UnityEngine;
 ///    connected it hands the token to the server and asks for the player's data, which PlayerHub
 ///    stores in dataCache and announces with GET_PLAYER_DATA.
 /// The hubs are reached through the fields below (GameManager.Instance.signalR.shopHub, ...).
-/// When the game server connection closes, for whatever reason, ON_DISCONNECTED is raised.
+/// When the game server connection closes, for whatever reason, ON_DISCONNECTED is raised and the
+/// screen's notice dialog shows the lost link.
 /// </summary>
 public class SignalRConnector
 {
@@ -57,6 +58,8 @@ public class SignalRConnector
         achievementHub = new AchievementHub("AchievementHub");
         servicesHub = new ServicesHub("ServicesHub");
         zombieHub = new ZombieHub("ZombieHub");
+
+        EventManager.Instance.AddListener(ActionType.ON_DISCONNECTED, ShowDisconnectedDialog, true);
     }
 
     /// <summary>
@@ -165,6 +168,18 @@ public class SignalRConnector
             return;
         }
         EventManager.Instance.Invoke(ActionType.ON_DISCONNECTED);
+    }
+
+    /// <summary>
+    /// The screen's notice dialog tells the player that the link is lost.
+    /// </summary>
+    void ShowDisconnectedDialog(string data)
+    {
+        BaseNoticeDialog dialog = BaseNoticeDialog.GetDialogByScene();
+        if (dialog != null)
+        {
+            dialog.ShowConnectionStatusDialog();
+        }
     }
 
     void OnError(Connection conn, string error)

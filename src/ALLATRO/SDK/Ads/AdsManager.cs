@@ -52,7 +52,7 @@ namespace ALLATRO.SDK.Ads
         /// viewTime counts milliseconds only while an ad is showing. Each frame's delta is
         /// truncated, so at 60 fps (about 16.7 ms) only 16 ms is added.
         /// </summary>
-        void Update()
+        protected void Update()
         {
             if (isAdsShowing)
             {

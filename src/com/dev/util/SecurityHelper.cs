@@ -13,7 +13,8 @@ namespace com.dev.util
         /// Symmetric encryption of protocol text: requests are encrypted before they are sent and
         /// server replies are decrypted with the same password and salt. The key is derived from
         /// both (PBKDF2, SHA-256), the cipher is AES-256 in CBC mode with a fresh random IV put in
-        /// front of the cipher text, and the result travels as Base64 text.
+        /// front of the cipher text, sealed by an HMAC-SHA256 of both (so text sealed with another
+        /// password or salt never opens), and the result travels as Base64 text.
         /// The hash modes choose an integrity digest: with MODE_1_MD5 on the encryption side the
         /// MD5 digest of the text is sealed in after it; with MODE_1_MD5 on the decryption side
         /// that digest must be present and match, otherwise Decrypt returns null. With
@@ -31,17 +32,21 @@ namespace com.dev.util
             private const int KEY_SIZE = 32;
             private const int BLOCK_SIZE = 16;
             private const int MD5_SIZE = 16;
+            private const int MAC_SIZE = 32;
 
             public HASH_MODE encryptionHashMode = HASH_MODE.MODE_0_NO_HASH;
             public HASH_MODE decryptionHashMode = HASH_MODE.MODE_0_NO_HASH;
 
             private readonly byte[] key;
+            private readonly byte[] macKey;
 
             public DataEncryption(string password, string salt)
             {
                 byte[] passwordBytes = Encoding.UTF8.GetBytes(password ?? string.Empty);
                 byte[] saltBytes = Encoding.UTF8.GetBytes(salt ?? string.Empty);
-                key = Rfc2898DeriveBytes.Pbkdf2(passwordBytes, saltBytes, KEY_ITERATIONS, HashAlgorithmName.SHA256, KEY_SIZE);
+                byte[] keys = Rfc2898DeriveBytes.Pbkdf2(passwordBytes, saltBytes, KEY_ITERATIONS, HashAlgorithmName.SHA256, KEY_SIZE * 2);
+                key = keys[..KEY_SIZE];
+                macKey = keys[KEY_SIZE..];
             }
 
             /// <summary>
@@ -65,7 +70,8 @@ namespace com.dev.util
                     aes.Key = key;
                     aes.GenerateIV();
                     byte[] cipher = aes.EncryptCbc(data, aes.IV, PaddingMode.PKCS7);
-                    return Convert.ToBase64String(Concat(aes.IV, cipher));
+                    byte[] sealedData = Concat(aes.IV, cipher);
+                    return Convert.ToBase64String(Concat(sealedData, HMACSHA256.HashData(macKey, sealedData)));
                 }
             }
 
@@ -83,14 +89,16 @@ namespace com.dev.util
                 try
                 {
                     byte[] raw = Convert.FromBase64String(cipherText);
-                    if (raw.Length < BLOCK_SIZE * 2 || raw.Length % BLOCK_SIZE != 0)
+                    int sealedLength = raw.Length - MAC_SIZE;
+                    if (sealedLength < BLOCK_SIZE * 2 || sealedLength % BLOCK_SIZE != 0
+                        || !CryptographicOperations.FixedTimeEquals(HMACSHA256.HashData(macKey, new ReadOnlySpan<byte>(raw, 0, sealedLength)), new ReadOnlySpan<byte>(raw, sealedLength, MAC_SIZE)))
                     {
                         return null;
                     }
 
                     byte[] iv = new byte[BLOCK_SIZE];
                     Array.Copy(raw, iv, BLOCK_SIZE);
-                    byte[] cipher = new byte[raw.Length - BLOCK_SIZE];
+                    byte[] cipher = new byte[sealedLength - BLOCK_SIZE];
                     Array.Copy(raw, BLOCK_SIZE, cipher, 0, cipher.Length);
 
                     byte[] data;

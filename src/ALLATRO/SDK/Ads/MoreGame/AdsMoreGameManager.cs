@@ -25,8 +25,9 @@ namespace ALLATRO.SDK.Ads.MoreGame
             loadingIndicator.rectTransform.Rotate(clockwise);
         }
 
-        void Update()
+        new void Update()
         {
+            base.Update();
             // Fades the scrollbar during the last half second of timeShow. For example, at 0.25 s
             // the alpha is 0.25 × 2 × 255 → 127.
             if (hideColor.a > 0 && timeShow < 0.5)

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The game's fixed data, read once from the JSON files under Resources/Data: soldier classes,
-/// bot behaviour, weapons with their effects and enhancement tables, rewards, the first-purchase
+/// bot behaviour, weapons with their effects and enhancement tables, missions, rewards, the first-purchase
 /// offer schedule, server response messages and the general texts. Weapon lists are ordered by
 /// ID (knife IDs start at 10000), so pistolGunList[id] and knifeList[id - 10000] are that weapon.
 /// </summary>
@@ -28,6 +28,13 @@ public class DataLoader
     private static Dictionary<WeaponCategory, List<WeaponJson>> weaponList = new Dictionary<WeaponCategory, List<WeaponJson>>();
     private static Dictionary<WeaponCategory, List<WeaponEffectJson>> weaponEffectList = new Dictionary<WeaponCategory, List<WeaponEffectJson>>();
     private static Dictionary<WeaponCategory, List<WeaponUpgradeJson>> weaponUpgradeList = new Dictionary<WeaponCategory, List<WeaponUpgradeJson>>();
+
+    /// <summary>
+    /// The missions by ID, and their rewards by mission ID, then by MissionDifficulty, then by
+    /// sub-mission.
+    /// </summary>
+    public static List<MissionInfo> missionInfoList = new List<MissionInfo>();
+    public static List<List<List<List<MissionReward>>>> missionRewardList = new List<List<List<List<MissionReward>>>>();
 
     private static AchievementReward achievementReward = new AchievementReward();
     public static List<OnlineTimeGift> onlineTimeGiftList = new List<OnlineTimeGift>();
@@ -65,6 +72,8 @@ public class DataLoader
         pistolGunList = GetWeaponList(WeaponCategory.PISTOL);
         knifeList = GetWeaponList(WeaponCategory.KNIFE);
 
+        missionInfoList = Load("Mission", missionInfoList);
+        missionRewardList = Load("MissionReward", missionRewardList);
         achievementReward = Load("AchievementReward", achievementReward);
         onlineTimeGiftList = Load("OnlineTimeGift", onlineTimeGiftList);
         firstTimePurchaseShowDataList = Load("FirstTimePurchaseShowData", firstTimePurchaseShowDataList);

@@ -183,7 +183,7 @@ public class HeroStats
 		for (int i = 0; i < MissionData.missionController.missionInfo.sub_mission.Count; i++) {
 			MissionType type = (MissionType)MissionData.missionController.missionInfo.sub_mission [i].type;
 			int target = GameController.Instance.GetCurrentValueForType (type);
-			Requirement requirement = MissionData.missionController.missionInfo.sub_mission [i].requirement_list [i];
+			Requirement requirement = MissionData.missionController.missionInfo.sub_mission [i].requirement_list [(int)MissionData.difficulty];
 			if (target >= requirement.value) {
 				continue;
 			}
@@ -278,7 +278,7 @@ public class HeroStats
 		for (int i = 0; i < MissionData.missionController.missionInfo.sub_mission.Count; i++) {
 			if ((int)type == MissionData.missionController.missionInfo.sub_mission [i].type) {
 				int target = GameController.Instance.GetCurrentValueForType (type);
-				Requirement requirement = MissionData.missionController.missionInfo.sub_mission [i].requirement_list [i];
+				Requirement requirement = MissionData.missionController.missionInfo.sub_mission [i].requirement_list [(int)MissionData.difficulty];
 				if (target >= requirement.value && GameController.Instance.CheckRequirementLimit (requirement.limit)) {
 					return true;
 				} else {

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -9,6 +10,7 @@ public class StartTests : GameTest
     {
         ProfileManager.userProfile = null;
         DataLoader.soldierData.Clear();
+        typeof(DataLoader).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         new GameObject("Splash").AddComponent<Splash>();
 
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Login", 120));

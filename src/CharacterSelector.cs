@@ -32,6 +32,11 @@ public class CharacterSelector : MonoBehaviour
 
     public SoldierStatInfo soldierStatInfo;
 
+    /// <summary>
+    /// Level and rank of each soldier, indexed by SoldierClass.
+    /// </summary>
+    public SoldierInfoRow[] soldierInfoRows;
+
     private static CharacterSelector instance;
 
     public static CharacterSelector Instance
@@ -139,12 +144,32 @@ public class CharacterSelector : MonoBehaviour
             {
                 soldierStatInfo.SetStatInfo(selectedSoldierClass);
             }
+            for (int i = 0; soldierInfoRows != null && i < soldierInfoRows.Length; i++)
+            {
+                soldierInfoRows[i].SetInfo(DataCache.soldierController.GetSoldierEXP((SoldierClass)i));
+            }
         }
 
         if (Shop.Instance != null)
         {
             Shop.Instance.RefreshData();
         }
+    }
+
+    /// <summary>
+    /// Handler of the class buttons (the SoldierClass value): the class played, kept by the server and
+    /// the cached player, is shown by the preview, the header and the shop.
+    /// </summary>
+    public void SelectSoldierClass(int soldierClass)
+    {
+        selectedSoldierClass = (SoldierClass)soldierClass;
+        GameManager.Instance.signalR.dataCache.PLAYER.selected_class = soldierClass;
+        GameManager.Instance.signalR.shopHub.SelectClass(selectedSoldierClass);
+        if (HeaderMenu.Instance != null)
+        {
+            HeaderMenu.Instance.SetPlayerInfo(selectedSoldierClass);
+        }
+        RefreshData();
     }
 
     /// <summary>

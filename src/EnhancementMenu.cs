@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
@@ -58,6 +61,9 @@ public class EnhancementMenu : MonoBehaviour
 
     void Start()
     {
+        EventManager.Instance.AddListener(ActionType.ENHANCE_ITEM, EnhanceItemCallback, true);
+        EventManager.Instance.AddListener(ActionType.FINISH_ENHANCE_ITEM, FinishEnhanceItemCallback, true);
+        EventManager.Instance.AddListener(ActionType.UPDATE_ENHANCEMENT, UpdateEnhancementCallback, true);
         enhanceSuccessEffect.SetActive(false);
         RefreshData();
     }
@@ -149,6 +155,99 @@ public class EnhancementMenu : MonoBehaviour
             tab.SelectTab(tab.type == selectedEnhanceTab);
         }
     }
+
+    #region Buttons
+    /// <summary>
+    /// Handler of the stat tabs (the EnhanceType value).
+    /// </summary>
+    public void SelectEnhanceTab(int enhanceType)
+    {
+        selectedEnhanceTab = (EnhanceType)enhanceType;
+        RefreshData();
+    }
+
+    /// <summary>
+    /// Upgrade button: queues the selected stat of the selected weapon, paid in gold.
+    /// </summary>
+    public void Enhance()
+    {
+        ResponseCode responseCode = DataCache.enhancementController.TryEnhanceItem();
+        if (responseCode == ResponseCode.SUCCESS)
+        {
+            GameManager.Instance.signalR.shopHub.EnhanceItem(selectedWeaponID, selectedWeaponCategory, selectedEnhanceTab);
+        }
+        else
+        {
+            enhancementDialog.ShowErrorDialog(responseCode);
+        }
+        MenuSoundManager.Instance.PlayButtonPress();
+    }
+
+    /// <summary>
+    /// Finish button: ends the selected stat's enhancement now, for gold by the time left.
+    /// </summary>
+    public void FinishNow()
+    {
+        ResponseCode responseCode = DataCache.enhancementController.TryFinishNowEnhanceItem();
+        if (responseCode == ResponseCode.SUCCESS)
+        {
+            GameManager.Instance.signalR.shopHub.FinishEnhanceItem(selectedWeaponID, selectedWeaponCategory, selectedEnhanceTab);
+        }
+        else
+        {
+            enhancementDialog.ShowErrorDialog(responseCode);
+        }
+        MenuSoundManager.Instance.PlayButtonPress();
+    }
+    #endregion
+
+    #region Server replies
+    // Replies are dictionaries with the code under "0", the player's gold under "15" and the
+    // ENHANCEMENT data (levels and the enhancing queue) under "11", as UpdateEnhancingItem's.
+
+    private void EnhanceItemCallback(string data)
+    {
+        HandleReply(data, false);
+    }
+
+    private void FinishEnhanceItemCallback(string data)
+    {
+        HandleReply(data, true);
+    }
+
+    /// <summary>
+    /// ShopHub has already stored the new data when the code is OK.
+    /// </summary>
+    private void UpdateEnhancementCallback(string data)
+    {
+        RefreshData();
+    }
+
+    private void HandleReply(string data, bool isFinished)
+    {
+        try
+        {
+            Dictionary<string, string> reply = JsonConvert.DeserializeObject<Dictionary<string, string>>(data);
+            if (ServiceResponse.convertToCode(reply["0"]) != ResponseCode.OK)
+            {
+                enhancementDialog.ShowErrorDialog(reply);
+                return;
+            }
+            DataCache dataCache = GameManager.Instance.signalR.dataCache;
+            dataCache.PLAYER.dollar = int.Parse(reply["15"]);
+            HeaderMenu.SetMoney();
+            dataCache.ENHANCEMENT = JsonConvert.DeserializeObject<ENHANCEMENT>(reply["11"]);
+            DataCache.enhancementController.InitEnhancement();
+            RefreshData();
+            enhanceSuccessEffect.SetActive(isFinished);
+        }
+        catch (Exception ex)
+        {
+            Debug.Log(ex);
+            enhancementDialog.ShowErrorDialog(ResponseCode.BAD_FORMAT_DATA);
+        }
+    }
+    #endregion
 
     private static int GetIDOffset(WeaponCategory weaponCategory)
     {

@@ -112,7 +112,7 @@ public class KnifeRow : WeaponRow {
 				}
 			}
 		}
-		else  if (equipState == WeaponEquipState.NOT_EQUIPPED) {
+		else  if (equipState == WeaponEquipState.NONE) {
 			statusText.text = Shop_Mapping.Instance.dataLanguage.newLabel;
 		}
 	}
@@ -128,10 +128,10 @@ public class KnifeRow : WeaponRow {
 			weaponIcon.sprite = GunSpriteList.Instance.sword[weaponJson.ID - 10000];
 			weaponShadow.sprite = GunSpriteList.Instance.sword[weaponJson.ID - 10000];
 			if (weaponJson.REQUIRED > 0) {
-				// Locked below the required soldier level. A knife that is already equipped only
+				// Locked below the required soldier level. A knife that is already owned only
 				// hides its buy buttons instead of showing the lock panel.
 				if (Shop.Instance.soldier_level < weaponJson.REQUIRED) {                    // locked
-					if (equipState == WeaponEquipState.NOT_EQUIPPED) {
+					if (equipState == WeaponEquipState.NONE) {
 						ActivateLockPanel (true);
 						unlockText.text = Shop_Mapping.Instance.dataLanguage.unLockAt + weaponJson.REQUIRED;
 						statusFrame.gameObject.SetActive (false);
@@ -144,7 +144,7 @@ public class KnifeRow : WeaponRow {
 					}
 				} else {
 					ActivateLockPanel (false);
-					if (equipState == WeaponEquipState.NOT_EQUIPPED) {
+					if (equipState == WeaponEquipState.NONE) {
 						buyByCoinButton.interactable = true;
 						buyByDollarButton.interactable = true;
 						buyByCoinButton.gameObject.SetActive (true);
@@ -152,8 +152,8 @@ public class KnifeRow : WeaponRow {
 					}
 				}
 			} else {
-				if (equipState == WeaponEquipState.NOT_EQUIPPED) {
-					// REQUIRED of -1 shows the "only lucky" lock for unequipped knives. Any
+				if (equipState == WeaponEquipState.NONE) {
+					// REQUIRED of -1 shows the "only lucky" lock for knives not owned. Any
 					// REQUIRED of zero or less always hides both buy buttons.
 					if (weaponJson.REQUIRED == -1) {
 						ActivateLockPanel (true);

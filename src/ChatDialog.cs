@@ -87,9 +87,9 @@ public class ChatDialog : MonoBehaviour
 
 	public void OpenChatDialog()
 	{
-		isOpen = true;
-
 		SetChatNotification(false);
+
+		isOpen = true;
 		
 		chatDialog.gameObject.SetActive(true);
 		Vector3 dialogPosition = chatDialog.anchoredPosition;

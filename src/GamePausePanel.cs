@@ -18,6 +18,7 @@ public class GamePausePanel : MonoBehaviour
     public GameObject terroristWinLabel;
     public GamePauseRow[] rows;
     public BaseNoticeDialog ingameDialog;
+    public DoubleReward doubleReward;
 
     /// <summary>
     /// Four class icons for each team, SWAT first.
@@ -99,6 +100,11 @@ public class GamePausePanel : MonoBehaviour
         resumeButton.SetActive(false);
         waitingText.gameObject.SetActive(false);
         gamePausePanel.SetActive(true);
+        if (doubleReward != null)
+        {
+            doubleReward.InitEventListener();
+            doubleReward.ShowButton(true);
+        }
     }
 
     public void SetWinTeam(SoldierTeam team)
@@ -150,6 +156,15 @@ public class GamePausePanel : MonoBehaviour
 
         players.Sort();
         players.Reverse();
+
+        if (isShowExpGold && doubleReward != null)
+        {
+            // The player's own exp and silver of this game, which a video can double.
+            GamePausePlayer me = players.Find(p => p.id == myId);
+            AdsController.expAfterMatch = me != null ? me.exp : 0;
+            AdsController.silverAfterMatch = me != null ? me.silver : 0;
+            doubleReward.SetPlayerInfo(me);
+        }
 
         for (int i = 0; i < rows.Length; i++)
         {

@@ -40,6 +40,8 @@ public class GiftMenu : MonoBehaviour
 
     void Update()
     {
+        // Online time counts toward the next online-time gift.
+        GameManager.Instance.signalR.dataCache.playerOnlineTime.Update();
         for (int i = 0; i < giftMenus.Length; i++)
         {
             if (giftMenus[i] != null && giftMenus[i].gameObject.activeInHierarchy)

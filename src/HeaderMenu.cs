@@ -52,6 +52,8 @@ public class HeaderMenu : MonoBehaviour
         {
             SetPlayerInfo((SoldierClass)GameManager.Instance.signalR.dataCache.PLAYER.selected_class);
             SetMoney();
+            // Trial weapons whose event period is over are taken back here, with an offer to buy them.
+            DataCache.eventController.UpdateEvent();
         }
     }
 

@@ -111,6 +111,7 @@ public class LoginMenu : MonoBehaviour
         if (string.IsNullOrEmpty(data))
         {
             CharacterSelector.selectedSoldierClass = (SoldierClass)GameManager.Instance.signalR.dataCache.PLAYER.selected_class;
+            GameManager.Instance.signalR.chatHub.GetGameEvent();
             SceneManager.LoadScene("MainMenu");
         }
         else

@@ -41,6 +41,12 @@ public class MainMenu : MonoBehaviour
     void Start()
     {
         SetSoldierInfo();
+        // The event panel, with the events asked for at log-in, opens by itself on the first visit of a session.
+        if (newEventPanel != null && GameManager.Instance != null && GameManager.Instance.shouldShowNewEventPanel)
+        {
+            GameManager.Instance.shouldShowNewEventPanel = false;
+            newEventPanel.gameObject.SetActive(true);
+        }
     }
 
     void OnDestroy()

@@ -89,6 +89,7 @@ public class PlayerHub : Hub
                     GameManager.Instance.signalR.dataCache.ACHIEVEMENT = JsonConvert.DeserializeObject<ACHIEVEMENT> (DataDict ["9"]);
 
                     GameManager.Instance.signalR.dataCache.REWARD = JsonConvert.DeserializeObject<REWARD> (DataDict ["10"]);
+                    GameManager.Instance.timeFromPlayerCreated = TimeUtils.GetCurrentTimeInSecond () - GameManager.Instance.signalR.dataCache.REWARD.created_time;
                     GameManager.Instance.signalR.dataCache.GAME_FEATURES_LOCKED_LIST = JsonConvert.DeserializeObject<List<GAME_FEATURES_LOCKED>> (DataDict ["6"]);
 
                     // The controllers are initialized only after every cache field is assigned,

@@ -25,19 +25,12 @@ public class UIZombieController : MonoBehaviour
     public Text waitRespawnTime;
 
     /// <summary>
-    /// Pause board rows, best score first; each row's texts are at the same index.
+    /// Pause board rows, best score first.
     /// </summary>
-    public GameObject[] pauseRows;
-    public Text[] pauseNames;
-    public Text[] pauseKills;
-    public Text[] pauseSupports;
-    public Text[] pauseProtects;
-    public Text[] pauseScores;
+    public ZTopScoreRow[] pauseRows;
 
     public GameObject endPanel;
-    public GameObject[] endRows;
-    public Text[] endNames;
-    public Text[] endScores;
+    public ZEndScoreRow[] endRows;
     /// <summary>
     /// The local player's bonus at the end of the game.
     /// </summary>
@@ -199,20 +192,13 @@ public class UIZombieController : MonoBehaviour
         List<ZombiePlayerMiddleGameResult> sorted = result != null ? new List<ZombiePlayerMiddleGameResult>(result) : new List<ZombiePlayerMiddleGameResult>();
         sorted.Sort((a, b) => b.score.CompareTo(a.score));
 
+        // A row is shown before it is filled: its first Awake clears its texts.
         for (int i = 0; i < pauseRows.Length; i++)
         {
+            pauseRows[i].gameObject.SetActive(i < sorted.Count);
             if (i < sorted.Count)
             {
-                pauseNames[i].text = GetPlayerName(sorted[i].playerID);
-                pauseKills[i].text = sorted[i].kill.ToString();
-                pauseSupports[i].text = sorted[i].support.ToString();
-                pauseProtects[i].text = sorted[i].protect.ToString();
-                pauseScores[i].text = sorted[i].score.ToString();
-                pauseRows[i].SetActive(true);
-            }
-            else
-            {
-                pauseRows[i].SetActive(false);
+                pauseRows[i].SetInfo(sorted[i]);
             }
         }
     }
@@ -238,38 +224,24 @@ public class UIZombieController : MonoBehaviour
             }
         }
 
+        // The board and its rows are shown before the rows are filled: a row's first Awake clears its texts.
+        endPanel.SetActive(true);
         for (int i = 0; i < endRows.Length; i++)
         {
+            endRows[i].gameObject.SetActive(i < sorted.Count);
             if (i < sorted.Count)
             {
-                endNames[i].text = GetPlayerName(sorted[i].playerID);
-                endScores[i].text = sorted[i].score.ToString();
-                endRows[i].SetActive(true);
-            }
-            else
-            {
-                endRows[i].SetActive(false);
+                endRows[i].SetInfo(sorted[i]);
             }
         }
 
         ShowControl(false);
         ShowPreparing(false);
-        endPanel.SetActive(true);
     }
 
     private void StopWait()
     {
         isWaitingRespawn = false;
         waitRespawnPanel.SetActive(false);
-    }
-
-    private string GetPlayerName(int playerID)
-    {
-        HeroController hero = GameController.Instance.GetHeroController(playerID);
-        if (hero != null && hero.zombiePlayerInfo != null)
-        {
-            return hero.zombiePlayerInfo.soldier.name;
-        }
-        return playerID.ToString();
     }
 }

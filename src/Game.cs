@@ -36,9 +36,17 @@ public class Game
         ObjectCreationHandling = ObjectCreationHandling.Replace
     };
 
+    /// <summary>
+    /// Reads the whole game; its players are marked as joined to it (joinedGameName), as the ones
+    /// that join later are.
+    /// </summary>
     public void DeserializeFull(string data)
     {
         JsonConvert.PopulateObject(data, this, replaceSettings);
+        foreach (PlayerInfo player in playerList.Values)
+        {
+            player.joinedGameName = name;
+        }
     }
 
     /// <summary>

@@ -38,6 +38,13 @@ public class GameHub : Hub
         On("PickArtifactResult", PickArtifactResult);
         On("ShowArtifact", ShowArtifact);
         On("MoveFlag", MoveFlag);
+        // The bomb's moves come back under the names the client sends them with; each carries its
+        // player id or, for a plant or an explosion, its side.
+        On("PickUpc4", (hub, msg) => EventManager.Instance.Invoke(ActionType.PickUpc4, msg.Arguments[0]));
+        On("DropC4", (hub, msg) => EventManager.Instance.Invoke(ActionType.DropC4, msg.Arguments[0]));
+        On("PlantC4", (hub, msg) => EventManager.Instance.Invoke(ActionType.PlantC4, msg.Arguments[0]));
+        On("DefuseC4", (hub, msg) => EventManager.Instance.Invoke(ActionType.DefuseC4, msg.Arguments[0]));
+        On("ExplodeC4", (hub, msg) => EventManager.Instance.Invoke(ActionType.ExplodeC4, msg.Arguments[0]));
         On("StartNewRound", StartNewRound);
         On("StartGame", StartGame);
         On("OnSyncDebuffStatusList", OnSyncDebuffStatusList);
@@ -175,6 +182,7 @@ public class GameHub : Hub
                     // Replaces the local player with a copy of the server's entry so ids and state
                     // match the server.
                     GameManager.Instance.playerInfo = new PlayerInfo(player);
+                    GameManager.Instance.isJoinedMiddleGame = player.isMiddleJoined;
                 }
                 else
                 {

@@ -301,9 +301,10 @@ public class OnlineModeController : MonoBehaviour
 
         c4Explosion.Emit();
         isC4Exploded = true;
-        // Only boom1's C4 object is deactivated here, whichever side was planted.
-        boom1.c4Boom.DeActivateC4();
-        boom1.c4Boom.gameObject.SetActive(false);
+        // The C4 object of the side that exploded is deactivated.
+        BoomZone boom = int.Parse(boomSide) == 1 ? boom1 : boom2;
+        boom.c4Boom.DeActivateC4();
+        boom.c4Boom.gameObject.SetActive(false);
         StopCoroutine(boomBeep);
         GameplaySoundManager.Instance.StopBomb();
         GameplaySoundManager.Instance.PlayBomb(BOMB_PHASE_SOUND.EXPLODED);
@@ -1358,7 +1359,7 @@ public class OnlineModeController : MonoBehaviour
             StartCoroutine(IESendBotInfo());
         }
 
-        if (GameManager.Instance.playerInfo.isAIMaster)
+        if (GameController.Instance.PlayerController.info.isAIMaster)
         {
             notifyTime += Time.deltaTime;
             // Sends a keep-alive for the AI master roughly once per notifyAIMasterLiveInterval (1

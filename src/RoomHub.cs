@@ -16,9 +16,9 @@ public class RoomHub : Hub
     public DateTime lastNotifyNewRoomCreated;
 
     /// <summary>
-    /// -1 until JoinRoom or a QuickPlay join sets it; GetRoomInfo, KickPlayer, StartGame,
-    /// ReadyGame, ChangeTeam and ChangeSoldierClass all send whatever value it holds, so calling
-    /// them before a room is set sends -1.
+    /// -1 until JoinRoom, a QuickPlay join or the lobby (for the room it created) sets it;
+    /// GetRoomInfo, KickPlayer, StartGame, ReadyGame, ChangeTeam and ChangeSoldierClass all send
+    /// whatever value it holds, so calling them before a room is set sends -1.
     /// </summary>
     public static int currentRoomID = -1;
     /// <summary>

@@ -1,13 +1,18 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A room waiting for its game to start: its name, mode (GameMode), whether the player only
-/// watches (inspector, 1), and its players.
+/// A room waiting for its game to start: its ID, name, map (MapName), mode (GameMode), largest
+/// number of players, host (masterId, a user id), whether the player only watches (inspector, 1),
+/// and its players. The lobby lists the rooms in the same form.
 /// </summary>
 public class WaitingRoom
 {
+    public int id;
     public string name;
+    public int map;
     public int mode;
+    public int maxPlayer;
+    public string masterId;
     public int inspector;
     public List<WaitingPlayer> playerList = new List<WaitingPlayer>();
 

@@ -13,4 +13,5 @@ public class WaitingRoomText : IText
     public string noticeZombieTextPart1;
     public string and;
     public string noticeZombieTextPart2;
+    public string kickedMessage;
 }

@@ -257,4 +257,207 @@ public class RoomTests : MenuServerTest
         Assert.Equal(words.noticeZombieTextPart1 + " 9:05 - 11:30" + words.and + "20:00 - 21:00 " + words.noticeZombieTextPart2, labels.noticeZombieContent.text);
         Assert.Equal(words.readyLabel, labels.readyLabelBtnZombie.text);
     }
+
+    // ---- the lobby and the waiting room screens ----
+
+    static T[] Many<T>(int count) where T : Component
+    {
+        var list = new T[count];
+        for (int i = 0; i < count; i++) list[i] = Ui<T>();
+        return list;
+    }
+
+    static GameObject[] Objects(int count)
+    {
+        var list = new GameObject[count];
+        for (int i = 0; i < count; i++) list[i] = new GameObject("slot" + i);
+        return list;
+    }
+
+    static WaitingRoomNoticeDialog Dialog()
+    {
+        return InScene<WaitingRoomNoticeDialog>(d => d.dialogModule = InScene<DialogModule>(Fill));
+    }
+
+    /// <summary>The Lobby scene's screen with two rows in its room list.</summary>
+    static RoomMenu LobbyScreen()
+    {
+        var dialog = Dialog();
+        var lobby = InScene<RoomMenu>(m =>
+        {
+            Fill(m);
+            m.noticeDialog = dialog;
+            m.roomRowList = Objects(2);
+            m.roomNameList = Many<Text>(2);
+            m.mapNameList = Many<Text>(2);
+            m.modeList = Many<Text>(2);
+            m.numberPlayerList = Many<Text>(2);
+            m.roomNameInput = Ui<InputField>();
+            m.createPasswordInput = Ui<InputField>();
+            m.joinPasswordInput = Ui<InputField>();
+            m.joinPlayingToggle = Ui<Toggle>();
+            m.allowChangeTeamToggle = Ui<Toggle>();
+            m.allowInspectorToggle = Ui<Toggle>();
+        });
+        EngineHost.Frame();
+        return lobby;
+    }
+
+    /// <summary>The WaitingRoom scene's screen: two slots a team.</summary>
+    static WaitingRoomMenu RoomScreen()
+    {
+        InScene<WaitingRoom_Mapping>(Fill);
+        var dialog = Dialog();
+        var room = InScene<WaitingRoomMenu>(m =>
+        {
+            Fill(m);
+            m.noticeDialog = dialog;
+            m.nameList = Many<Text>(4);
+            m.classList = Many<Text>(4);
+            m.readyList = Objects(4);
+            m.kickList = Objects(4);
+        });
+        EngineHost.Frame();
+        return room;
+    }
+
+    /// <summary>A room on China Town hosted by "host"; each player is "name:team".</summary>
+    static WaitingRoom MapRoom(int id, GameMode mode, params string[] players)
+    {
+        var room = new WaitingRoom { id = id, name = "room" + id, map = (int)MapName.CHINA_TOWN, mode = (int)mode, maxPlayer = 8, masterId = "host" };
+        foreach (string p in players)
+        {
+            string[] part = p.Split(':');
+            room.playerList.Add(new WaitingPlayer { userId = part[0], connectionId = "c-" + part[0], name = part[0].ToUpper(), teamId = int.Parse(part[1]), isReady = part[0] != "host" });
+        }
+        return room;
+    }
+
+    void RoomInfo(WaitingRoom room)
+    {
+        Reply("RoomHub", "GetRoomInfoCallback", JsonConvert.SerializeObject(new Dictionary<string, string> { { "0", "0" }, { "32", JsonConvert.SerializeObject(room) } }));
+    }
+
+    static string[] Texts(Text[] texts) { return System.Array.ConvertAll(texts, t => t.text); }
+
+    static bool[] Shown(GameObject[] objects) { return System.Array.ConvertAll(objects, o => o.activeSelf); }
+
+    [Theory]
+    [InlineData(GameMode.TEAM_DEATH_MATCH, PlayMode.ONLINE, "GameHub")]
+    [InlineData(GameMode.ZOMBIE_APOCALYPSE, PlayMode.ZOMBIE, "ZombieHub")]
+    public void AHostCreatesARoomAnotherJoinsAndTheStartedGameOpensItsMapInTheRoomsPlayMode(GameMode mode, PlayMode playMode, string hub)
+    {
+        LogIn("Lobby", "host");
+        GameManager.playMode = PlayMode.OFFLINE;
+        RoomMenu lobby = LobbyScreen();
+        if (mode == GameMode.ZOMBIE_APOCALYPSE)
+        {
+            // Zombie rooms are not on the create dialog's list: quick play opens one.
+            lobby.QuickPlayOnClick();
+            Reply("RoomHub", "QuickPlayCallback", "{\"0\":\"0\",\"21\":\"0\",\"20\":\"7\"}");
+        }
+        else
+        {
+            lobby.CreateRoomOnClick();
+            lobby.roomNameInput.text = "My room";
+            lobby.createPasswordInput.text = "pw";
+            lobby.allowChangeTeamToggle.isOn = true;
+            while (lobby.modeLabel.text != ServiceUtils.GetModeName(mode)) lobby.NextMode();
+            lobby.ConfirmCreateRoomOnClick();
+            var create = LastRequest("RoomHub", "CreateRoom");
+            Assert.Equal(new[] { "My room", "pw", "0", "0", "2", ((int)mode).ToString(), "12", "5", "1" },
+                new[] { create["22"], create["23"], create["24"], create["25"], create["26"], create["27"], create["28"], create["29"], create["30"] });
+            Reply("RoomHub", "CreateRoomCallback", "{\"0\":\"0\",\"20\":\"7\"}");
+        }
+        Assert.Equal("WaitingRoom", SceneManager.GetActiveScene().name);
+        WaitingRoomMenu room = RoomScreen();
+        Assert.Equal("7", LastRequest("RoomHub", "GetRoomInfo")["20"]);
+        RoomInfo(MapRoom(7, mode, "host:1"));
+        Reply("RoomHub", "UpdateRoom", "{\"20\":\"7\"}");
+        Assert.Equal(2, server.CallsOf("RoomHub", "GetRoomInfo").Count);
+        RoomInfo(MapRoom(7, mode, "host:1", "guest:2"));
+
+        Assert.Equal(new[] { "HOST", "", "GUEST", "" }, Texts(room.nameList));
+        Assert.Equal(new[] { false, false, true, false }, Shown(room.kickList));
+        Assert.True(room.startButton.activeSelf);
+        room.StartOnClick();
+        Assert.Equal("host", LastRequest("RoomHub", "StartGame")["33"]);
+        Reply("RoomHub", "StartGameCallback", "{\"0\":\"0\"}");
+
+        Assert.Equal(playMode, GameManager.playMode);
+        var join = Assert.Single(server.Calls.FindAll(c => c.Method == "JoinGame"));
+        Assert.Equal(new object[] { hub, "room7" }, new[] { join.Hub, join.Arguments[0] });
+        Assert.Equal("ChinaTown", SceneBehindLoading());
+    }
+
+    [Theory]
+    [InlineData("0", "WaitingRoom")]
+    [InlineData("1", "Lobby")]
+    public void APlayerJoinsAListedRoomWithItsPasswordOnlyWhenTheServerLetsHimIn(string code, string scene)
+    {
+        LogIn("Lobby", "guest");
+        RoomMenu lobby = LobbyScreen();
+        Assert.Single(server.CallsOf("RoomHub", "GetLobby"));
+        Reply("RoomHub", "UpdateLobby", JsonConvert.SerializeObject(new Dictionary<string, string>
+        {
+            { "31", JsonConvert.SerializeObject(new[] { MapRoom(12, GameMode.BOMB, "host:1", "x:2") }) },
+        }));
+        Assert.Equal(new[] { true, false }, Shown(lobby.roomRowList));
+        Assert.Equal(new[] { "room12", ServiceUtils.GetMapName(MapName.CHINA_TOWN), ServiceUtils.GetModeName(GameMode.BOMB), "2/8" },
+            new[] { lobby.roomNameList[0].text, lobby.mapNameList[0].text, lobby.modeList[0].text, lobby.numberPlayerList[0].text });
+
+        lobby.RoomOnClick(0);
+        lobby.joinPasswordInput.text = "secret";
+        lobby.ConfirmJoinRoomOnClick();
+        Assert.Equal(new Dictionary<string, string> { { "20", "12" }, { "23", "secret" } }, LastRequest("RoomHub", "JoinRoom"));
+        Reply("RoomHub", "JoinRoomCallback", "{\"0\":\"" + code + "\"}");
+
+        Assert.Equal(scene, SceneManager.GetActiveScene().name);
+        if (code != "0") Assert.Equal(ServiceResponse.getResponseErrorMessage(ResponseCode.UNKNOWN_ERROR), lobby.noticeDialog.dialogModule.message.text);
+    }
+
+    [Theory]
+    [InlineData("guest", true)]
+    [InlineData("other", false)]
+    public void OnlyTheKickedPlayerIsToldToLeaveAndAGuestHasNoHostButtons(string kicked, bool told)
+    {
+        LogIn("WaitingRoom", "guest");
+        WaitingRoomMenu room = RoomScreen();
+        RoomInfo(MapRoom(3, GameMode.BOMB, "host:1", "other:2", "guest:2"));
+        Assert.Equal(new[] { "HOST", "", "OTHER", "GUEST" }, Texts(room.nameList));
+        Assert.Equal(new[] { false, false, true, true }, Shown(room.readyList));
+        Assert.Equal(new[] { false, false, false, false }, Shown(room.kickList));
+        Assert.False(room.startButton.activeSelf);
+        Assert.True(room.readyButton.activeSelf);
+
+        Reply("RoomHub", "KickPlayerCallback", "{\"0\":\"0\",\"34\":\"" + kicked + "\"}");
+
+        Assert.Equal(told, room.noticeDialog.IsDialogOpen());
+        if (told)
+        {
+            Assert.Equal(DialogAction.KICKED_FROM_ROOM, BaseNoticeDialog.action);
+            Assert.Equal("The host removed you from the room.", room.noticeDialog.dialogModule.message.text);
+        }
+    }
+
+    [Theory]
+    [InlineData("ReadyGame", "36", "guest")]
+    [InlineData("ChangeTeam", "36", "guest")]
+    [InlineData("StartGame", "33", "host")]
+    public void ARefusedRoomRequestShowsTheReasonAndTheGameIsNotJoined(string request, string key, string me)
+    {
+        LogIn("WaitingRoom", me);
+        WaitingRoomMenu room = RoomScreen();
+        RoomInfo(MapRoom(3, GameMode.BOMB, "host:1", "guest:2"));
+        if (request == "ReadyGame") room.ReadyOnClick();
+        else if (request == "ChangeTeam") room.ChangeTeamOnClick();
+        else room.StartOnClick();
+        Assert.Equal(me, LastRequest("RoomHub", request)[key]);
+
+        Reply("RoomHub", request + "Callback", "{\"0\":\"1\"}");
+
+        Assert.Equal(ServiceResponse.getResponseErrorMessage(ResponseCode.UNKNOWN_ERROR), room.noticeDialog.dialogModule.message.text);
+        Assert.Empty(server.Calls.FindAll(c => c.Method == "JoinGame"));
+        Assert.Equal("WaitingRoom", SceneManager.GetActiveScene().name);
+    }
 }

@@ -1,9 +1,10 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
 /// The soldier's body falling limp at death. Enabled, its parts leave their poses to the physics
 /// and TungXac throws them; disabled, they are put back. Reborn brings the soldier (a bot or a
-/// hero, as isBot says) back to life.
+/// hero, as isBot says) back to life; in an offline death match it does so 4 s after the fall.
 /// </summary>
 public class RagdollController : MonoBehaviour
 {
@@ -35,6 +36,22 @@ public class RagdollController : MonoBehaviour
         for (int i = 0; i < bodyParts.Length; i++)
         {
             bodyParts[i].isKinematic = false;
+        }
+        // Offline, a team match brings the fallen back with the next round; a death match does it
+        // here, as the server does online.
+        if (GameManager.playMode == PlayMode.OFFLINE && ChooseMapData.ModeName == GameMode.DEATH_MATCH)
+        {
+            StartCoroutine(RebornLater());
+        }
+    }
+
+    private IEnumerator RebornLater()
+    {
+        yield return new WaitForSeconds(4f);
+        // Not once the match is over, nor when the soldier is already back.
+        if (enabled && GameController.Instance.InCombat)
+        {
+            Reborn();
         }
     }
 

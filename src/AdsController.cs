@@ -1,3 +1,4 @@
+using UnityEngine;
 using System.Collections.Generic;
 using AdNetwork;
 using Newtonsoft.Json;
@@ -33,7 +34,7 @@ public class AdsController
         if (interstitial == null)
         {
             interstitial = new AdUnit(AdFormat.Interstitial);
-            interstitial.OnAdFailedToLoad += error => interstitialRetryTimer = RETRY_INTERVAL;
+            interstitial.OnAdFailedToLoad += error => { Debug.Log("Interstitial ad not loaded: " + error); interstitialRetryTimer = RETRY_INTERVAL; };
             interstitial.OnAdClosed += RequestInterstitial;
         }
         interstitialRetryTimer = -1f;
@@ -45,7 +46,7 @@ public class AdsController
         if (rewardBasedVideo == null)
         {
             rewardBasedVideo = new AdUnit(AdFormat.RewardedVideo);
-            rewardBasedVideo.OnAdFailedToLoad += error => videoRetryTimer = RETRY_INTERVAL;
+            rewardBasedVideo.OnAdFailedToLoad += error => { Debug.Log("Rewarded video not loaded: " + error); videoRetryTimer = RETRY_INTERVAL; };
             rewardBasedVideo.OnAdRewarded += () => EventManager.Instance.Invoke(ActionType.VIDEO_ADS_VIEW_COMPLETED, viewAdsRewardType);
             rewardBasedVideo.OnAdClosed += RequestRewardBasedVideo;
         }

@@ -24,11 +24,6 @@ public class ProfileData<T>
         value = newValue;
     }
 
-    public T Get()
-    {
-        return value;
-    }
-
     public static implicit operator T(ProfileData<T> data)
     {
         return data.value;

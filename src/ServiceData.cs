@@ -41,17 +41,4 @@ public class ServiceData
         GUN_COMMANDO,
         GUN_COMMON
     }
-
-    /// <summary>
-    /// Achievement groups, in the order of the achievement reward lists.
-    /// </summary>
-    public enum ACHIEVEMENT_TYPE
-    {
-        ACHIEVEMENT_LEVEL,
-        ACHIEVEMENT_SHOP,
-        ACHIEVEMENT_CHARGE_MONEY,
-        ACHIEVEMENT_LOGIN_TIME,
-        ACHIEVEMENT_KILL_ROW,
-        ACHIEVEMENT_KILL_SPECIAL
-    }
 }

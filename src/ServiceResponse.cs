@@ -13,15 +13,6 @@ public class ServiceResponse
         public const ResponseCode Success = ResponseCode.SUCCESS;
     }
 
-    public enum CODE
-    {
-        SUCCESS = (int)ResponseCode.SUCCESS,
-        NOT_ENOUGH_DOLLAR = (int)ResponseCode.NOT_ENOUGH_DOLLAR,
-        WEAPON_IS_ENHANCING = (int)ResponseCode.WEAPON_IS_ENHANCING,
-        MAX_ENHANCEMENT_QUEUE_REACHED = (int)ResponseCode.MAX_ENHANCEMENT_QUEUE_REACHED,
-        ENHANCING_ITEM_NOT_FOUND = (int)ResponseCode.ENHANCING_ITEM_NOT_FOUND
-    }
-
     /// <summary>
     /// A reply's code field ("0") is the code's number, e.g. "0" for SUCCESS or "8" for
     /// NOT_ENOUGH_DOLLAR. A missing field is RESPONSE_NULL; anything that is not a number is

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using BestHTTP.SignalR;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,20 @@ public abstract class GameTest : IDisposable
         inspector?.Invoke(component);
         go.SetActive(true);
         return component;
+    }
+
+    /// <summary>
+    /// The game manager of a logged-in session (password and salt set as in its inspector), linked to the in-process
+    /// game server; returns that server with no call recorded yet.
+    /// </summary>
+    protected static GameServerStandIn ConnectToServer()
+    {
+        GameManager gm = InScene<GameManager>(g => { g.password = "pw"; g.saltKey = "salt"; });
+        gm.signalR = new SignalRConnector();
+        gm.signalR.Connect("http://127.0.0.1:9/", "token", AccountType.GUEST);
+        Assert.True(EngineHost.RunUntil(() => gm.signalR.isConnected, 5));
+        gm.signalR.connection.Server.ClearCalls();
+        return gm.signalR.connection.Server;
     }
 
     public void Dispose()

@@ -16,12 +16,7 @@ public abstract class AchievementHubTest : GameTest
     protected AchievementHubTest()
     {
         DataLoader.LoadData();
-        GameManager gm = InScene<GameManager>(g => { g.password = "pw"; g.saltKey = "salt"; });
-        gm.signalR = new SignalRConnector();
-        gm.signalR.Connect("http://127.0.0.1:9/", "token", AccountType.GUEST);
-        Assert.True(EngineHost.RunUntil(() => gm.signalR.isConnected, 5));
-        server = gm.signalR.connection.Server;
-        server.ClearCalls();
+        server = ConnectToServer();
     }
 
     protected static T Ui<T>(string name) where T : Component

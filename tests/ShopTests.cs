@@ -28,14 +28,9 @@ public class ShopTests : GameTest
         SceneManager.LoadScene(scene);
         EngineHost.Frame();
         DataLoader.LoadData();
-        GameManager gm = InScene<GameManager>(g => { g.password = "pw"; g.saltKey = "salt"; });
-        gm.signalR = new SignalRConnector();
-        gm.signalR.Connect("http://127.0.0.1:9/", "token", AccountType.GUEST);
-        Assert.True(EngineHost.RunUntil(() => gm.signalR.isConnected, 5));
-        server = gm.signalR.connection.Server;
-        server.ClearCalls();
+        server = ConnectToServer();
 
-        cache = gm.signalR.dataCache;
+        cache = GameManager.Instance.signalR.dataCache;
         cache.PLAYER = new PLAYER { player_name = "p", coin = 5000, dollar = 50 };
         cache.SOLDIER = new SOLDIER { medic_exp = 3000, equipped_grenade = (int)GrenadeType.EXPLOSIVE };
         cache.INVENTORY = new INVENTORY { medic = "[0]", common = "[0,10000]", grenade_explosive = 2 };

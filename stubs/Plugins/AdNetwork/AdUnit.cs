@@ -12,7 +12,6 @@ namespace AdNetwork
             Format = format;
         }
 
-        public event Action OnAdLoaded;
         public event Action<string> OnAdFailedToLoad;
         public event Action OnAdRewarded;
         public event Action OnAdClosed;
@@ -26,10 +25,6 @@ namespace AdNetwork
             if (AdNetworkService.HasFill(Format))
             {
                 IsLoaded = true;
-                if (OnAdLoaded != null)
-                {
-                    OnAdLoaded();
-                }
             }
             else
             {

@@ -1,4 +1,4 @@
-// Stand-in for the AppsFlyer SDK (install and event tracking): keeps its settings and the events it is given in
+// Stand-in for the AppsFlyer SDK (install and event tracking): keeps its key and the events it is given in
 // memory (trackedEvents); nothing is sent, so no conversion data ever comes back.
 using System.Collections.Generic;
 
@@ -8,13 +8,6 @@ public class AppsFlyer
 
     public static string devKey { get; private set; }
 
-    public static string appID { get; private set; }
-
-    public static bool isDebug { get; private set; }
-
-    /// <summary>The object and methods that would receive the conversion data.</summary>
-    public static string[] conversionDataCallbacks { get; private set; }
-
     public static void init(string key)
     {
         devKey = key;
@@ -22,17 +15,14 @@ public class AppsFlyer
 
     public static void setAppID(string appleAppId)
     {
-        appID = appleAppId;
     }
 
     public static void setIsDebug(bool shouldEnable)
     {
-        isDebug = shouldEnable;
     }
 
     public static void loadConversionData(string callbackObject, string callbackMethod, string callbackFailedMethod)
     {
-        conversionDataCallbacks = new[] { callbackObject, callbackMethod, callbackFailedMethod };
     }
 
     public static void trackEvent(string eventName, string eventValue)

@@ -1,7 +1,6 @@
 // Stand-in for the BestHTTP plug-in (HTTP client): a request sent for real with System.Net.Http.HttpClient.
 // Send() works in the background; the callback runs on the main thread during a frame (through
-// UnityEngine.EngineHost.Post). When no response arrives the callback gets null and State says why
-// (Error, ConnectionTimedOut or TimedOut).
+// UnityEngine.EngineHost.Post). When no response arrives (an error or a timeout) the callback gets null.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -18,10 +17,6 @@ namespace BestHTTP
         private readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
         private readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
-        public HTTPRequest(Uri uri) : this(uri, HTTPMethods.Get, null)
-        {
-        }
-
         public HTTPRequest(Uri uri, OnRequestFinishedDelegate callback) : this(uri, HTTPMethods.Get, callback)
         {
         }
@@ -37,7 +32,6 @@ namespace BestHTTP
             Callback = callback;
             ConnectTimeout = TimeSpan.FromSeconds(20);
             Timeout = TimeSpan.FromSeconds(60);
-            State = HTTPRequestStates.Initial;
         }
 
         public Uri Uri { get; private set; }
@@ -53,12 +47,6 @@ namespace BestHTTP
 
         public TimeSpan Timeout { get; set; }
 
-        public HTTPRequestStates State { get; private set; }
-
-        public HTTPResponse Response { get; private set; }
-
-        public Exception Exception { get; private set; }
-
         public void AddHeader(string name, string value)
         {
             headers.Add(new KeyValuePair<string, string>(name, value));
@@ -71,15 +59,12 @@ namespace BestHTTP
 
         public HTTPRequest Send()
         {
-            State = HTTPRequestStates.Processing;
             HttpRequestMessage message = BuildMessage();
             HttpClient client = ClientFor(ConnectTimeout);
             TimeSpan timeout = Timeout;
             Task.Run(async () =>
             {
                 HTTPResponse response = null;
-                HTTPRequestStates state;
-                Exception error = null;
                 using (CancellationTokenSource cancel = new CancellationTokenSource(timeout))
                 {
                     try
@@ -88,35 +73,24 @@ namespace BestHTTP
                         {
                             byte[] data = await reply.Content.ReadAsByteArrayAsync(cancel.Token).ConfigureAwait(false);
                             response = new HTTPResponse((int)reply.StatusCode, reply.ReasonPhrase, data);
-                            state = HTTPRequestStates.Finished;
                         }
                     }
-                    catch (OperationCanceledException ex)
+                    catch (Exception)
                     {
-                        // Our token means the whole-request Timeout; otherwise the handler gave up connecting.
-                        error = ex;
-                        state = cancel.IsCancellationRequested ? HTTPRequestStates.TimedOut : HTTPRequestStates.ConnectionTimedOut;
-                    }
-                    catch (Exception ex)
-                    {
-                        error = ex;
-                        state = HTTPRequestStates.Error;
+                        // No response: the request failed, or it or its connection timed out.
                     }
                     finally
                     {
                         message.Dispose();
                     }
                 }
-                EngineHost.Post(() => Finish(state, response, error));
+                EngineHost.Post(() => Finish(response));
             });
             return this;
         }
 
-        private void Finish(HTTPRequestStates state, HTTPResponse response, Exception error)
+        private void Finish(HTTPResponse response)
         {
-            State = state;
-            Response = response;
-            Exception = error;
             if (Callback == null)
             {
                 return;

@@ -5,19 +5,5 @@ namespace EnhancedUI.EnhancedScroller
 {
     public class EnhancedScrollerCellView : MonoBehaviour
     {
-        public string cellIdentifier;
-
-        [System.NonSerialized]
-        public int cellIndex;
-
-        [System.NonSerialized]
-        public int dataIndex;
-
-        [System.NonSerialized]
-        public bool active;
-
-        public virtual void RefreshCellView()
-        {
-        }
     }
 }

@@ -17,7 +17,7 @@ namespace Facebook.Unity
             get { return false; }
         }
 
-        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+        public static void Init(InitDelegate onInitComplete)
         {
             EngineHost.Post(() =>
             {
@@ -27,11 +27,6 @@ namespace Facebook.Unity
                     onInitComplete();
                 }
             });
-        }
-
-        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
-        {
-            Answer(callback);
         }
 
         public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)

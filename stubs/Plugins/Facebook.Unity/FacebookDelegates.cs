@@ -3,7 +3,5 @@ namespace Facebook.Unity
 {
     public delegate void InitDelegate();
 
-    public delegate void HideUnityDelegate(bool isUnityShown);
-
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 }

@@ -6,7 +6,6 @@ namespace Facebook.Unity
         public FacebookErrorResult(string error)
         {
             Error = error;
-            RawResult = "{\"error\":\"" + error + "\"}";
         }
 
         public string Error { get; private set; }
@@ -14,13 +13,6 @@ namespace Facebook.Unity
         public bool Cancelled
         {
             get { return false; }
-        }
-
-        public string RawResult { get; private set; }
-
-        public AccessToken AccessToken
-        {
-            get { return null; }
         }
     }
 }

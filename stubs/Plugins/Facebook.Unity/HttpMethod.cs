@@ -3,8 +3,6 @@ namespace Facebook.Unity
 {
     public enum HttpMethod
     {
-        GET,
-        POST,
-        DELETE
+        POST
     }
 }

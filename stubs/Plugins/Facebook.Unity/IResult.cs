@@ -6,7 +6,5 @@ namespace Facebook.Unity
         string Error { get; }
 
         bool Cancelled { get; }
-
-        string RawResult { get; }
     }
 }

@@ -117,14 +117,14 @@ public class LeanTween : MonoBehaviour
         });
     }
 
-    /// <summary>Tweens the colour of the object's SpriteRenderer (or its renderer's material).</summary>
+    /// <summary>Tweens the colour of the object's SpriteRenderer.</summary>
     public static LTDescr color(GameObject gameObject, Color to, float time)
     {
         Color from = GetColor(gameObject);
         return Add(gameObject, time, r => SetColor(gameObject, Blend(from, to, r)));
     }
 
-    /// <summary>Tweens the alpha of the object's SpriteRenderer (or its renderer's material).</summary>
+    /// <summary>Tweens the alpha of the object's SpriteRenderer.</summary>
     public static LTDescr alpha(GameObject gameObject, float to, float time)
     {
         float from = GetColor(gameObject).a;
@@ -230,12 +230,7 @@ public class LeanTween : MonoBehaviour
     private static Color GetColor(GameObject gameObject)
     {
         SpriteRenderer sprite = gameObject.GetComponent<SpriteRenderer>();
-        if (sprite != null)
-        {
-            return sprite.color;
-        }
-        Renderer renderer = gameObject.GetComponent<Renderer>();
-        return renderer != null && renderer.material != null ? renderer.material.color : Color.white;
+        return sprite != null ? sprite.color : Color.white;
     }
 
     private static void SetColor(GameObject gameObject, Color colour)
@@ -244,54 +239,25 @@ public class LeanTween : MonoBehaviour
         if (sprite != null)
         {
             sprite.color = colour;
-            return;
-        }
-        Renderer renderer = gameObject.GetComponent<Renderer>();
-        if (renderer != null && renderer.material != null)
-        {
-            renderer.material.color = colour;
         }
     }
 
-    /// <summary>The eased ratio (0 to 1, overshooting for back, elastic and spring) of a linear ratio.</summary>
+    /// <summary>The eased ratio (0 to 1, overshooting for back and elastic) of a linear ratio.</summary>
     internal static float Ease(LeanTweenType type, float t)
     {
         switch (type)
         {
-            case LeanTweenType.easeInQuad: return In(Quad, t);
             case LeanTweenType.easeOutQuad: return Out(Quad, t);
             case LeanTweenType.easeInOutQuad: return InOut(Quad, t);
-            case LeanTweenType.easeInCubic: return In(Cubic, t);
-            case LeanTweenType.easeOutCubic: return Out(Cubic, t);
-            case LeanTweenType.easeInOutCubic: return InOut(Cubic, t);
-            case LeanTweenType.easeInQuart: return In(Quart, t);
             case LeanTweenType.easeOutQuart: return Out(Quart, t);
-            case LeanTweenType.easeInOutQuart: return InOut(Quart, t);
-            case LeanTweenType.easeInQuint: return In(Quint, t);
-            case LeanTweenType.easeOutQuint: return Out(Quint, t);
-            case LeanTweenType.easeInOutQuint: return InOut(Quint, t);
-            case LeanTweenType.easeInSine: return In(Sine, t);
-            case LeanTweenType.easeOutSine: return Out(Sine, t);
-            case LeanTweenType.easeInOutSine: return InOut(Sine, t);
-            case LeanTweenType.easeInExpo: return In(Expo, t);
             case LeanTweenType.easeOutExpo: return Out(Expo, t);
             case LeanTweenType.easeInOutExpo: return InOut(Expo, t);
-            case LeanTweenType.easeInCirc: return In(Circ, t);
             case LeanTweenType.easeOutCirc: return Out(Circ, t);
-            case LeanTweenType.easeInOutCirc: return InOut(Circ, t);
-            case LeanTweenType.easeInBounce: return In(Bounce, t);
             case LeanTweenType.easeOutBounce: return Out(Bounce, t);
-            case LeanTweenType.easeInOutBounce: return InOut(Bounce, t);
             case LeanTweenType.easeInBack: return In(Back, t);
-            case LeanTweenType.easeOutBack: return Out(Back, t);
-            case LeanTweenType.easeInOutBack: return InOut(Back, t);
-            case LeanTweenType.easeInElastic: return In(Elastic, t);
             case LeanTweenType.easeOutElastic: return Out(Elastic, t);
-            case LeanTweenType.easeInOutElastic: return InOut(Elastic, t);
-            case LeanTweenType.easeSpring:
-                return (Mathf.Sin(t * Mathf.PI * (0.2f + 2.5f * t * t * t)) * Mathf.Pow(1f - t, 2.2f) + t) * (1f + 1.2f * (1f - t));
             default:
-                // linear, and the kinds that need a curve or shake settings this stand-in does not hold.
+                // linear, and animationCurve, whose curve this stand-in does not hold.
                 return t;
         }
     }
@@ -312,10 +278,7 @@ public class LeanTween : MonoBehaviour
     }
 
     private static float Quad(float t) { return t * t; }
-    private static float Cubic(float t) { return t * t * t; }
     private static float Quart(float t) { return t * t * t * t; }
-    private static float Quint(float t) { return t * t * t * t * t; }
-    private static float Sine(float t) { return 1f - Mathf.Cos(t * Mathf.PI / 2f); }
     private static float Expo(float t) { return t <= 0f ? 0f : Mathf.Pow(2f, 10f * (t - 1f)); }
     private static float Circ(float t) { return 1f - Mathf.Sqrt(1f - t * t); }
     private static float Back(float t) { return t * t * (2.70158f * t - 1.70158f); }

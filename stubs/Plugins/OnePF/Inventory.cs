@@ -1,5 +1,4 @@
-// Stand-in for the OpenIAB plug-in (OnePF, in-app billing): the products owned and described by the store.
-// No store is reachable here, so no product is described.
+// Stand-in for the OpenIAB plug-in (OnePF, in-app billing): the products owned.
 using System.Collections.Generic;
 
 namespace OnePF
@@ -21,12 +20,6 @@ namespace OnePF
         {
             Purchase purchase;
             return purchaseMap.TryGetValue(sku, out purchase) ? purchase : null;
-        }
-
-        /// <summary>Always null: no store describes its products here.</summary>
-        public SkuDetails GetSkuDetails(string sku)
-        {
-            return null;
         }
 
         public override string ToString()

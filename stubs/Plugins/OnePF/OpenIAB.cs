@@ -16,11 +16,8 @@ namespace OnePF
         private static readonly List<Purchase> owned = new List<Purchase>();
         private static int approvedPurchases;
 
-        public static Options options { get; private set; }
-
         public static void init(Options initOptions)
         {
-            options = initOptions;
             EngineHost.Post(OpenIABEventManager.RaiseBillingSupported);
         }
 

@@ -4,7 +4,6 @@ namespace OnePF
     public enum OptionsVerifyMode
     {
         VERIFY_EVERYTHING = 0,
-        VERIFY_SKIP = 1,
         VERIFY_ONLY_KNOWN = 2
     }
 }

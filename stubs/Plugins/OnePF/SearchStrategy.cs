@@ -4,7 +4,6 @@ namespace OnePF
     public enum SearchStrategy
     {
         INSTALLER = 0,
-        BEST_FIT = 1,
         INSTALLER_THEN_BEST_FIT = 2
     }
 }

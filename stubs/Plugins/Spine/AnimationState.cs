@@ -9,7 +9,7 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            TrackEntry entry = new TrackEntry(trackIndex, animationName, loop);
+            TrackEntry entry = new TrackEntry(animationName);
             tracks[trackIndex] = entry;
             return entry;
         }

@@ -4,7 +4,5 @@ namespace Spine
     public class Skeleton
     {
         public bool FlipX { get; set; }
-
-        public bool FlipY { get; set; }
     }
 }

@@ -3,17 +3,11 @@ namespace Spine
 {
     public class TrackEntry
     {
-        public TrackEntry(int trackIndex, string animationName, bool loop)
+        public TrackEntry(string animationName)
         {
-            TrackIndex = trackIndex;
             AnimationName = animationName;
-            Loop = loop;
         }
 
-        public int TrackIndex { get; private set; }
-
         public string AnimationName { get; private set; }
-
-        public bool Loop { get; private set; }
     }
 }

@@ -1,19 +1,8 @@
 // Stand-in for the Unity engine's API: UnityEngine.Application (quit request, settings kept as given, paths).
-using System;
 using System.IO;
-using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
-    }
-
     public static class Application
     {
         internal static bool quitRequested;
@@ -21,17 +10,6 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
-        public static bool isPlaying { get { return true; } }
-
-        public static RuntimePlatform platform
-        {
-            get
-            {
-                if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) return RuntimePlatform.WindowsPlayer;
-                if (RuntimeInformation.IsOSPlatform(OSPlatform.OSX)) return RuntimePlatform.OSXPlayer;
-                return RuntimePlatform.LinuxPlayer;
-            }
-        }
 
         /// <summary>A writable folder (created when asked for): EngineHost.PersistentDataPath.</summary>
         public static string persistentDataPath

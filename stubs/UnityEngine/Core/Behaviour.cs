@@ -18,10 +18,5 @@ namespace UnityEngine
                 if ((object)mb != null) Engine.UpdateEnabledState(mb);
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return enabledValue && (object)gameObjectValue != null && gameObjectValue.activeInHierarchy; }
-        }
     }
 }

@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         static readonly Assembly engineAssembly = typeof(Object).Assembly;
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, bool setPose, Vector3 position, Quaternion rotation)
+        internal static Object Instantiate(Object original, bool setPose, Vector3 position, Quaternion rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject rootOriginal = original as GameObject;
@@ -42,18 +42,8 @@ namespace UnityEngine
             root.name = rootOriginal.name + "(Clone)";
 
             Transform rt = root.transformComponent;
-            if ((object)parent != null) rt.SetParentRaw(parent);
-            if (setPose)
-            {
-                rt.position = position;
-                rt.rotation = rotation;
-            }
-            else if ((object)parent == null || worldPositionStays)
-            {
-                rt.position = ot.position;
-                rt.rotation = ot.rotation;
-            }
-            root.keepOnLoad = (object)parent != null && parent.root.gameObject.keepOnLoad;
+            rt.position = setPose ? position : ot.position;
+            rt.rotation = setPose ? rotation : ot.rotation;
 
             Engine.ActivateTree(root);
             return map.TryGetValue(original, out Object result) ? result : root;
@@ -64,7 +54,6 @@ namespace UnityEngine
             GameObject copy = new GameObject(original.name);
             copy.activeSelfValue = original.activeSelfValue;
             copy.tag = original.tag;
-            copy.layer = original.layer;
             map[original] = copy;
 
             Transform ot = original.transformComponent;
@@ -74,9 +63,6 @@ namespace UnityEngine
             {
                 RectTransform r = new RectTransform();
                 t.ReplaceWith(r);
-                r.anchorMinValue = ort.anchorMinValue;
-                r.anchorMaxValue = ort.anchorMaxValue;
-                r.pivotValue = ort.pivotValue;
                 r.sizeDeltaValue = ort.sizeDeltaValue;
                 t = r;
             }

@@ -23,21 +23,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
-        public Component GetComponent(string type) { return gameObjectValue.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return gameObjectValue.GetComponents(type); }
         public T GetComponentInChildren<T>() { return gameObjectValue.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectValue.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type) { return gameObjectValue.GetComponentInChildren(type, false); }
         public T[] GetComponentsInChildren<T>() { return gameObjectValue.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectValue.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObjectValue.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>() { return gameObjectValue.GetComponentsInParent<T>(false); }
-        public T[] GetComponentsInParent<T>(bool includeInactive) { return gameObjectValue.GetComponentsInParent<T>(includeInactive); }
-
-        public void SendMessage(string methodName) { gameObjectValue.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObjectValue.SendMessage(methodName, value); }
-        public void BroadcastMessage(string methodName) { gameObjectValue.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { gameObjectValue.BroadcastMessage(methodName, parameter); }
     }
 }

@@ -8,13 +8,8 @@ namespace UnityEngine
         static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 
         public static void Log(object message) { Console.Out.WriteLine(Text(message)); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Console.Error.WriteLine(Text(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.Error.WriteLine(Text(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
     }
 }

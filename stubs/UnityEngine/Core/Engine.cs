@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     internal static class Engine
     {
-        internal enum Wait { NextFrame, Seconds, FixedUpdate, EndOfFrame, Coroutine, Operation }
+        internal enum Wait { NextFrame, Seconds, FixedUpdate, EndOfFrame, Coroutine }
 
         sealed class InvokeEntry
         {
@@ -21,25 +21,12 @@ namespace UnityEngine
             public bool cancelled;
         }
 
-        sealed class DestroyEntry
-        {
-            public Object target;
-            public double due;
-        }
-
-        internal sealed class SceneRequest
-        {
-            public string name;
-            public LoadSceneMode mode;
-            public AsyncOperation operation;
-        }
-
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
-        static readonly List<DestroyEntry> destroys = new List<DestroyEntry>();
-        internal static readonly List<SceneRequest> sceneRequests = new List<SceneRequest>();
+        static readonly List<Object> destroys = new List<Object>();
+        internal static readonly List<string> sceneRequests = new List<string>();
         static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
 
         static int phase;
@@ -57,12 +44,6 @@ namespace UnityEngine
         }
 
         static bool Live(Object o) { return (object)o != null && !o.destroyed; }
-
-        internal static IEnumerable<GameObject> LiveObjects()
-        {
-            foreach (GameObject go in objects.ToArray())
-                if (!go.destroyed) yield return go;
-        }
 
         internal static IEnumerable<Object> FindObjects(Type type, bool firstOnly)
         {
@@ -120,13 +101,13 @@ namespace UnityEngine
             return null;
         }
 
-        internal static void SendMessage(GameObject go, string name, object value, bool hasArg)
+        internal static void SendMessage(GameObject go, string name, object value)
         {
             foreach (Component c in go.components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (!Live(mb)) continue;
-                MethodInfo m = FindMethod(mb.GetType(), name, hasArg ? -1 : 0);
+                MethodInfo m = FindMethod(mb.GetType(), name, -1);
                 if (m == null) continue;
                 Call(mb, name, m.GetParameters().Length == 1 ? new object[] { value } : null);
             }
@@ -209,10 +190,7 @@ namespace UnityEngine
         #endregion
 
         #region Destroy
-        internal static void ScheduleDestroy(Object obj, float t)
-        {
-            destroys.Add(new DestroyEntry { target = obj, due = Time.timeValue + Math.Max(0f, t) });
-        }
+        internal static void ScheduleDestroy(Object obj) { destroys.Add(obj); }
 
         internal static void DestroyNow(Object obj)
         {
@@ -285,13 +263,13 @@ namespace UnityEngine
             MonoBehaviour mb = c as MonoBehaviour;
             if ((object)mb == null) return;
             StopAllCoroutines(mb);
-            CancelInvoke(mb, null);
+            CancelInvoke(mb);
             behaviours.Remove(mb);
         }
         #endregion
 
         #region Coroutines
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (!Live(owner) || !owner.gameObjectValue.activeInHierarchy)
@@ -299,7 +277,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            Coroutine co = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(co);
             Step(co);
             return co;
@@ -331,7 +309,6 @@ namespace UnityEngine
             co.yieldFrame = Time.frameCountValue;
             co.yieldPhase = phase;
             co.waitingOn = null;
-            co.waitingOp = null;
             if (y is WaitForSeconds)
             {
                 co.wait = Wait.Seconds;
@@ -347,12 +324,7 @@ namespace UnityEngine
             else if (y is IEnumerator)
             {
                 co.wait = Wait.Coroutine;
-                co.waitingOn = StartCoroutine(co.owner, (IEnumerator)y, null);
-            }
-            else if (y is AsyncOperation)
-            {
-                co.wait = Wait.Operation;
-                co.waitingOp = (AsyncOperation)y;
+                co.waitingOn = StartCoroutine(co.owner, (IEnumerator)y);
             }
             else co.wait = Wait.NextFrame;
         }
@@ -381,9 +353,6 @@ namespace UnityEngine
                     case Wait.Coroutine:
                         ready = kind == Wait.NextFrame && (co.waitingOn == null || co.waitingOn.finished);
                         break;
-                    case Wait.Operation:
-                        ready = kind == Wait.NextFrame && co.waitingOp.done;
-                        break;
                     default:
                         ready = co.wait == kind;
                         break;
@@ -392,12 +361,12 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine coroutine, string methodName)
+        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine coroutine)
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
                 if ((object)co.owner != owner) continue;
-                if ((routine != null && co.routine == routine) || (coroutine != null && co == coroutine) || (methodName != null && co.methodName == methodName))
+                if ((routine != null && co.routine == routine) || (coroutine != null && co == coroutine))
                     Finish(co);
             }
         }
@@ -415,23 +384,16 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { owner = owner, methodName = methodName, due = Time.timeValue + time, rate = rate });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
             foreach (InvokeEntry e in invokes.ToArray())
             {
-                if ((object)e.owner == owner && (methodName == null || e.methodName == methodName))
+                if ((object)e.owner == owner)
                 {
                     e.cancelled = true;
                     invokes.Remove(e);
                 }
             }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            foreach (InvokeEntry e in invokes)
-                if ((object)e.owner == owner && (methodName == null || e.methodName == methodName)) return true;
-            return false;
         }
 
         static void RunInvokes()
@@ -490,7 +452,7 @@ namespace UnityEngine
                     if (!Live(mb) || mb.started || !mb.awoken || !mb.enabledValue || !mb.gameObjectValue.activeInHierarchy) continue;
                     mb.started = true;
                     IEnumerator routine = Call(mb, "Start", null) as IEnumerator;
-                    if (routine != null && Live(mb) && mb.gameObjectValue.activeInHierarchy) StartCoroutine(mb, routine, "Start");
+                    if (routine != null && Live(mb) && mb.gameObjectValue.activeInHierarchy) StartCoroutine(mb, routine);
                 }
 
                 // FixedUpdate: as many fixed steps as the scaled frame time holds
@@ -532,41 +494,31 @@ namespace UnityEngine
 
         static void RunDestroys()
         {
-            for (int round = 0; round < 10; round++)
+            for (int round = 0; round < 10 && destroys.Count > 0; round++)
             {
-                bool any = false;
-                foreach (DestroyEntry e in destroys.ToArray())
-                {
-                    if (Time.timeValue < e.due) continue;
-                    destroys.Remove(e);
-                    any = true;
-                    DestroyNow(e.target);
-                }
-                if (!any) break;
+                Object[] due = destroys.ToArray();
+                destroys.Clear();
+                foreach (Object o in due) DestroyNow(o);
             }
         }
 
         /// <summary>
-        /// Single loads destroy every object not kept by DontDestroyOnLoad and make the scene active;
+        /// A load destroys every object not kept by DontDestroyOnLoad and makes the scene active;
         /// survivors get OnLevelWasLoaded, then sceneLoaded is raised.
         /// </summary>
         static void LoadScenes()
         {
-            SceneRequest[] requests = sceneRequests.ToArray();
+            string[] requests = sceneRequests.ToArray();
             sceneRequests.Clear();
-            foreach (SceneRequest r in requests)
+            foreach (string name in requests)
             {
-                Scene scene = SceneManager.Register(r.name);
-                if (r.mode == LoadSceneMode.Single)
-                {
-                    foreach (GameObject go in objects.ToArray())
-                        if (Live(go) && (object)go.transformComponent.parentTransform == null && !go.keepOnLoad) DestroyNow(go);
-                    SceneManager.activeScene = scene;
-                    Time.LevelLoaded();
-                }
-                r.operation.done = true;
-                SendToAll("OnLevelWasLoaded", new object[] { scene.buildIndex });
-                SceneManager.RaiseSceneLoaded(scene, r.mode);
+                Scene scene = SceneManager.Register(name);
+                foreach (GameObject go in objects.ToArray())
+                    if (Live(go) && (object)go.transformComponent.parentTransform == null && !go.keepOnLoad) DestroyNow(go);
+                SceneManager.activeScene = scene;
+                Time.LevelLoaded();
+                SendToAll("OnLevelWasLoaded", new object[] { scene.index });
+                SceneManager.RaiseSceneLoaded(scene);
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's API: UnityEngine.GameObject (components, active state, tags, finding).
+// Stand-in for the Unity engine's API: UnityEngine.GameObject (components, active state, tags).
 using System;
 using System.Collections.Generic;
 
@@ -39,8 +39,6 @@ namespace UnityEngine
             get { return tagValue; }
             set { tagValue = string.IsNullOrEmpty(value) ? "Untagged" : value; }
         }
-
-        public int layer { get; set; }
 
         public bool CompareTag(string tag) { return tagValue == tag; }
 
@@ -88,9 +86,8 @@ namespace UnityEngine
             }
             foreach (object a in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                RequireComponent req = (RequireComponent)a;
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                Type t = ((RequireComponent)a).m_Type0;
+                if (t != null && GetComponent(t) == null) AddComponent(t);
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);
             AttachRaw(c);
@@ -110,42 +107,11 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components) if (c.GetType().Name == type) return c;
-            return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in components) if (c is T) list.Add((T)(object)c);
-            return list.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in components) if (type.IsInstanceOfType(c)) list.Add(c);
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             List<T> list = new List<T>();
             CollectInChildren(this, includeInactive, list, true);
             return list.Count > 0 ? list[0] : default(T);
-        }
-
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            foreach (Component c in GetComponentsInChildren<Component>(includeInactive))
-                if (type.IsInstanceOfType(c)) return c;
-            return null;
         }
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -183,78 +149,11 @@ namespace UnityEngine
             }
             return default(T);
         }
-
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = transformComponent; (object)t != null; t = t.parentTransform)
-                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
         #endregion
 
         #region Messages
         /// <summary>Calls the method of that name on every MonoBehaviour of this object.</summary>
-        public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false); }
-        public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, true); }
-
-        /// <summary>Calls the method of that name on every MonoBehaviour of this object and its children.</summary>
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, false); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, true); }
-
-        void BroadcastMessage(string methodName, object parameter, bool hasArg)
-        {
-            if (!activeInHierarchy) return;
-            Engine.SendMessage(this, methodName, parameter, hasArg);
-            foreach (Transform child in transformComponent.children.ToArray())
-                child.gameObject.BroadcastMessage(methodName, parameter, hasArg);
-        }
-        #endregion
-
-        #region Find
-        /// <summary>An active game object by name, or by path ("a/b", "/root/child").</summary>
-        public static GameObject Find(string name)
-        {
-            if (name == null) return null;
-            if (name.Contains("/"))
-            {
-                bool rooted = name.StartsWith("/");
-                string path = name.TrimStart('/');
-                int slash = path.IndexOf('/');
-                string first = slash < 0 ? path : path.Substring(0, slash);
-                string rest = slash < 0 ? null : path.Substring(slash + 1);
-                foreach (GameObject go in Engine.LiveObjects())
-                {
-                    if (go.name != first || !go.activeInHierarchy) continue;
-                    if (rooted && (object)go.transformComponent.parentTransform != null) continue;
-                    Transform found = rest == null ? go.transformComponent : go.transformComponent.Find(rest);
-                    if ((object)found != null && found.gameObject.activeInHierarchy) return found.gameObject;
-                }
-                return null;
-            }
-            foreach (GameObject go in Engine.LiveObjects())
-                if (go.name == name && go.activeInHierarchy) return go;
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.LiveObjects())
-                if (go.tagValue == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Engine.LiveObjects())
-                if (go.tagValue == tag && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
-        }
+        public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value); }
         #endregion
     }
 }

@@ -11,19 +11,17 @@ namespace UnityEngine
     public static class JsonUtility
     {
         /// <summary>Null for a null or empty string; ArgumentException when the text is not a JSON object.</summary>
-        public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
-
-        public static object FromJson(string json, Type type)
+        public static T FromJson<T>(string json)
         {
-            if (string.IsNullOrEmpty(json)) return null;
+            if (string.IsNullOrEmpty(json)) return default(T);
             try
             {
                 using (JsonDocument doc = JsonDocument.Parse(json))
                 {
                     if (doc.RootElement.ValueKind != JsonValueKind.Object) throw new ArgumentException("JSON must represent an object type.");
-                    object result = Activator.CreateInstance(type, true);
+                    object result = Activator.CreateInstance(typeof(T), true);
                     Fill(result, doc.RootElement);
-                    return result;
+                    return (T)result;
                 }
             }
             catch (JsonException e)

@@ -11,29 +11,11 @@ namespace UnityEngine
         [NonSerialized] internal bool started;
         [NonSerialized] internal bool enableCalled;
 
-        public static void print(object message) { Debug.Log(message); }
-
         #region Coroutines
-        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            System.Reflection.MethodInfo m = Engine.FindMethod(GetType(), methodName, value != null ? 1 : -1);
-            if (m == null)
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            object[] args = m.GetParameters().Length == 1 ? new object[] { value } : null;
-            IEnumerator routine = m.Invoke(this, args) as IEnumerator;
-            return Engine.StartCoroutine(this, routine, methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine, null, null); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, null, routine, null); }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, null, null, methodName); }
+        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine, null); }
+        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, null, routine); }
         public void StopAllCoroutines() { Engine.StopAllCoroutines(this); }
         #endregion
 
@@ -51,10 +33,7 @@ namespace UnityEngine
             Engine.AddInvoke(this, methodName, time, repeatRate);
         }
 
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+        public void CancelInvoke() { Engine.CancelInvoke(this); }
         #endregion
     }
 }

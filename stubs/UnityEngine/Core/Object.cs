@@ -21,8 +21,6 @@ namespace UnityEngine
         internal virtual string GetName() { return objectName; }
         internal virtual void SetName(string value) { objectName = value; }
 
-        public int GetInstanceID() { return instanceId; }
-
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public override int GetHashCode() { return instanceId; }
@@ -49,19 +47,10 @@ namespace UnityEngine
         public static implicit operator bool(Object exists) { return Alive(exists); }
 
         #region Destroy
-        /// <summary>Takes effect at the end of the frame, or t scaled seconds later.</summary>
-        public static void Destroy(Object obj, float t)
+        /// <summary>Takes effect at the end of the frame.</summary>
+        public static void Destroy(Object obj)
         {
-            if (!Alive(obj)) return;
-            Engine.ScheduleDestroy(obj, t);
-        }
-
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!Alive(obj)) return;
-            Engine.DestroyNow(obj);
+            if (Alive(obj)) Engine.ScheduleDestroy(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -74,73 +63,23 @@ namespace UnityEngine
         #endregion
 
         #region Instantiate
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Cloner.Instantiate(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Instantiate(original, null, true, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, true, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Instantiate((Object)original);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
+            return (T)Cloner.Instantiate(original, false, Vector3.zero, Quaternion.identity);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
+            return (T)Cloner.Instantiate(original, true, position, rotation);
         }
         #endregion
 
         #region Find
         /// <summary>The first live object of the type on an active game object.</summary>
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (Object o in Engine.FindObjects(type, true)) return o;
-            return null;
-        }
-
         public static T FindObjectOfType<T>() where T : Object
         {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(Engine.FindObjects(type, false)).ToArray();
+            foreach (Object o in Engine.FindObjects(typeof(T), true)) return (T)o;
+            return null;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

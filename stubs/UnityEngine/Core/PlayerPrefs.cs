@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine's API: UnityEngine.PlayerPrefs (a JSON file under Application.persistentDataPath).
-using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -10,7 +8,7 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        // key -> [kind ("int", "float", "string"), value]
+        // key -> [kind, value]; the game keeps only strings (kind "string")
         static Dictionary<string, string[]> prefs;
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping, WriteIndented = true };
 
@@ -31,51 +29,20 @@ namespace UnityEngine
             }
         }
 
-        static void Set(string key, string kind, string value)
+        public static void SetString(string key, string value)
         {
-            Prefs[key] = new[] { kind, value };
+            Prefs[key] = new[] { "string", value ?? string.Empty };
             Save();
         }
 
-        static string Get(string key, string kind)
+        public static string GetString(string key) { return GetString(key, string.Empty); }
+        public static string GetString(string key, string defaultValue)
         {
             string[] entry;
-            return Prefs.TryGetValue(key, out entry) && entry[0] == kind ? entry[1] : null;
-        }
-
-        public static void SetString(string key, string value) { Set(key, "string", value ?? string.Empty); }
-        public static void SetInt(string key, int value) { Set(key, "int", value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, "float", value.ToString("R", CultureInfo.InvariantCulture)); }
-
-        public static string GetString(string key) { return GetString(key, string.Empty); }
-        public static string GetString(string key, string defaultValue) { return Get(key, "string") ?? defaultValue; }
-
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue)
-        {
-            string v = Get(key, "int");
-            return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture);
-        }
-
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            string v = Get(key, "float");
-            return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
+            return Prefs.TryGetValue(key, out entry) && entry[0] == "string" ? entry[1] : defaultValue;
         }
 
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            if (Prefs.Remove(key)) Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Prefs.Clear();
-            Save();
-        }
 
         public static void Save()
         {

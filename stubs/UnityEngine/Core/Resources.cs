@@ -27,12 +27,7 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Nothing to unload: the operation is done at once.</summary>
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.done = true;
-            return op;
-        }
+        /// <summary>Nothing to unload.</summary>
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 }

@@ -6,21 +6,19 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single = 0,
-        Additive = 1
+        Single = 0
     }
 
     public struct Scene
     {
         readonly string sceneName;
-        readonly int index;
+
+        /// <summary>The build index (sent with OnLevelWasLoaded): given in the order the names are first loaded, from 0; -1 for the unnamed start scene.</summary>
+        internal readonly int index;
 
         internal Scene(string name, int buildIndex) { sceneName = name; index = buildIndex; }
 
         public string name { get { return sceneName; } }
-
-        /// <summary>Given in the order the names are first loaded, from 0; -1 for the unnamed start scene.</summary>
-        public int buildIndex { get { return index; } }
     }
 
     public static class SceneManager
@@ -33,33 +31,16 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return activeScene; }
 
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Request(sceneName, mode); }
-
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
-
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Request(NameOf(sceneBuildIndex), mode); }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Request(sceneName, mode); }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Request(NameOf(sceneBuildIndex), LoadSceneMode.Single); }
-
-        static string NameOf(int index)
+        public static void LoadScene(string sceneName)
         {
-            if (index < 0 || index >= sceneNames.Count)
-                throw new ArgumentException("Scene with build index " + index + " couldn't be loaded: no scene of that index has been loaded by name yet.");
-            return sceneNames[index];
+            if (string.IsNullOrEmpty(sceneName)) throw new ArgumentException("Scene name is empty");
+            Engine.sceneRequests.Add(sceneName);
         }
 
-        static AsyncOperation Request(string name, LoadSceneMode mode)
+        public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            if (string.IsNullOrEmpty(name)) throw new ArgumentException("Scene name is empty");
-            AsyncOperation op = new AsyncOperation();
-            Engine.sceneRequests.Add(new Engine.SceneRequest { name = name, mode = mode, operation = op });
-            return op;
+            LoadScene(sceneName);
+            return new AsyncOperation();
         }
 
         internal static Scene Register(string name)
@@ -73,13 +54,13 @@ namespace UnityEngine.SceneManagement
             return new Scene(name, index);
         }
 
-        internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode)
+        internal static void RaiseSceneLoaded(Scene scene)
         {
             Action<Scene, LoadSceneMode> handler = sceneLoaded;
             if (handler == null) return;
             foreach (Action<Scene, LoadSceneMode> h in handler.GetInvocationList())
             {
-                try { h(scene, mode); }
+                try { h(scene, LoadSceneMode.Single); }
                 catch (Exception e) { Debug.LogException(e); }
             }
         }

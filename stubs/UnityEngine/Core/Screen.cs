@@ -3,12 +3,10 @@ namespace UnityEngine
 {
     public enum ScreenOrientation
     {
-        Unknown = 0,
         Portrait = 1,
         PortraitUpsideDown = 2,
         LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
+        LandscapeRight = 4
     }
 
     public static class SleepTimeout

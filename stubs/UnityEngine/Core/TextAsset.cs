@@ -8,11 +8,7 @@ namespace UnityEngine
     {
         readonly byte[] data;
 
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? string.Empty); }
-
         internal TextAsset(byte[] bytes) { data = bytes; }
-
-        public byte[] bytes { get { return (byte[])data.Clone(); } }
 
         /// <summary>The bytes read as UTF-8 (a byte order mark is skipped).</summary>
         public string text

@@ -39,15 +39,8 @@ namespace UnityEngine
         public static float time { get { return (float)timeValue; } }
         public static float timeSinceLevelLoad { get { return (float)(timeValue - levelLoadTime); } }
         public static float unscaledDeltaTime { get { return frameCountValue == 0 ? 0f : Step; } }
-        public static float unscaledTime { get { return (float)unscaledTimeValue; } }
         public static float realtimeSinceStartup { get { return (float)unscaledTimeValue; } }
         public static int frameCount { get { return frameCountValue; } }
-
-        public static float fixedDeltaTime
-        {
-            get { return fixedDeltaTimeValue; }
-            set { fixedDeltaTimeValue = value > 0.0001f ? value : 0.0001f; }
-        }
 
         public static float timeScale
         {

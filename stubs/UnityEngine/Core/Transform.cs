@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine's API: UnityEngine.Transform (the object tree; world values composed through the parents).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -85,8 +84,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
-
         public Transform GetChild(int index) { return children[index]; }
 
         /// <summary>A child by name, or a descendant by path "a/b"; inactive ones included.</summary>
@@ -106,15 +103,6 @@ namespace UnityEngine
             return t;
         }
 
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; (object)t != null; t = t.parentTransform)
-                if ((object)t == (object)p) return true;
-            return false;
-        }
-
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
@@ -125,16 +113,6 @@ namespace UnityEngine
             List<Transform> list = parentTransform.children;
             list.Remove(this);
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-        }
-
-        public int GetSiblingIndex()
-        {
-            return (object)parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in children.ToArray()) c.SetParent(null, true);
         }
         #endregion
 
@@ -197,11 +175,6 @@ namespace UnityEngine
         public Vector3 up
         {
             get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
         }
 
         /// <summary>Local point to world point through every parent (scale, rotate, move).</summary>

@@ -1,19 +1,13 @@
-// Stand-in for the Unity engine's API: what coroutines yield (Coroutine, WaitForSeconds, WaitForFixedUpdate, ..., AsyncOperation).
-using System;
+// Stand-in for the Unity engine's API: what coroutines yield (Coroutine, WaitForSeconds, WaitForFixedUpdate, WaitForEndOfFrame) and AsyncOperation.
 using System.Collections;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
     /// <summary>A running coroutine; yield it to wait until it has finished.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal bool finished;
 
         // what it waits for (set each time it yields)
@@ -22,13 +16,12 @@ namespace UnityEngine
         internal int yieldPhase;
         internal double resumeTime;
         internal Coroutine waitingOn;
-        internal AsyncOperation waitingOp;
 
         internal Coroutine() { }
     }
 
     /// <summary>Waits the given number of scaled seconds.</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
 
@@ -36,23 +29,18 @@ namespace UnityEngine
     }
 
     /// <summary>Waits until after the next FixedUpdate.</summary>
-    public sealed class WaitForFixedUpdate : YieldInstruction
+    public sealed class WaitForFixedUpdate
     {
     }
 
     /// <summary>Waits until the end of the frame, after LateUpdate.</summary>
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
-    /// <summary>A background operation (scene loads, unloading); yield it to wait until it is done.</summary>
-    public class AsyncOperation : YieldInstruction
+    /// <summary>What a scene load or an unload returns (the game waits on none).</summary>
+    public class AsyncOperation
     {
-        internal bool done;
-
         internal AsyncOperation() { }
-
-        public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
     }
 }

@@ -6,8 +6,6 @@ namespace UnityEngine
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; }
         public bool isKinematic { get; set; }
-        public float mass { get; set; } = 1f;
-        public float inertia { get; set; } = 1f;
 
         public Vector2 position
         {
@@ -15,19 +13,19 @@ namespace UnityEngine
             set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
         }
 
-        // As one fixed physics step of the engine would: velocity changes by force / mass times the step;
-        // a kinematic body takes no force.
+        // As one fixed physics step of the engine would: velocity changes by force / mass (1, the default) times the
+        // step; a kinematic body takes no force.
         public void AddForce(Vector2 force)
         {
             if (isKinematic) return;
-            velocity = velocity + force * (Time.fixedDeltaTime / mass);
+            velocity = velocity + force * Time.fixedDeltaTimeValue;
         }
 
-        // Angular velocity is in degrees per second, as in the engine.
+        // Angular velocity is in degrees per second, as in the engine; the inertia is 1.
         public void AddTorque(float torque)
         {
             if (isKinematic) return;
-            angularVelocity += torque / inertia * Time.fixedDeltaTime * Mathf.Rad2Deg;
+            angularVelocity += torque * Time.fixedDeltaTimeValue * Mathf.Rad2Deg;
         }
     }
 }

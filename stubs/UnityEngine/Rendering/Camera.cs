@@ -1,9 +1,10 @@
-// Stand-in for the Unity engine's API: Camera (holds its settings; converts viewport points with plain orthographic maths, renders nothing).
+// Stand-in for the Unity engine's API: Camera (converts viewport points with plain orthographic maths at the default size, renders nothing).
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float orthographicSize { get; set; } = 5f;
+        // Half the view's height in world units (the engine's default orthographic size).
+        private const float orthographicSize = 5f;
 
         // The first enabled camera on an active object tagged "MainCamera".
         public static Camera main
@@ -16,7 +17,7 @@ namespace UnityEngine
             }
         }
 
-        public float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
+        private static float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
 
         // Viewport (0..1 across the view, z = distance in front of the camera) to world.
         public Vector3 ViewportToWorldPoint(Vector3 position)

@@ -3,27 +3,7 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        private Material m_SharedMaterial;
-        private bool m_MaterialInstanced;
-
         public bool enabled { get; set; } = true;
-
-        // As in the engine, reading material gives this renderer its own copy of the shared one.
-        public Material material
-        {
-            get
-            {
-                if (!m_MaterialInstanced && m_SharedMaterial != null)
-                {
-                    m_SharedMaterial = new Material(m_SharedMaterial);
-                    m_MaterialInstanced = true;
-                }
-                return m_SharedMaterial;
-            }
-            set { m_SharedMaterial = value; m_MaterialInstanced = true; }
-        }
-
-        public Material sharedMaterial { get { return m_SharedMaterial; } set { m_SharedMaterial = value; m_MaterialInstanced = false; } }
     }
 
     public class SpriteRenderer : Renderer
@@ -42,7 +22,5 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        // No trail is recorded, so there is nothing to clear.
-        public void Clear() { }
     }
 }

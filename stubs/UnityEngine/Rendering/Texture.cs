@@ -1,21 +1,18 @@
-// Stand-in for the Unity engine's API: Texture and Texture2D (hold their size, pixels and loaded image bytes; nothing is drawn).
+// Stand-in for the Unity engine's API: Texture2D (holds its size, pixels and loaded image bytes; nothing is drawn).
 using System.IO;
 using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; protected set; }
-        public virtual int height { get; protected set; }
-    }
-
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         private Color32[] pixels;
         private byte[] imageBytes;
+
+        public int width { get; private set; }
+        public int height { get; private set; }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's API: UnityEngine.UI.Graphic and MaskableGraphic (hold their values, draw nothing).
+// Stand-in for the Unity engine's API: UnityEngine.UI.Graphic (holds its values, draws nothing).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -12,6 +12,4 @@ namespace UnityEngine.UI
         public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
-
-    public abstract class MaskableGraphic : Graphic { }
 }

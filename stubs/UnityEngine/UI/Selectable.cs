@@ -10,7 +10,5 @@ namespace UnityEngine.UI
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
         public Graphic targetGraphic { get; set; }
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
-
-        public virtual bool IsInteractable() { return m_Interactable; }
     }
 }

@@ -1,11 +1,10 @@
-// Stand-in for the Unity engine's API: UnityEngine.UI.Text (holds its text and settings, draws nothing).
+// Stand-in for the Unity engine's API: UnityEngine.UI.Text (holds its text, draws nothing).
 namespace UnityEngine.UI
 {
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         private string m_Text = string.Empty;
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
-        public int fontSize { get; set; } = 14;
     }
 }

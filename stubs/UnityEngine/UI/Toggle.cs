@@ -1,10 +1,9 @@
-// Stand-in for the Unity engine's API: UnityEngine.UI.Toggle; changing isOn (or a click) calls onValueChanged.
+// Stand-in for the Unity engine's API: UnityEngine.UI.Toggle; changing isOn calls onValueChanged.
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         public class ToggleEvent : UnityEvent<bool> { }
 
@@ -21,13 +20,6 @@ namespace UnityEngine.UI
                 m_IsOn = value;
                 onValueChanged.Invoke(m_IsOn);
             }
-        }
-
-        // As in the engine, only a left click on an active, interactable toggle flips it.
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable()) return;
-            isOn = !isOn;
         }
     }
 }

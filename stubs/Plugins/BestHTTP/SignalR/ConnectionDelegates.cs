@@ -6,8 +6,4 @@ namespace BestHTTP.SignalR
     public delegate void OnClosedDelegate(Connection connection);
 
     public delegate void OnErrorDelegate(Connection connection, string error);
-
-    public delegate void OnStateChanged(Connection connection, ConnectionStates oldState, ConnectionStates newState);
-
-    public delegate void OnNonHubMessageDelegate(Connection connection, object data);
 }

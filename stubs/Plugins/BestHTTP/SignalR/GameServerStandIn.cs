@@ -40,9 +40,6 @@ namespace BestHTTP.SignalR
             Connection = connection;
         }
 
-        /// <summary>Raised on the calling thread for each recorded call, so a run can answer it (with Send).</summary>
-        public event Action<HubCall> OnCall;
-
         public Connection Connection { get; private set; }
 
         /// <summary>A copy of every call received so far, oldest first.</summary>
@@ -83,7 +80,7 @@ namespace BestHTTP.SignalR
             {
                 return false;
             }
-            MethodCallMessage message = new MethodCallMessage(hub.Name, methodName, args ?? new object[0]);
+            MethodCallMessage message = new MethodCallMessage(methodName, args ?? new object[0]);
             EngineHost.Post(() =>
             {
                 if (Connection.State == ConnectionStates.Connected)
@@ -106,10 +103,6 @@ namespace BestHTTP.SignalR
             lock (calls)
             {
                 calls.Add(call);
-            }
-            if (OnCall != null)
-            {
-                OnCall(call);
             }
         }
     }

@@ -11,14 +11,9 @@ namespace BestHTTP.SignalR.Hubs
     {
         private readonly Dictionary<string, OnMethodCallCallbackDelegate> callbacks = new Dictionary<string, OnMethodCallCallbackDelegate>();
 
-        public Hub(string name) : this(name, null)
-        {
-        }
-
-        public Hub(string name, Connection connection)
+        public Hub(string name)
         {
             Name = name;
-            Connection = connection;
         }
 
         public string Name { get; private set; }
@@ -28,11 +23,6 @@ namespace BestHTTP.SignalR.Hubs
         public void On(string method, OnMethodCallCallbackDelegate callback)
         {
             callbacks[method] = callback;
-        }
-
-        public void Off(string method)
-        {
-            callbacks.Remove(method);
         }
 
         /// <summary>Calls the server method; false (nothing sent) unless the connection is Connected.</summary>

@@ -3,15 +3,11 @@ namespace BestHTTP.SignalR.Messages
 {
     public sealed class MethodCallMessage
     {
-        public MethodCallMessage(string hub, string method, object[] arguments)
+        public MethodCallMessage(string method, object[] arguments)
         {
-            Hub = hub;
             Method = method;
             Arguments = arguments;
         }
-
-        /// <summary>The name of the hub the call is for.</summary>
-        public string Hub { get; private set; }
 
         public string Method { get; private set; }
 

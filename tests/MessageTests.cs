@@ -280,6 +280,7 @@ public class MessageTests : MenuServerTest
     [Fact]
     public void APlayersChatLineGoesToTheServerAndALineFromTheServerShowsWithItsSideAndTime()
     {
+        TimeUtils.Setup((int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds());
         ChatScreen();
         chat.chatInput.text = "  hello  ";
         chat.SendChatOnClick();

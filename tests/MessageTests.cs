@@ -252,7 +252,8 @@ public class MessageTests : MenuServerTest
     {
         Online("MainMenu");
         DataLoader.LoadData();
-        ProfileManager.userProfile = new UserProfile();
+        ProfileManager.userProfile = null;
+        ProfileManager.Init("message-test", "pw");
         ProfileManager.userProfile.userName.Set("Me");
         GameManager.Instance.signalR.dataCache.SOLDIER = new SOLDIER { commando_exp = 12000 };
         CharacterSelector.selectedSoldierClass = SoldierClass.COMMANDO;
@@ -383,7 +384,8 @@ public class MessageTests : MenuServerTest
     {
         Online("Map");
         GameManager.playMode = PlayMode.ONLINE;
-        ProfileManager.userProfile = new UserProfile();
+        ProfileManager.userProfile = null;
+        ProfileManager.Init("message-test", "pw");
         GameManager.Instance.signalR.dataCache.PLAYER = new PLAYER { player_name = "Me" };
         RoomHub.cachedWaitingRoom = new WaitingRoom { name = "room1" };
         var words = InScene<MapLanguageMapping>(m => { Fill(m); m.gotItlabel = new Text[0]; });

@@ -399,12 +399,13 @@ public class RewardEventTests : RewardScreenTest
         Assert.True(ftp.gameObject.activeSelf);
         Assert.Equal("Purchase", ftp.purchaseButtonText.text);
         Assert.True(ftp.countDownTimePanel.activeSelf);
-        Assert.Equal("1d 23:00:00", ftp.countDownTimeText.text);
+        // The account's age comes from the wall clock, which may tick while the test runs.
         int created = GameManager.Instance.timeFromPlayerCreated;
         Assert.InRange(created, Day + 3600, Day + 3602);
+        Assert.Equal(TimeUtils.FormatTime(3 * Day - created), ftp.countDownTimeText.text);
 
         EngineHost.Run(61);
-        Assert.Equal(TimeUtils.FormatTime(2 * Day - 3600 - 1), ftp.countDownTimeText.text);
+        Assert.Equal(TimeUtils.FormatTime(3 * Day - created - 1), ftp.countDownTimeText.text);
         Assert.Equal(created + 1, GameManager.Instance.timeFromPlayerCreated);
 
         ftp.purchaseButton.onClick.Invoke();

@@ -259,7 +259,7 @@ public class RoomMenu : MonoBehaviour
     /// </summary>
     private void CreateRoomCallback(string data)
     {
-        Dictionary<string, string> reply = ReadReply(data);
+        Dictionary<string, string> reply = ServiceResponse.ReadReply(data, noticeDialog);
         if (reply != null)
         {
             RoomHub.currentRoomID = int.Parse(reply["20"]);
@@ -269,32 +269,10 @@ public class RoomMenu : MonoBehaviour
 
     private void JoinRoomCallback(string data)
     {
-        if (ReadReply(data) != null)
+        if (ServiceResponse.ReadReply(data, noticeDialog) != null)
         {
             SceneManager.LoadScene("WaitingRoom");
         }
-    }
-
-    /// <summary>
-    /// The reply when its code is OK; otherwise null, with the error shown.
-    /// </summary>
-    private Dictionary<string, string> ReadReply(string data)
-    {
-        try
-        {
-            Dictionary<string, string> reply = JsonConvert.DeserializeObject<Dictionary<string, string>>(data);
-            if (ServiceResponse.convertToCode(reply["0"]) == ResponseCode.OK)
-            {
-                return reply;
-            }
-            noticeDialog.ShowErrorDialog(reply);
-        }
-        catch (Exception ex)
-        {
-            Debug.Log(ex);
-            noticeDialog.ShowErrorDialog(ResponseCode.BAD_FORMAT_DATA);
-        }
-        return null;
     }
     #endregion
 }

@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using UnityEngine;
+
 /// <summary>
 /// Reads the result codes of server replies and picks their messages.
 /// </summary>
@@ -71,5 +76,27 @@ public class ServiceResponse
             default:
                 return false;
         }
+    }
+
+    /// <summary>
+    /// The reply when its code is OK; otherwise null, with the error shown on the screen's dialog.
+    /// </summary>
+    public static Dictionary<string, string> ReadReply(string data, BaseNoticeDialog dialog)
+    {
+        try
+        {
+            Dictionary<string, string> reply = JsonConvert.DeserializeObject<Dictionary<string, string>>(data);
+            if (convertToCode(reply["0"]) == ResponseCode.OK)
+            {
+                return reply;
+            }
+            dialog.ShowErrorDialog(reply);
+        }
+        catch (Exception ex)
+        {
+            Debug.Log(ex);
+            dialog.ShowErrorDialog(ResponseCode.BAD_FORMAT_DATA);
+        }
+        return null;
     }
 }

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -173,12 +171,12 @@ public class WaitingRoomMenu : MonoBehaviour
 
     private void ChangeTeamCallback(string data)
     {
-        ReadReply(data);
+        ServiceResponse.ReadReply(data, noticeDialog);
     }
 
     private void ReadyGameCallback(string data)
     {
-        ReadReply(data);
+        ServiceResponse.ReadReply(data, noticeDialog);
     }
 
     /// <summary>
@@ -186,7 +184,7 @@ public class WaitingRoomMenu : MonoBehaviour
     /// </summary>
     private void KickPlayerCallback(string data)
     {
-        Dictionary<string, string> reply = ReadReply(data);
+        Dictionary<string, string> reply = ServiceResponse.ReadReply(data, noticeDialog);
         if (reply != null && reply["34"] == MyUserId)
         {
             noticeDialog.ShowDialog(WaitingRoom_Mapping.Instance.dataLanguage.kickedMessage, DialogAction.KICKED_FROM_ROOM);
@@ -195,32 +193,10 @@ public class WaitingRoomMenu : MonoBehaviour
 
     private void StartGameCallback(string data)
     {
-        if (ReadReply(data) != null)
+        if (ServiceResponse.ReadReply(data, noticeDialog) != null)
         {
             StartBattle();
         }
-    }
-
-    /// <summary>
-    /// The reply when its code is OK; otherwise null, with the error shown.
-    /// </summary>
-    private Dictionary<string, string> ReadReply(string data)
-    {
-        try
-        {
-            Dictionary<string, string> reply = JsonConvert.DeserializeObject<Dictionary<string, string>>(data);
-            if (ServiceResponse.convertToCode(reply["0"]) == ResponseCode.OK)
-            {
-                return reply;
-            }
-            noticeDialog.ShowErrorDialog(reply);
-        }
-        catch (Exception ex)
-        {
-            Debug.Log(ex);
-            noticeDialog.ShowErrorDialog(ResponseCode.BAD_FORMAT_DATA);
-        }
-        return null;
     }
     #endregion
 }

@@ -4,5 +4,10 @@
 public enum ViewAdsReward
 {
     DOUBLE_REWARD,
-    TRY_FREE_GUN
+    TRY_FREE_GUN,
+    GOLD,
+    SILVER,
+    GRENADE,
+    SPIN,
+    ENERGY
 }

@@ -5,6 +5,7 @@ using UnityEngine.SceneManagement;
 /// Screen of the Login scene: the log-in. It creates the server link, asks the proxy for a game
 /// server, signs in as guest over HTTP, connects to the game server with the token, and opens the
 /// main menu once the player's data has arrived. A failed sign-in offers a guest log-in again.
+/// The log-in starts by itself with a saved region, otherwise from the region chooser's Play.
 /// </summary>
 public class LoginMenu : MonoBehaviour
 {
@@ -15,6 +16,7 @@ public class LoginMenu : MonoBehaviour
     public static bool isAutoLogin = false;
 
     public LoginDialog loginNoticeDialog;
+    public ChooseRegionMenu chooseRegionMenu;
 
     private static LoginMenu instance;
 
@@ -46,14 +48,43 @@ public class LoginMenu : MonoBehaviour
         }
 
         EventManager.Instance.AddListener(ActionType.CONNECT_PROXY_SUCCESS, ConnectProxySuccessCallback, true);
+        EventManager.Instance.AddListener(ActionType.SERVER_FULL, ServerFullCallback, true);
         EventManager.Instance.AddListener(ActionType.LOGIN, LoginCallback, true);
         EventManager.Instance.AddListener(ActionType.GET_PLAYER_DATA, GetPlayerDataCallback, true);
 
         if (isAutoLogin)
         {
             isAutoLogin = false;
-            GameManager.Instance.signalR.ConnectProxy(GameManager.PRODUCTION_PROXY_URL, ProfileManager.userProfile.userName);
+            StartLogin();
         }
+    }
+
+    /// <summary>
+    /// Starts the log-in through the chosen region's proxy (GameManager.PRODUCTION_PROXY_URL),
+    /// which names the game server.
+    /// </summary>
+    public void StartLogin()
+    {
+        GameManager.Instance.signalR.ConnectProxy(GameManager.PRODUCTION_PROXY_URL, ProfileManager.userProfile.userName);
+    }
+
+    /// <summary>
+    /// Opens the region chooser, whose Play starts the log-in.
+    /// </summary>
+    public void ChooseRegionOnClick()
+    {
+        chooseRegionMenu.gameObject.SetActive(true);
+        MenuSoundManager.Instance.PlayButtonPress();
+    }
+
+    /// <summary>
+    /// Opens the offline map choice, as the training dialog action does.
+    /// </summary>
+    public void TrainingOnClick()
+    {
+        GameManager.playMode = PlayMode.OFFLINE;
+        SceneManager.LoadScene("ChooseMapOffline");
+        MenuSoundManager.Instance.PlayButtonPress();
     }
 
     void OnDestroy()
@@ -87,6 +118,14 @@ public class LoginMenu : MonoBehaviour
     {
         GameManager.Instance.authentication.baseUrl = serverURL;
         LoginGuestWhenError();
+    }
+
+    /// <summary>
+    /// The proxy has no game server slot left (an empty reply).
+    /// </summary>
+    private void ServerFullCallback(string data)
+    {
+        loginNoticeDialog.ShowDialog(DataLoader.responseMessage[ActionType.SERVER_FULL.ToString()], DialogAction.STAY);
     }
 
     private void LoginCallback(string data)

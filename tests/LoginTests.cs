@@ -83,6 +83,8 @@ public class LoginTests : GameTest, IDisposable
     readonly LoopbackServer api = new LoopbackServer();
     readonly SecurityHelper.DataEncryption server = new SecurityHelper.DataEncryption(Password, Salt);
     LoginDialog dialog;
+    LoginMenu menu;
+    ChooseRegionMenu chooser;
 
     public new void Dispose()
     {
@@ -90,7 +92,10 @@ public class LoginTests : GameTest, IDisposable
         base.Dispose();
     }
 
-    /// <summary>The Login scene's objects: the game manager with its settings, the log-in screen and its notice dialog.</summary>
+    /// <summary>
+    /// The Login scene's objects: the game manager with its settings, the log-in screen, its notice dialog and its
+    /// region chooser (closed), whose two regions have the in-process server as proxy; the first is recommended.
+    /// </summary>
     void BuildLoginScene()
     {
         InScene<GameManager>(g => { g.password = Password; g.saltKey = Salt; });
@@ -103,32 +108,42 @@ public class LoginTests : GameTest, IDisposable
             m.closeButton = new GameObject("close");
         });
         dialog = InScene<LoginDialog>(d => d.dialogModule = module);
-        InScene<LoginMenu>(m => m.loginNoticeDialog = dialog);
+        var panel = new GameObject("ChooseRegion");
+        panel.SetActive(false);
+        chooser = panel.AddComponent<ChooseRegionMenu>();
+        chooser.regions = new[] { new Region { name = "Asia", proxyURL = api.Url + "asia/" }, new Region { name = "Europe", proxyURL = api.Url + "europe/" } };
+        chooser.regionToggleList = new[] { new GameObject("asia").AddComponent<Toggle>(), new GameObject("europe").AddComponent<Toggle>() };
+        chooser.regionNameList = new[] { new GameObject("asia name").AddComponent<Text>(), new GameObject("europe name").AddComponent<Text>() };
+        chooser.recommendedMark = new GameObject("recommended").transform;
+        menu = InScene<LoginMenu>(m => { m.loginNoticeDialog = dialog; m.chooseRegionMenu = chooser; });
     }
 
     static SignalRConnector Link => GameManager.Instance.signalR;
 
-    /// <summary>A profile saved by an earlier session with its proxy, so Splash starts the log-in by itself.</summary>
-    void SavedProfile(string userName)
+    /// <summary>A start of the game: Splash loads the profile saved on this device (none at first), then the Login scene.</summary>
+    void ToLoginScene()
     {
         ProfileManager.userProfile = null;
-        ProfileManager.Init("PROFILE_USER", "PROFILE_PASSWORD");
-        ProfileManager.userProfile.userName.Set(userName);
-        ProfileManager.userProfile.proxyURL.Set(api.Url + "proxy/");
-        ProfileManager.SaveAll();
-        ProfileManager.userProfile = null;
-    }
-
-    /// <summary>Splash, then the Login scene, then the proxy naming the loopback server.</summary>
-    void StartLogin(string userName = "guest7")
-    {
-        SavedProfile(userName);
-        LoginMenu.isAutoLogin = false;
         new GameObject("Splash").AddComponent<Splash>();
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Login", 120));
         BuildLoginScene();
+    }
+
+    /// <summary>
+    /// A fresh install: Splash, the Login scene, the chooser's Play on the second region, then the proxy's reply
+    /// naming the loopback server (or an empty one: the servers are full).
+    /// </summary>
+    void StartLogin(bool serverFull = false)
+    {
+        LoginMenu.isAutoLogin = false;
+        ToLoginScene();
+        EngineHost.Frame();
+        menu.ChooseRegionOnClick();
+        Assert.True(chooser.regionToggleList[0].isOn);
+        chooser.RegionOnClick(1);
+        chooser.PlayOnClick();
         Assert.True(EngineHost.RunUntil(() => Link?.proxyConnection?.Server.CallsOf("ProxyHub", "GetConnection").Count == 1, 10));
-        Link.proxyConnection.Server.Send("ProxyHub", "GetConnectionStringCallback", api.Url);
+        Link.proxyConnection.Server.Send("ProxyHub", "GetConnectionStringCallback", serverFull ? "" : api.Url);
     }
 
     string PlayerDataReply(string name, SecurityHelper.DataEncryption sealing = null)
@@ -151,16 +166,17 @@ public class LoginTests : GameTest, IDisposable
         path == "/api/Account/GuestLogin" ? (200, "{\"access_token\":\"token-1\"}") : (404, "");
 
     [Fact]
-    public void GuestLogsInThroughProxyAndServerThenMainMenuLoads()
+    public void GuestLogsInThroughTheChosenRegionThenMainMenuLoadsAndTheNextStartLogsInBySelf()
     {
         api.answer = GuestLogin;
-        StartLogin("guest7");
+        StartLogin();
 
         Assert.True(Until(() => Link.isConnected));
-        // The account API got the guest's name and device, sealed with the game's password.
+        Assert.False(chooser.gameObject.activeSelf);
+        // The account API got the guest's name (none yet) and device, sealed with the game's password.
         string sent = JsonConvert.DeserializeObject<InputModel>(api.Requests[0].Substring(api.Requests[0].IndexOf(' ') + 1)).d;
         var guest = JsonConvert.DeserializeObject<GuestLoginModel>(server.Decrypt(sent));
-        Assert.Equal("guest7", guest.userName);
+        Assert.Equal("", guest.userName);
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, guest.deviceID);
         var gameServer = Link.connection.Server;
         Assert.Equal("token-1", gameServer.CallsOf("RoomHub", "SetUserToken")[0].Arguments[0]);
@@ -173,6 +189,34 @@ public class LoginTests : GameTest, IDisposable
         Assert.Equal("Hero", (string)ProfileManager.userProfile.userName);
         Assert.Equal(SoldierClass.TANK, CharacterSelector.selectedSoldierClass);
         Assert.Equal(4, gameServer.CallsOf("ServicesHub", "GetRank").Count);
+
+        // The next start asks the saved region's proxy by itself, under the saved name; the chooser shows that region.
+        EngineHost.Reset();
+        GameManager.PRODUCTION_PROXY_URL = null;
+        ToLoginScene();
+        Assert.True(EngineHost.RunUntil(() => Link?.proxyConnection?.Server.CallsOf("ProxyHub", "GetConnection").Count == 1, 10));
+        Assert.Equal("Hero", Link.proxyConnection.Server.CallsOf("ProxyHub", "GetConnection")[0].Arguments[0]);
+        Assert.Equal(api.Url + "europe/", GameManager.PRODUCTION_PROXY_URL);
+        menu.ChooseRegionOnClick();
+        Assert.True(chooser.regionToggleList[1].isOn);
+        Assert.False(chooser.regionToggleList[0].isOn);
+    }
+
+    [Fact]
+    public void EmptyProxyReplyShowsServerFullThenTrainingOpensTheOfflineMaps()
+    {
+        StartLogin(serverFull: true);
+
+        Assert.True(EngineHost.RunUntil(() => dialog.IsDialogOpen(), 10));
+        Assert.Equal(DataLoader.responseMessage["SERVER_FULL"], dialog.dialogModule.message.text);
+        Assert.Equal(DialogAction.STAY, BaseNoticeDialog.action);
+        Assert.Null(Link.connection);
+
+        GameManager.playMode = PlayMode.ONLINE;
+        menu.TrainingOnClick();
+
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "ChooseMapOffline", 2));
+        Assert.Equal(PlayMode.OFFLINE, GameManager.playMode);
     }
 
     [Theory]

@@ -618,6 +618,53 @@ public class OfflineBattleTests : GameTest
         Assert.Equal(0, Time.timeScale);
     }
 
+    [Theory]
+    [InlineData(GameMode.DEATH_MATCH, 4, BotLevel.EASY, 5, 20)]
+    [InlineData(GameMode.TEAM_DEATH_MATCH, 6, BotLevel.HARD, 50, 7)]
+    public void AfterAMissionTheMapChoiceStartsANormalMatchWithItsSettings(GameMode mode, int players, BotLevel level, int botLevel, int target)
+    {
+        GameManager.playMode = PlayMode.OFFLINE;
+        GameManager.offlineMode = OfflineMode.MISSION;
+        MissionData.missionController = new MissionData.MissionController(null, null);
+        InScene<ChooseMapOffline_Mapping>(m => Fill(m));
+        var menu = InScene<ChooseMapOfflineMenu>(m =>
+        {
+            Fill(m);
+            m.levelSelected = Enumerable.Range(0, 3).Select(i => Child(m, "Level" + i)).ToArray();
+        });
+        EngineHost.Frame();
+
+        menu.NextMap();
+        menu.ModeOnClick((int)mode);
+        while (menu.numberPlayer.text != players.ToString()) menu.NextMaxPlayer();
+        menu.NextTarget();
+        menu.LevelOnClick((int)level);
+        Assert.Equal(target.ToString(), menu.target.text);
+        Assert.Equal(Enumerable.Range(0, 3).Select(i => i == (int)level), menu.levelSelected.Select(o => o.activeSelf));
+        menu.ConfirmOnClick();
+        EngineHost.Frame();
+        InScene<Loading_Mapping>(m => Fill(m));
+        InScene<Loading>(l =>
+        {
+            Fill(l);
+            l.loading = new[] { Child(l, "Screen").AddComponent<UnityEngine.UI.Image>() };
+            l.tip = new[] { Child(l, "Tip").AddComponent<UnityEngine.UI.Text>() };
+        });
+        EngineHost.Run(2);
+        Assert.Equal("Refuge", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal((OfflineMode.NORMAL, (MissionData.MissionController)null), (GameManager.offlineMode, MissionData.missionController));
+        Assert.Equal((MapName.REFUGE, mode, players, level, target), (ChooseMapData.MapName, ChooseMapData.ModeName, ChooseMapData.NumberPlayer, ChooseMapData.Difficulty, ChooseMapData.Target));
+
+        BattleScene();
+        Assert.Equal(players - 1, Bots.Length);
+        Assert.Equal(mode == GameMode.DEATH_MATCH ? players - 1 : players / 2, Bots.Count(b => b.tag == "Bot"));
+        Assert.All(Bots, b =>
+        {
+            SoldierData soldier = DataLoader.soldierData[(int)b.agentInfo.className];
+            Assert.Equal(soldier.HP + botLevel * soldier.HP_ADD_LEVEL_UP, b.agentInfo.maxHP);
+        });
+    }
+
     [Fact]
     public void AnAidKitHealsThePlayerAndComesBackLater()
     {

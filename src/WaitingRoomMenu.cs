@@ -5,7 +5,8 @@ using UnityEngine.UI;
 /// <summary>
 /// Screen of the WaitingRoom scene: its notice dialog, the chat and mail badges that the message
 /// menu updates while the player waits in a room, and the room's players by team. The host kicks
-/// and starts, the others get ready; when the game starts, it is joined and its map loaded.
+/// and starts, the others get ready, each picks his soldier class; when the game starts, it is
+/// joined and its map loaded.
 /// </summary>
 public class WaitingRoomMenu : MonoBehaviour
 {
@@ -56,6 +57,7 @@ public class WaitingRoomMenu : MonoBehaviour
         EventManager.Instance.AddListener(ActionType.UPDATE_ROOM, UpdateRoomCallback, true);
         EventManager.Instance.AddListener(ActionType.GET_ROOM_INFO, GetRoomInfoCallback, true);
         EventManager.Instance.AddListener(ActionType.CHANGE_TEAM, ChangeTeamCallback, true);
+        EventManager.Instance.AddListener(ActionType.CHANGE_SOLDIER_CLASS_IN_ROOM, ChangeSoldierClassCallback, true);
         EventManager.Instance.AddListener(ActionType.READY_GAME, ReadyGameCallback, true);
         EventManager.Instance.AddListener(ActionType.KICK_PLAYER, KickPlayerCallback, true);
         EventManager.Instance.AddListener(ActionType.START_GAME, StartGameCallback, true);
@@ -83,6 +85,15 @@ public class WaitingRoomMenu : MonoBehaviour
     public void ChangeTeamOnClick()
     {
         GameManager.Instance.signalR.roomHub.ChangeTeam(MyUserId);
+        MenuSoundManager.Instance.PlayButtonPress();
+    }
+
+    /// <summary>
+    /// Handler of a soldier class's button, with its SoldierClass.
+    /// </summary>
+    public void ChangeSoldierClassOnClick(int soldierClass)
+    {
+        GameManager.Instance.signalR.roomHub.ChangeSoldierClass((SoldierClass)soldierClass);
         MenuSoundManager.Instance.PlayButtonPress();
     }
 
@@ -172,6 +183,20 @@ public class WaitingRoomMenu : MonoBehaviour
     private void ChangeTeamCallback(string data)
     {
         ServiceResponse.ReadReply(data, noticeDialog);
+    }
+
+    /// <summary>
+    /// No code fixes this reply's format; it is taken as the request's: the player under "36" and
+    /// the class under "44". The player's row shows the class, which joining the game then sends.
+    /// </summary>
+    private void ChangeSoldierClassCallback(string data)
+    {
+        Dictionary<string, string> reply = ServiceResponse.ReadReply(data, noticeDialog);
+        if (reply != null)
+        {
+            RoomHub.cachedWaitingRoom.GetUserById(reply["36"]).classId = int.Parse(reply["44"]);
+            ShowRoom(RoomHub.cachedWaitingRoom);
+        }
     }
 
     private void ReadyGameCallback(string data)

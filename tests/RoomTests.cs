@@ -440,9 +440,26 @@ public class RoomTests : MenuServerTest
         }
     }
 
+    [Fact]
+    public void APlayerPicksAnotherSoldierClassAndHisRowShowsItOnceTheServerAgrees()
+    {
+        LogIn("WaitingRoom", "guest");
+        WaitingRoomMenu room = RoomScreen();
+        RoomInfo(MapRoom(3, GameMode.BOMB, "host:1", "guest:2"));
+
+        room.ChangeSoldierClassOnClick((int)SoldierClass.SNIPER);
+        var request = LastRequest("RoomHub", "ChangeSoldierClass");
+        Assert.Equal(new[] { "guest", "1" }, new[] { request["36"], request["44"] });
+        Reply("RoomHub", "ChangeSoldierClassCallback", "{\"0\":\"0\",\"36\":\"guest\",\"44\":\"1\"}");
+
+        Assert.Equal(new[] { ServiceUtils.GetSoldierClassName(SoldierClass.MEDIC), "", ServiceUtils.GetSoldierClassName(SoldierClass.SNIPER), "" },
+            Texts(room.classList));
+    }
+
     [Theory]
     [InlineData("ReadyGame", "36", "guest")]
     [InlineData("ChangeTeam", "36", "guest")]
+    [InlineData("ChangeSoldierClass", "36", "guest")]
     [InlineData("StartGame", "33", "host")]
     public void ARefusedRoomRequestShowsTheReasonAndTheGameIsNotJoined(string request, string key, string me)
     {
@@ -451,6 +468,7 @@ public class RoomTests : MenuServerTest
         RoomInfo(MapRoom(3, GameMode.BOMB, "host:1", "guest:2"));
         if (request == "ReadyGame") room.ReadyOnClick();
         else if (request == "ChangeTeam") room.ChangeTeamOnClick();
+        else if (request == "ChangeSoldierClass") room.ChangeSoldierClassOnClick((int)SoldierClass.TANK);
         else room.StartOnClick();
         Assert.Equal(me, LastRequest("RoomHub", request)[key]);
 

@@ -291,6 +291,24 @@ public class OnlineBattleTests : GameTest
     HeroController Hero(int inGameId) { return online.playerCtrlList[inGameId]; }
 
     [Fact]
+    public void AnEmoticonButtonSendsItsIdToTheRoomAndShowsIt()
+    {
+        LogIn((int)GameMode.TEAM_DEATH_MATCH);
+        ProfileManager.userProfile = new UserProfile();
+        var row = InScene<ChatHistoryRow>(r => { Fill(r); r.emoticonSprites = new[] { new Sprite(), new Sprite() }; });
+        var panel = InScene<ChatPanel>(p => { Fill(p); p.chatHistoryRow = new[] { row }; });
+        var smile = InScene<ChatInstructionButton>(b => { b.chatPanel = panel; b.chatID = 1; b.isEmoticon = true; });
+        EngineHost.Frame();
+
+        smile.OnClick();
+
+        Assert.Equal(new object[] { 1, "room1" }, Assert.Single(server.CallsOf("ChatHub", "ChatEmoticonRoom")).Arguments);
+        Assert.Empty(server.CallsOf("ChatHub", "ChatInstructionRoom"));
+        Assert.Same(row.emoticonSprites[1], row.emoticon.sprite);
+        Assert.True(row.emoticon.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void JoinedGameShowsThePlayersAndTheBotAndSendsStateAndPings()
     {
         Battle((int)GameMode.TEAM_DEATH_MATCH);

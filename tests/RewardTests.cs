@@ -20,7 +20,7 @@ public abstract class RewardScreenTest : GameTest, IDisposable
     protected DataCache cache;
     protected int now;
 
-    protected void LogIn(int serverTime, REWARD reward = null, int moneyCharged = 0)
+    protected void LogIn(int serverTime, REWARD reward = null, int moneyCharged = 0, string dailyReward = null)
     {
         now = serverTime;
         DataCache.eventController = new EventDataController();
@@ -35,7 +35,7 @@ public abstract class RewardScreenTest : GameTest, IDisposable
         Assert.True(EngineHost.RunUntil(() => gm.signalR.isConnected, 5));
         server = gm.signalR.connection.Server;
         cache = gm.signalR.dataCache;
-        Reply("PlayerHub", "GetPlayerDataCallback", Enc(new Dictionary<string, string>
+        var playerData = new Dictionary<string, string>
         {
             { "13", serverTime.ToString() },
             { "2", Json(new PLAYER { player_name = "Me", dollar = 100, coin = 1000 }) },
@@ -45,7 +45,9 @@ public abstract class RewardScreenTest : GameTest, IDisposable
             { "9", Json(new ACHIEVEMENT { money_charged = moneyCharged }) },
             { "10", Json(reward ?? new REWARD { created_time = serverTime - 5 * Day, last_spin = serverTime, last_claim_sunday_gift = serverTime }) },
             { "6", "[]" },
-        }));
+        };
+        if (dailyReward != null) playerData.Add("73", dailyReward);
+        Reply("PlayerHub", "GetPlayerDataCallback", Enc(playerData));
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
     }
 
@@ -643,5 +645,35 @@ public class RewardDoubleTests : RewardScreenTest
         Assert.Equal(0, cache.SOLDIER.medic_exp);
         Assert.False(doubleReward.panelWaiting.activeSelf);
         if (shown != null) Assert.Equal(shown, dialog.dialogModule.message.text);
+    }
+}
+
+public class RewardDailyLoginTests : RewardScreenTest
+{
+    [Theory]
+    [InlineData("{\"gold\":5,\"silver\":0}", "5", "0")]
+    [InlineData("{\"gold\":0,\"silver\":300}", "0", "300")]
+    [InlineData(null, null, null)]
+    public void TheDayRewardOfThePlayerDataShowsOnceOnTheMainMenu(string reward, string gold, string silver)
+    {
+        LogIn(Sunday, dailyReward: reward);
+        InScene<DailyLogin_Mapping>(Fill);
+        var panel = InScene<DailyLoginPanel>(Fill);
+        EngineHost.Frame();
+
+        Assert.Equal(reward != null, panel.gameObject.activeSelf);
+        if (reward != null)
+        {
+            Assert.Equal(gold, panel.dollarTxt.text);
+            Assert.Equal(silver, panel.coinTxt.text);
+            panel.CloseOnClick();
+            Assert.False(panel.gameObject.activeSelf);
+        }
+
+        SceneManager.LoadScene("MainMenu");
+        EngineHost.Frame();
+        panel = InScene<DailyLoginPanel>(Fill);
+        EngineHost.Frame();
+        Assert.False(panel.gameObject.activeSelf);
     }
 }

@@ -1,11 +1,18 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Screen of the SpinReward scene; its notice dialog is the one BaseNoticeDialog.GetDialogByScene returns there.
+/// The free spin opens when the server answers CanSpin; "Spin now" spins again after a watched rewarded video.
 /// </summary>
 public class SpinRewardMenu : MonoBehaviour
 {
     public BaseNoticeDialog spinRewardDialog;
+
+    public Button freeSpinButton;
+    public Text coinTxt;
+    public Text dollarTxt;
 
     private static SpinRewardMenu instance;
 
@@ -29,6 +36,18 @@ public class SpinRewardMenu : MonoBehaviour
         }
     }
 
+    void Start()
+    {
+        EventManager.Instance.AddListener(ActionType.CAN_SPIN, CanSpinCallback, true);
+        EventManager.Instance.AddListener(ActionType.SPIN_REWARD, SpinCallback, true);
+        EventManager.Instance.AddListener(ActionType.SPIN_BY_VIEW_VIDEO, SpinByViewVideoCallback, true);
+        EventManager.Instance.AddListener(ActionType.VIDEO_ADS_VIEW_COMPLETED, VideoAdsViewCompleted, true);
+        EventManager.Instance.AddListener(ActionType.VIDEO_ADS_FAILED_TO_LOAD, VideoAdsFailedToLoad, true);
+
+        freeSpinButton.interactable = false;
+        GameManager.Instance.signalR.rewardHub.CanSpin();
+    }
+
     void OnDestroy()
     {
         if (instance == this)
@@ -36,4 +55,82 @@ public class SpinRewardMenu : MonoBehaviour
             instance = null;
         }
     }
+
+    #region Buttons
+    public void FreeSpinOnClick()
+    {
+        GameManager.Instance.signalR.rewardHub.Spin();
+        MenuSoundManager.Instance.PlayButtonPress();
+    }
+
+    public void SpinNowOnClick()
+    {
+        AdsController.ShowRewardBasedVideo(ViewAdsReward.SPIN);
+        MenuSoundManager.Instance.PlayButtonPress();
+    }
+    #endregion
+
+    #region Replies
+    public void VideoAdsViewCompleted(string data)
+    {
+        if (AdsController.viewAdsRewardType == ViewAdsReward.SPIN)
+        {
+            GameManager.Instance.signalR.rewardHub.SpinByViewVideo();
+        }
+    }
+
+    public void VideoAdsFailedToLoad(string data)
+    {
+        spinRewardDialog.ShowDialog(SpinReward_Mapping.Instance.dataLanguage.noVideo, DialogAction.STAY, true);
+    }
+
+    /// <summary>
+    /// The reply format is chosen here, as no code fixes it: the server's answer is a bool, true while a
+    /// free spin is open.
+    /// </summary>
+    private void CanSpinCallback(string data)
+    {
+        freeSpinButton.interactable = data == bool.TrueString;
+    }
+
+    /// <summary>
+    /// The free spin is used: it closes until CanSpin opens it again, and the gift count sees it spent.
+    /// </summary>
+    private void SpinCallback(string data)
+    {
+        if (ReceiveReward(data))
+        {
+            freeSpinButton.interactable = false;
+            GameManager.Instance.signalR.dataCache.REWARD.last_spin = TimeUtils.GetCurrentTimeInSecond();
+        }
+    }
+
+    private void SpinByViewVideoCallback(string data)
+    {
+        ReceiveReward(data);
+    }
+
+    /// <summary>
+    /// Both spins answer alike; the format is chosen here, as no code fixes it: plain JSON with the code
+    /// under "0" and the reward's gold under "15" and silver under "14", the keys of the online-time gift's
+    /// reply. A refusal shows the screen's dialog and credits nothing.
+    /// </summary>
+    private bool ReceiveReward(string data)
+    {
+        Dictionary<string, string> reply = ServiceResponse.ReadReply(data, spinRewardDialog);
+        if (reply == null)
+        {
+            return false;
+        }
+        int gold = int.Parse(reply["15"]);
+        int silver = int.Parse(reply["14"]);
+        GameManager.Instance.signalR.dataCache.PLAYER.dollar += gold;
+        GameManager.Instance.signalR.dataCache.PLAYER.coin += silver;
+        HeaderMenu.SetMoney();
+
+        coinTxt.text = silver > 0 ? "+" + silver : string.Empty;
+        dollarTxt.text = gold > 0 ? "+" + gold : string.Empty;
+        return true;
+    }
+    #endregion
 }

@@ -10,4 +10,5 @@ public class SpinRewardText : IText
     public string achievementLabel;
     public string giftLabel;
     public string luckyWheelLabel;
+    public string noVideo;
 }

@@ -648,6 +648,74 @@ public class RewardDoubleTests : RewardScreenTest
     }
 }
 
+public class RewardSpinTests : RewardScreenTest
+{
+    SpinRewardMenu spin;
+    OnlineGiftNoticeDialog dialog;
+
+    static string Spun(string code, string gold = "0", string silver = "0")
+    {
+        return Json(new Dictionary<string, string> { { "0", code }, { "15", gold }, { "14", silver } });
+    }
+
+    /// <summary>The spin reward scene with its dialog and texts, a rewarded video ready or not, last spun two days ago; the screen asks for a free spin.</summary>
+    void SpinScene(bool hasAd)
+    {
+        LogIn(Sunday, new REWARD { created_time = Sunday - 30 * Day, last_spin = Sunday - 2 * Day });
+        AdNetworkService.SetFill(AdFormat.RewardedVideo, hasAd);
+        AdsController.RequestRewardBasedVideo();
+        SceneManager.LoadScene("SpinReward");
+        EngineHost.Frame();
+        InScene<SpinReward_Mapping>(Fill);
+        dialog = Dialog<OnlineGiftNoticeDialog>();
+        spin = InScene<SpinRewardMenu>(s => { Fill(s); s.spinRewardDialog = dialog; });
+        EngineHost.Frame();
+        Assert.Single(server.CallsOf("RewardHub", "CanSpin"));
+    }
+
+    [Fact]
+    public void AFreeSpinAndASpinAfterAVideoPayTheirRewards()
+    {
+        SpinScene(true);
+        Reply("RewardHub", "CanSpinCallback", true);
+        Assert.True(spin.freeSpinButton.interactable);
+
+        spin.FreeSpinOnClick();
+        Assert.Single(server.CallsOf("RewardHub", "Spin"));
+        Reply("RewardHub", "SpinCallback", Spun("0", gold: "5"));
+        Assert.Equal(105, cache.PLAYER.dollar);
+        Assert.Equal("+5", spin.dollarTxt.text);
+        Assert.False(spin.freeSpinButton.interactable);
+        Assert.False(DataCache.giftController.HaveFreeSpin());
+
+        spin.SpinNowOnClick();
+        Assert.Equal(((int)ViewAdsReward.SPIN).ToString(), LastRequest("RewardHub", "SpinByViewVideo")["71"]);
+        Reply("RewardHub", "SpinByViewVideoCallback", Spun("0", silver: "300"));
+        Assert.Equal(1300, cache.PLAYER.coin);
+        Assert.Equal(105, cache.PLAYER.dollar);
+        Assert.Equal("+300", spin.coinTxt.text);
+        Assert.Equal(string.Empty, spin.dollarTxt.text);
+    }
+
+    [Theory]
+    [InlineData(false, "No video is available now.")]
+    [InlineData(true, "Something went wrong. Please try again.")]
+    public void WithoutAVideoOrWithARefusalNoSpinIsPaid(bool hasAd, string shown)
+    {
+        SpinScene(hasAd);
+        Reply("RewardHub", "CanSpinCallback", false);
+        Assert.False(spin.freeSpinButton.interactable);
+
+        spin.SpinNowOnClick();
+        if (hasAd) Reply("RewardHub", "SpinByViewVideoCallback", Spun("1", silver: "300"));
+
+        Assert.Equal(hasAd ? 1 : 0, server.CallsOf("RewardHub", "SpinByViewVideo").Count);
+        Assert.Equal(shown, dialog.dialogModule.message.text);
+        Assert.Equal(1000, cache.PLAYER.coin);
+        Assert.Equal(string.Empty, spin.coinTxt.text);
+    }
+}
+
 public class RewardDailyLoginTests : RewardScreenTest
 {
     [Theory]

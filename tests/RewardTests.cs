@@ -20,7 +20,7 @@ public abstract class RewardScreenTest : GameTest, IDisposable
     protected DataCache cache;
     protected int now;
 
-    protected void LogIn(int serverTime, REWARD reward = null, int moneyCharged = 0)
+    protected void LogIn(int serverTime, REWARD reward = null, int moneyCharged = 0, string dailyReward = null)
     {
         now = serverTime;
         DataCache.eventController = new EventDataController();
@@ -35,7 +35,7 @@ public abstract class RewardScreenTest : GameTest, IDisposable
         Assert.True(EngineHost.RunUntil(() => gm.signalR.isConnected, 5));
         server = gm.signalR.connection.Server;
         cache = gm.signalR.dataCache;
-        Reply("PlayerHub", "GetPlayerDataCallback", Enc(new Dictionary<string, string>
+        var playerData = new Dictionary<string, string>
         {
             { "13", serverTime.ToString() },
             { "2", Json(new PLAYER { player_name = "Me", dollar = 100, coin = 1000 }) },
@@ -45,7 +45,9 @@ public abstract class RewardScreenTest : GameTest, IDisposable
             { "9", Json(new ACHIEVEMENT { money_charged = moneyCharged }) },
             { "10", Json(reward ?? new REWARD { created_time = serverTime - 5 * Day, last_spin = serverTime, last_claim_sunday_gift = serverTime }) },
             { "6", "[]" },
-        }));
+        };
+        if (dailyReward != null) playerData.Add("73", dailyReward);
+        Reply("PlayerHub", "GetPlayerDataCallback", Enc(playerData));
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
     }
 
@@ -643,5 +645,103 @@ public class RewardDoubleTests : RewardScreenTest
         Assert.Equal(0, cache.SOLDIER.medic_exp);
         Assert.False(doubleReward.panelWaiting.activeSelf);
         if (shown != null) Assert.Equal(shown, dialog.dialogModule.message.text);
+    }
+}
+
+public class RewardSpinTests : RewardScreenTest
+{
+    SpinRewardMenu spin;
+    OnlineGiftNoticeDialog dialog;
+
+    static string Spun(string code, string gold = "0", string silver = "0")
+    {
+        return Json(new Dictionary<string, string> { { "0", code }, { "15", gold }, { "14", silver } });
+    }
+
+    /// <summary>The spin reward scene with its dialog and texts, a rewarded video ready or not, last spun two days ago; the screen asks for a free spin.</summary>
+    void SpinScene(bool hasAd)
+    {
+        LogIn(Sunday, new REWARD { created_time = Sunday - 30 * Day, last_spin = Sunday - 2 * Day });
+        AdNetworkService.SetFill(AdFormat.RewardedVideo, hasAd);
+        AdsController.RequestRewardBasedVideo();
+        SceneManager.LoadScene("SpinReward");
+        EngineHost.Frame();
+        InScene<SpinReward_Mapping>(Fill);
+        dialog = Dialog<OnlineGiftNoticeDialog>();
+        spin = InScene<SpinRewardMenu>(s => { Fill(s); s.spinRewardDialog = dialog; });
+        EngineHost.Frame();
+        Assert.Single(server.CallsOf("RewardHub", "CanSpin"));
+    }
+
+    [Fact]
+    public void AFreeSpinAndASpinAfterAVideoPayTheirRewards()
+    {
+        SpinScene(true);
+        Reply("RewardHub", "CanSpinCallback", true);
+        Assert.True(spin.freeSpinButton.interactable);
+
+        spin.FreeSpinOnClick();
+        Assert.Single(server.CallsOf("RewardHub", "Spin"));
+        Reply("RewardHub", "SpinCallback", Spun("0", gold: "5"));
+        Assert.Equal(105, cache.PLAYER.dollar);
+        Assert.Equal("+5", spin.dollarTxt.text);
+        Assert.False(spin.freeSpinButton.interactable);
+        Assert.False(DataCache.giftController.HaveFreeSpin());
+
+        spin.SpinNowOnClick();
+        Assert.Equal(((int)ViewAdsReward.SPIN).ToString(), LastRequest("RewardHub", "SpinByViewVideo")["71"]);
+        Reply("RewardHub", "SpinByViewVideoCallback", Spun("0", silver: "300"));
+        Assert.Equal(1300, cache.PLAYER.coin);
+        Assert.Equal(105, cache.PLAYER.dollar);
+        Assert.Equal("+300", spin.coinTxt.text);
+        Assert.Equal(string.Empty, spin.dollarTxt.text);
+    }
+
+    [Theory]
+    [InlineData(false, "No video is available now.")]
+    [InlineData(true, "Something went wrong. Please try again.")]
+    public void WithoutAVideoOrWithARefusalNoSpinIsPaid(bool hasAd, string shown)
+    {
+        SpinScene(hasAd);
+        Reply("RewardHub", "CanSpinCallback", false);
+        Assert.False(spin.freeSpinButton.interactable);
+
+        spin.SpinNowOnClick();
+        if (hasAd) Reply("RewardHub", "SpinByViewVideoCallback", Spun("1", silver: "300"));
+
+        Assert.Equal(hasAd ? 1 : 0, server.CallsOf("RewardHub", "SpinByViewVideo").Count);
+        Assert.Equal(shown, dialog.dialogModule.message.text);
+        Assert.Equal(1000, cache.PLAYER.coin);
+        Assert.Equal(string.Empty, spin.coinTxt.text);
+    }
+}
+
+public class RewardDailyLoginTests : RewardScreenTest
+{
+    [Theory]
+    [InlineData("{\"gold\":5,\"silver\":0}", "5", "0")]
+    [InlineData("{\"gold\":0,\"silver\":300}", "0", "300")]
+    [InlineData(null, null, null)]
+    public void TheDayRewardOfThePlayerDataShowsOnceOnTheMainMenu(string reward, string gold, string silver)
+    {
+        LogIn(Sunday, dailyReward: reward);
+        InScene<DailyLogin_Mapping>(Fill);
+        var panel = InScene<DailyLoginPanel>(Fill);
+        EngineHost.Frame();
+
+        Assert.Equal(reward != null, panel.gameObject.activeSelf);
+        if (reward != null)
+        {
+            Assert.Equal(gold, panel.dollarTxt.text);
+            Assert.Equal(silver, panel.coinTxt.text);
+            panel.CloseOnClick();
+            Assert.False(panel.gameObject.activeSelf);
+        }
+
+        SceneManager.LoadScene("MainMenu");
+        EngineHost.Frame();
+        panel = InScene<DailyLoginPanel>(Fill);
+        EngineHost.Frame();
+        Assert.False(panel.gameObject.activeSelf);
     }
 }

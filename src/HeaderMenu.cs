@@ -1,9 +1,11 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
 /// Header bar of the menu scenes: the player's gold and silver, name, level and rank, the rank
-/// icons of both sides, and the dialog that offers to buy a trial weapon.
+/// icons of both sides, the dialog that offers to buy a trial weapon, and the buttons to training,
+/// the region choice, the guide, the rate dialog, feedback and the leaderboard.
 /// </summary>
 public class HeaderMenu : MonoBehaviour
 {
@@ -23,6 +25,8 @@ public class HeaderMenu : MonoBehaviour
     public Sprite[] terroristRankSprite;
 
     public TrialWeaponBuyDialog trialWeaponBuyDialog;
+    public RateMenu rateMenu;
+    public Ranking leaderboard;
 
     private static HeaderMenu instance;
 
@@ -150,4 +154,43 @@ public class HeaderMenu : MonoBehaviour
         OpenCause cause = DataCache.eventController.IsFreeWeapon(weaponCategory, weaponID) ? OpenCause.TRIAL_ENHANCE : OpenCause.TRIAL_EXPIRED;
         trialWeaponBuyDialog.Open(item, cause);
     }
+
+    #region Buttons
+    public void TrainingOnClick()
+    {
+        MenuSoundManager.Instance.PlayButtonPress();
+        GameManager.playMode = PlayMode.OFFLINE;
+        SceneManager.LoadScene("ChooseMapOffline");
+    }
+
+    public void SwitchRegionOnClick()
+    {
+        MenuSoundManager.Instance.PlayButtonPress();
+        SceneManager.LoadScene("Login");
+    }
+
+    public void GuideOnClick()
+    {
+        MenuSoundManager.Instance.PlayButtonPress();
+        BaseTutorialMenu.StartTutorial();
+    }
+
+    public void RateOnClick()
+    {
+        MenuSoundManager.Instance.PlayButtonPress();
+        rateMenu.rateDialog.SetActive(true);
+    }
+
+    public void FeedbackOnClick()
+    {
+        MenuSoundManager.Instance.PlayButtonPress();
+        CustomerCareController.OpenMoreGameURL();
+    }
+
+    public void LeaderboardOnClick()
+    {
+        MenuSoundManager.Instance.PlayButtonPress();
+        leaderboard.gameObject.SetActive(true);
+    }
+    #endregion
 }

@@ -1,9 +1,12 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Screen of the MainMenu scene: its notice dialog, the event panel, the chat and mail badges and
-/// the stats of the selected soldier.
+/// Screen of the MainMenu scene: its notice dialog, the event panel, the chat and mail badges, the
+/// stats of the selected soldier, the ways to the lobby and the missions, and the free gold, silver
+/// and grenades for a watched video.
 /// </summary>
 public class MainMenu : MonoBehaviour
 {
@@ -41,6 +44,11 @@ public class MainMenu : MonoBehaviour
     void Start()
     {
         SetSoldierInfo();
+        EventManager.Instance.AddListener(ActionType.VIDEO_ADS_VIEW_COMPLETED, VideoAdsViewCompleted, true);
+        EventManager.Instance.AddListener(ActionType.VIDEO_ADS_FAILED_TO_LOAD, VideoAdsFailedToLoad, true);
+        EventManager.Instance.AddListener(ActionType.VIEW_ADS_GET_GOLD, ViewAdsRewardCallback, true);
+        EventManager.Instance.AddListener(ActionType.VIEW_ADS_GET_SILVER, ViewAdsRewardCallback, true);
+        EventManager.Instance.AddListener(ActionType.VIEW_ADS_GET_GRENADE, ViewAdsRewardCallback, true);
         // The event panel, with the events asked for at log-in, opens by itself on the first visit of a session.
         if (newEventPanel != null && GameManager.Instance != null && GameManager.Instance.shouldShowNewEventPanel)
         {
@@ -68,4 +76,94 @@ public class MainMenu : MonoBehaviour
             soldierStatInfo.SetStatInfo(CharacterSelector.selectedSoldierClass);
         }
     }
+
+    #region Buttons
+    public void MultiplayerOnClick()
+    {
+        MenuSoundManager.Instance.PlayButtonPress();
+        ServiceUtils.LoadLargeScene("Lobby");
+    }
+
+    public void MissionOnClick()
+    {
+        MenuSoundManager.Instance.PlayButtonPress();
+        SceneManager.LoadScene("Mission");
+    }
+    #endregion
+
+    #region Free rewards
+    public void FreeGoldOnClick()
+    {
+        MenuSoundManager.Instance.PlayButtonPress();
+        AdsController.ShowRewardBasedVideo(ViewAdsReward.GOLD);
+    }
+
+    public void FreeSilverOnClick()
+    {
+        MenuSoundManager.Instance.PlayButtonPress();
+        AdsController.ShowRewardBasedVideo(ViewAdsReward.SILVER);
+    }
+
+    public void FreeGrenadeOnClick()
+    {
+        MenuSoundManager.Instance.PlayButtonPress();
+        AdsController.ShowRewardBasedVideo(ViewAdsReward.GRENADE);
+    }
+
+    /// <summary>
+    /// The video of a free button was watched: its reward is claimed from the server.
+    /// </summary>
+    public void VideoAdsViewCompleted(string data)
+    {
+        switch (AdsController.viewAdsRewardType)
+        {
+            case ViewAdsReward.GOLD:
+                GameManager.Instance.signalR.shopHub.ViewAdsGetGold();
+                break;
+            case ViewAdsReward.SILVER:
+                GameManager.Instance.signalR.shopHub.ViewAdsGetSilver();
+                break;
+            case ViewAdsReward.GRENADE:
+                GameManager.Instance.signalR.shopHub.ViewAdsGetGrenade();
+                break;
+        }
+    }
+
+    /// <summary>
+    /// The main menu's language data has no no-video text, so the battle's (Map) is shown.
+    /// </summary>
+    public void VideoAdsFailedToLoad(string data)
+    {
+        mainMenuDialog.ShowDialog(((MapLanguageText)LanguageLoad.GetData(SceneID.Map, LanguageLoad.currentLanguage)).noVideo, DialogAction.STAY, true);
+    }
+
+    /// <summary>
+    /// No code fixes this reply's format; chosen as the gifts' and the shop's: the code under "0"
+    /// and what the video paid, the gold won under "15", the silver won under "14", or the type of
+    /// the one grenade won under "42".
+    /// </summary>
+    public void ViewAdsRewardCallback(string data)
+    {
+        Dictionary<string, string> reply = ServiceResponse.ReadReply(data, mainMenuDialog);
+        if (reply == null)
+        {
+            return;
+        }
+        PLAYER player = GameManager.Instance.signalR.dataCache.PLAYER;
+        string value;
+        if (reply.TryGetValue("15", out value))
+        {
+            player.dollar += int.Parse(value);
+        }
+        if (reply.TryGetValue("14", out value))
+        {
+            player.coin += int.Parse(value);
+        }
+        if (reply.TryGetValue("42", out value))
+        {
+            DataCache.inventoryController.AddGrenade((GrenadeType)int.Parse(value));
+        }
+        HeaderMenu.SetMoney();
+    }
+    #endregion
 }

@@ -50,10 +50,34 @@ public class MainMenu : MonoBehaviour
         EventManager.Instance.AddListener(ActionType.VIEW_ADS_GET_SILVER, ViewAdsRewardCallback, true);
         EventManager.Instance.AddListener(ActionType.VIEW_ADS_GET_GRENADE, ViewAdsRewardCallback, true);
         // The event panel, with the events asked for at log-in, opens by itself on the first visit of a session.
+        // The events, and the first-purchase rewards asked for with them, come after this screen started: each
+        // reply opens it again.
         if (newEventPanel != null && GameManager.Instance != null && GameManager.Instance.shouldShowNewEventPanel)
         {
             GameManager.Instance.shouldShowNewEventPanel = false;
             newEventPanel.gameObject.SetActive(true);
+            EventManager.Instance.AddListener(ActionType.GET_GAME_EVENT, ShowNewEventPanel, true);
+            EventManager.Instance.AddListener(ActionType.GET_FIRST_TIME_PURCHASE_REWARD_DATA, ShowNewEventPanel, true);
+        }
+    }
+
+    /// <summary>
+    /// Opens the event panel on the events that have come. The first-purchase offer, when shown, sets
+    /// its button by its show rule and comes to the front by its login table, once.
+    /// </summary>
+    void ShowNewEventPanel(string data)
+    {
+        newEventPanel.gameObject.SetActive(true);
+        newEventPanel.CheckShowEventPanel();
+        FirstTimePurchase offer = newEventPanel.FirstTimePurchaseController;
+        if (offer != null)
+        {
+            offer.firstTimePurchaseButton.SetActive(offer.CheckShowButton());
+            if (offer.CheckAutoShowPanel())
+            {
+                ProfileManager.userProfile.isFirstTimePurchasePanelShown.Set(true);
+                newEventPanel.ShowPanel(GameEventType.FIRST_TIME_PURCHASE);
+            }
         }
     }
 

@@ -212,7 +212,8 @@ public class NewEventsPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// With no event left to show, both the panel and the button that opens it are hidden.
+    /// With no event left to show, both the panel and the button that opens it are hidden; events
+    /// that came later show the button again.
     /// </summary>
     public void CheckShowOrHidePanel() {
         int showIndex = GetPossiblePanelToShow();
@@ -221,6 +222,7 @@ public class NewEventsPanel : MonoBehaviour
             gameObject.SetActive(false);
         }
         else {
+            eventButton.SetActive(true);
             ShowPanel((GameEventType)showIndex);
         }
     }

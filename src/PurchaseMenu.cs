@@ -95,6 +95,10 @@ public class PurchaseMenu : MonoBehaviour
             PLAYER player = GameManager.Instance.signalR.dataCache.PLAYER;
             player.coin = int.Parse(reply["14"]);
             player.dollar = int.Parse(reply["15"]);
+            // The reply has no amount: the account is only marked as charged, so the first-purchase
+            // offer turns to its claim now; the next log-in brings the charged total.
+            ACHIEVEMENT achievement = GameManager.Instance.signalR.dataCache.ACHIEVEMENT;
+            achievement.money_charged = Math.Max(achievement.money_charged, 1);
             HeaderMenu.SetMoney();
             purchaseNoticeDialog.ShowDialog(_HeaderMenu_Mapping.Instance.dataHeaderInstance.buySuccess, DialogAction.STAY, true);
         }

@@ -30,6 +30,7 @@ public abstract class RewardScreenTest : GameTest, IDisposable
         InScene<LoginMenu>();
         EngineHost.Frame();
         DataLoader.LoadData();
+        ProfileManager.userProfile = null;
         ProfileManager.Init("reward-test", "pw");
         gm.signalR.Connect("http://127.0.0.1:9/", "token", AccountType.GUEST);
         Assert.True(EngineHost.RunUntil(() => gm.signalR.isConnected, 5));
@@ -168,6 +169,7 @@ public class RewardEventTests : RewardScreenTest
         ftp = Tab<FirstTimePurchase>(GameEventType.FIRST_TIME_PURCHASE, f =>
         {
             f.newEventPanel = panel;
+            f.firstTimePurchaseButton.SetActive(false);
             f.rewardList = new List<FirstTimePurchaseRewardItem>();
             for (int i = 0; i < 3; i++) f.rewardList.Add(Child<FirstTimePurchaseRewardItem>(null, r => r.toggle.image = Child<Image>(null)));
         });
@@ -211,11 +213,13 @@ public class RewardEventTests : RewardScreenTest
     public void TheServersEventsShowInTheEventPanelOnTheFirstVisitOfTheMainMenu()
     {
         LogIn(Sunday);
+        MainMenuScene();
+        Assert.False(panel.eventButton.activeSelf);
         SendEvents(Event(GameEventType.TRY_GUN_FREE, Data("2", "0", "3", "1"), 7200),
             Event(GameEventType.VIP_BONUS, Data("4", "0.1", "5", "0.05")));
-        MainMenuScene();
 
         Assert.True(panel.gameObject.activeSelf);
+        Assert.True(panel.eventButton.activeSelf);
         Assert.True(trial.gameObject.activeSelf);
         Assert.False(vip.gameObject.activeSelf);
         Assert.True(tabs[GameEventType.VIP_BONUS].gameObject.activeSelf);
@@ -352,6 +356,7 @@ public class RewardEventTests : RewardScreenTest
     void FirstPurchaseOffer(int age, int moneyCharged, bool claimed = false, string code = "0")
     {
         LogIn(Sunday, new REWARD { created_time = Sunday - age, is_claim_first_purchase_gift = claimed }, moneyCharged);
+        MainMenuScene();
         SendEvents();
         if (code != null)
         {
@@ -364,7 +369,6 @@ public class RewardEventTests : RewardScreenTest
             };
             Reply("RewardHub", "GetFirstTimePurchaseRewardDataCallback", Json(Data("0", code, "97", Json(rewards))));
         }
-        MainMenuScene();
     }
 
     [Fact]
@@ -372,6 +376,8 @@ public class RewardEventTests : RewardScreenTest
     {
         FirstPurchaseOffer(10 * Day, 5);
         Assert.True(ftp.gameObject.activeSelf);
+        Assert.True(ftp.firstTimePurchaseButton.activeSelf);
+        Assert.True(ProfileManager.userProfile.isFirstTimePurchasePanelShown);
         Assert.Equal("Claim", ftp.purchaseButtonText.text);
         Assert.False(ftp.countDownTimePanel.activeSelf);
         Assert.False(ftp.rewardList[0].toggle.interactable);

@@ -405,6 +405,7 @@ public class ShopTests : GameTest
     PurchaseMenu PurchaseScene()
     {
         Online("PurchaseMenu");
+        cache.ACHIEVEMENT = new ACHIEVEMENT();
         InScene<_HeaderMenu_Mapping>(Fill);
         header = InScene<HeaderMenu>(Fill);
         InScene<OpenIABTest>();
@@ -440,6 +441,7 @@ public class ShopTests : GameTest
         Reply("PurchaseIAPCallback", new Dictionary<string, string> { { "0", "0" }, { "14", "5000" }, { "15", "150" } });
 
         Assert.Equal("150", header.goldText.text);
+        Assert.True(cache.ACHIEVEMENT.money_charged > 0);
         Assert.Equal("Purchase successful.", dialog.message.text);
     }
     #endregion

@@ -4,7 +4,8 @@ using UnityEngine.UI;
 /// <summary>
 /// One reward step of an achievement group on the achievement screen: its group and its index in
 /// DataLoader's reward list are set in the scene. It shows the progress towards the step's target,
-/// and its receive button claims the reward while it is reached and not yet received.
+/// and its receive button claims the reward while it is reached and not yet received; its
+/// description is the text AchievementDescMapping holds under the step's Desc key.
 /// Achievement_Mapping writes its receive label.
 /// </summary>
 public class AchievementRow : MonoBehaviour
@@ -13,6 +14,7 @@ public class AchievementRow : MonoBehaviour
     public int id;
     public Text receiveText;
     public Text progressText;
+    public Text descText;
     public Button receiveButton;
 
     public AchievementStatus Status
@@ -28,7 +30,9 @@ public class AchievementRow : MonoBehaviour
         double progress = achievementType == AchievementType.ACHIEVEMENT_CHARGE_MONEY
             ? DataCache.achievementController.GetAchievementMoneyProgress()
             : DataCache.achievementController.GetAchievementProgress(id, achievementType);
-        progressText.text = progress + "/" + DataLoader.GetAchievementRewardList(achievementType)[id].Target;
+        RewardItem reward = DataLoader.GetAchievementRewardList(achievementType)[id];
+        progressText.text = progress + "/" + reward.Target;
+        descText.text = AchievementDescMapping.Instance.GetDesc(reward.Desc);
         receiveButton.interactable = Status == AchievementStatus.NOT_RECEIVED;
     }
 

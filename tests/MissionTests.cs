@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using BestHTTP.SignalR;
 using Newtonsoft.Json;
@@ -22,6 +23,20 @@ public abstract class AchievementHubTest : GameTest
     protected static T Ui<T>(string name) where T : Component
     {
         return new GameObject(name, typeof(RectTransform)).AddComponent<T>();
+    }
+
+    /// <summary>A screen's text mapping, woken with a label for each of its Text fields and no Text list.</summary>
+    protected static T Mapping<T>(Action<T> inspector = null) where T : MonoBehaviour
+    {
+        return InScene<T>(m =>
+        {
+            foreach (var field in typeof(T).GetFields())
+            {
+                if (field.FieldType == typeof(Text)) field.SetValue(m, Ui<Text>(field.Name));
+                if (field.FieldType == typeof(Text[])) field.SetValue(m, new Text[0]);
+            }
+            inspector?.Invoke(m);
+        });
     }
 
     protected static DialogModule Dialog()
@@ -165,14 +180,7 @@ public class MissionTests : AchievementHubTest
         GameManager.offlineMode = OfflineMode.MISSION;
         MissionData.difficulty = MissionDifficulty.MEDIUM;
         GameController gc = Battle(1);
-        MapLanguageMapping map = InScene<MapLanguageMapping>(m =>
-        {
-            foreach (var field in typeof(MapLanguageMapping).GetFields())
-            {
-                if (field.FieldType == typeof(Text)) field.SetValue(m, Ui<Text>(field.Name));
-                if (field.FieldType == typeof(Text[])) field.SetValue(m, new Text[0]);
-            }
-        });
+        MapLanguageMapping map = Mapping<MapLanguageMapping>();
         MissionProgress panel = InScene<MissionProgress>(p =>
         {
             p.rect = Ui<Image>("panel").rectTransform;
@@ -261,17 +269,11 @@ public class AchievementTests : AchievementHubTest
         rows = new AchievementRow[steps.Length];
         for (int i = 0; i < steps.Length; i++)
         {
-            rows[i] = InScene<AchievementRow>(r => { r.achievementType = steps[i].type; r.id = steps[i].id; r.receiveText = Ui<Text>("receive"); r.progressText = Ui<Text>("progress"); r.receiveButton = Ui<Button>("button"); });
+            rows[i] = InScene<AchievementRow>(r => { r.achievementType = steps[i].type; r.id = steps[i].id; r.receiveText = Ui<Text>("receive"); r.progressText = Ui<Text>("progress"); r.descText = Ui<Text>("desc"); r.receiveButton = Ui<Button>("button"); });
             rows[i].receiveButton.onClick.AddListener(rows[i].ReceiveOnClick);
         }
-        InScene<Achievement_Mapping>(m =>
-        {
-            foreach (var field in typeof(Achievement_Mapping).GetFields())
-            {
-                if (field.FieldType == typeof(Text)) field.SetValue(m, Ui<Text>(field.Name));
-            }
-            m.achievementRows = rows;
-        });
+        Mapping<Achievement_Mapping>(m => m.achievementRows = rows);
+        InScene<AchievementDescMapping>();
         InScene<AchievementMenu>(m => m.achievementDialog = InScene<AchievementDialog>(d => d.dialogModule = dialog));
         EngineHost.Frame();
         Assert.Single(server.CallsOf("AchievementHub", "UpdateAchievement"));
@@ -296,6 +298,7 @@ public class AchievementTests : AchievementHubTest
         AchievementScreen(new ACHIEVEMENT { number_login = 4, achievement_kill_special = 1L << 2, achievement_login_time = 1L | 2L << 2 },
             (AchievementType.ACHIEVEMENT_KILL_SPECIAL, 1), (AchievementType.ACHIEVEMENT_KILL_SPECIAL, 2), (AchievementType.ACHIEVEMENT_LOGIN_TIME, 1));
         Assert.Equal(new[] { "120/100", "120/500", "4/7" }, System.Array.ConvertAll(rows, r => r.progressText.text));
+        Assert.Equal(new[] { "Kill 100 enemies in battles.", "Kill 500 enemies in battles.", "Log in to the game 7 times." }, System.Array.ConvertAll(rows, r => r.descText.text));
         Assert.Equal(new[] { true, false, false }, System.Array.ConvertAll(rows, r => r.receiveButton.interactable));
         Assert.Equal(2, GiftBadge());
 

@@ -2,13 +2,15 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Screen of the Mission scene: the mission rows on the map, filled from the game's missions
 /// (DataLoader.missionInfoList) with the player's stars from the server's MISSION data (asked for
-/// again when DataCache says so), the map previews they show and the notice dialog. Start asks the
-/// server to start the selected mission; once it agrees, the mission's controller is set and its
-/// map opens in mission mode.
+/// again when DataCache says so), the map previews they show and the notice dialog; the selected
+/// mission's goals and rewards at the chosen difficulty. Start asks the server to start the
+/// selected mission; once it agrees, the mission's controller and match are set and its map opens
+/// in mission mode.
 /// </summary>
 public class MissionMenu : MonoBehaviour
 {
@@ -25,6 +27,19 @@ public class MissionMenu : MonoBehaviour
     /// Where each row's map picture sits, by row.
     /// </summary>
     public MissionMapPositionItem[] missionMapPositions;
+
+    /// <summary>
+    /// Goal of each sub-mission of the selected mission, by sub-mission.
+    /// </summary>
+    public Text[] requirementTexts;
+
+    /// <summary>
+    /// Reward slots, three a sub-mission as on the battle's mission board: slot i * 3 + j shows
+    /// the j-th reward of sub-mission i; slots the chosen difficulty does not use are hidden.
+    /// </summary>
+    public Image[] missionRewards;
+    public Text[] textNumberOfRewards;
+    public RewardSpriteList rewardSpriteList;
 
     [HideInInspector]
     public int selectedMissionID = -1;
@@ -88,6 +103,7 @@ public class MissionMenu : MonoBehaviour
                 missionRows[i].OnMissionRowSelected(false);
             }
         }
+        ShowMissionInfo();
     }
 
     /// <summary>
@@ -100,6 +116,7 @@ public class MissionMenu : MonoBehaviour
         if (MissionUtils.IsDifficultyUnlocked(missionData, (MissionData.MISSION_DIFFICULTY)difficulty))
         {
             MissionData.difficulty = (MissionDifficulty)difficulty;
+            ShowMissionInfo();
         }
     }
 
@@ -112,6 +129,37 @@ public class MissionMenu : MonoBehaviour
         if (GameManager.Instance.signalR.achievementHub.CheckMissionEnergy())
         {
             GameManager.Instance.signalR.achievementHub.StartMission(MissionData.chapterID, MissionData.missionID, MissionData.difficulty);
+        }
+    }
+
+    /// <summary>
+    /// The selected mission's goals and rewards at the chosen difficulty, as the battle's mission
+    /// board shows them (UIController.SetupMissionGUI).
+    /// </summary>
+    private void ShowMissionInfo()
+    {
+        MissionInfo missionInfo = DataLoader.missionInfoList[MissionData.missionID];
+        for (int i = 0; i < requirementTexts.Length && i < missionInfo.sub_mission.Count; i++)
+        {
+            requirementTexts[i].text = MissionDescription.GetDescription(missionInfo.sub_mission[i]);
+        }
+        for (int i = 0; i < missionRewards.Length; i++)
+        {
+            missionRewards[i].gameObject.SetActive(false);
+        }
+        List<List<MissionReward>> rewards = DataLoader.GetMissionRewardListByDifficulty(DataLoader.missionRewardList[MissionData.missionID], MissionData.difficulty);
+        for (int i = 0; i < rewards.Count; i++)
+        {
+            for (int j = 0; j < rewards[i].Count; j++)
+            {
+                RewardType rewardType = (RewardType)rewards[i][j].type;
+                int rewardIndex = i * 3 + j;
+                missionRewards[rewardIndex].sprite = rewardType == RewardType.EXP_CARD
+                    ? rewardSpriteList.GetRandomEXPCard((ExpCard)rewards[i][j].meta)
+                    : rewardSpriteList.GetRewardSprite(rewardType, ExpCard.SMALL, SoldierClass.MEDIC);
+                textNumberOfRewards[rewardIndex].text = rewards[i][j].number.ToString();
+                missionRewards[rewardIndex].gameObject.SetActive(true);
+            }
         }
     }
 
@@ -137,6 +185,7 @@ public class MissionMenu : MonoBehaviour
                 missionRows[i].OnMissionRowSelected(false);
             }
         }
+        ShowMissionInfo();
     }
 
     /// <summary>
@@ -192,6 +241,22 @@ public class MissionMenu : MonoBehaviour
             MissionData.missionController = new MissionData.MissionController(DataLoader.missionInfoList[MissionData.missionID], DataLoader.missionRewardList[MissionData.missionID]);
             GameManager.playMode = PlayMode.OFFLINE;
             GameManager.offlineMode = OfflineMode.MISSION;
+            // The match is set for the mission, not left from the last one: team death match, as
+            // only it counts "win match", a goal of every mission. The bots the mission lists for
+            // the difficulty are the enemy side, and the player's side is as large (the player and
+            // allied bots): NumberPlayer = 2 x listed bots gives botList (NumberPlayer - 1) room
+            // for all of them and each side the alive count (NumberPlayer / 2) a round starts
+            // with. The match is won at 5 rounds, the fewest a team match offers (RoomMenu): 5
+            // rounds against the 5 bots every mission lists give 25 enemies, more than any count
+            // goal asks for.
+            int bots = 0;
+            foreach (MissionBot bot in MissionData.missionController.missionInfo.bot_difficulty[(int)MissionData.difficulty])
+            {
+                bots += bot.number;
+            }
+            ChooseMapData.ModeName = GameMode.TEAM_DEATH_MATCH;
+            ChooseMapData.NumberPlayer = bots * 2;
+            ChooseMapData.Target = 5;
             Loading.LoadScene(ServiceUtils.GetMapScene((MapName)MissionData.missionController.missionInfo.map));
         }
         catch (Exception ex)

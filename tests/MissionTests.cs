@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BestHTTP.SignalR;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -92,6 +93,10 @@ public class MissionTests : AchievementHubTest
             m.mapPreview = new Sprite[8];
             m.missionRows = rows;
             m.missionMapPositions = new[] { new MissionMapPositionItem(), new MissionMapPositionItem(), new MissionMapPositionItem() };
+            m.requirementTexts = new[] { Ui<Text>("goal1"), Ui<Text>("goal2"), Ui<Text>("goal3") };
+            m.missionRewards = Enumerable.Range(0, 9).Select(i => Ui<Image>("reward" + i)).ToArray();
+            m.textNumberOfRewards = Enumerable.Range(0, 9).Select(i => Ui<Text>("number" + i)).ToArray();
+            m.rewardSpriteList = InScene<RewardSpriteList>(r => r.silver = new Sprite { name = "silver" });
         });
         EngineHost.Frame();
         Assert.Single(server.CallsOf("AchievementHub", "UpdateMission"));
@@ -99,17 +104,36 @@ public class MissionTests : AchievementHubTest
         Reply("UpdateMissionCallback", reply ?? JsonConvert.SerializeObject(new Dictionary<string, string> { { "0", "0" }, { "8", JsonConvert.SerializeObject(mission) } }));
     }
 
+    string[] Goals() { return Array.ConvertAll(menu.requirementTexts, t => t.text); }
+
+    /// <summary>The number in each reward slot, "-" where the slot is hidden.</summary>
+    string Rewards() { return string.Join(" ", menu.missionRewards.Select((r, i) => r.gameObject.activeSelf ? menu.textNumberOfRewards[i].text : "-")); }
+
     [Fact]
     public void PickedMissionStartsOnItsMapInMissionModeWithItsController()
     {
-        MissionScreen("[{\"Id\":1,\"easy\":7,\"medium\":1}]");
+        // the last match: a 4-player death match
+        ChooseMapData.ModeName = GameMode.DEATH_MATCH;
+        ChooseMapData.NumberPlayer = 4;
+        ChooseMapData.Target = 10;
+        MissionScreen("[{\"Id\":0,\"easy\":1},{\"Id\":1,\"easy\":7,\"medium\":1}]");
         Assert.Equal("Mission 1", rows[0].title.text);
         Assert.Equal("Mission 2", rows[1].title.text);
-        Assert.Equal("0/12", rows[0].missionStar.text);
+        Assert.Equal("1/12", rows[0].missionStar.text);
         Assert.Equal("4/12", rows[1].missionStar.text);
+        Assert.Equal(new[] { "Kill 3 enemies", "Die below 5 times", "Win match" }, Goals());
+        Assert.Equal("200 - - 200 - - 200 1 -", Rewards());
+        Assert.Equal("silver", menu.missionRewards[0].sprite.name);
+        menu.OnSelectDifficulty((int)MissionDifficulty.MEDIUM);
+        Assert.Equal(new[] { "Kill 5 enemies", "Die below 4 times", "Win match" }, Goals());
+        Assert.Equal("400 - - 400 - - 400 1 -", Rewards());
 
         rows[1].OnMissionRowSelected(true);
+        Assert.Equal(new[] { "Kill 5 enemies", "Headshot 1 enemy", "Win match" }, Goals());
+        Assert.Equal("250 - - 250 - - 250 1 -", Rewards());
         menu.OnSelectDifficulty((int)MissionDifficulty.MEDIUM);
+        Assert.Equal(new[] { "Kill 8 enemies", "Headshot 2 enemies", "Win match" }, Goals());
+        Assert.Equal("500 - - 500 - - 500 1 -", Rewards());
         menu.OnStartMission();
         Assert.Equal(new Dictionary<string, string> { { "54", "0" }, { "53", "1" }, { "55", "1" } }, LastRequest("StartMission"));
 
@@ -119,6 +143,10 @@ public class MissionTests : AchievementHubTest
         Assert.Equal(1, MissionData.missionController.missionInfo.id);
         Assert.Equal(MissionDifficulty.MEDIUM, MissionData.difficulty);
         Assert.Equal(OfflineMode.MISSION, GameManager.offlineMode);
+        // a team match (the one that counts "win match"), the 5 bots listed for MEDIUM against
+        // the player and 4 allies, so OfflineModeController's botList (NumberPlayer - 1) holds them all
+        Assert.Equal(5, MissionData.missionController.missionInfo.bot_difficulty[1].Sum(b => b.number));
+        Assert.Equal((GameMode.TEAM_DEATH_MATCH, 10, 5), (ChooseMapData.ModeName, ChooseMapData.NumberPlayer, ChooseMapData.Target));
         Assert.Equal("Loading", SceneManager.GetActiveScene().name);
     }
 

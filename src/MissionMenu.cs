@@ -8,9 +8,9 @@ using UnityEngine.UI;
 /// Screen of the Mission scene: the mission rows on the map, filled from the game's missions
 /// (DataLoader.missionInfoList) with the player's stars from the server's MISSION data (asked for
 /// again when DataCache says so), the map previews they show and the notice dialog; the selected
-/// mission's goals and rewards at the chosen difficulty. Start asks the server to start the
-/// selected mission; once it agrees, the mission's controller and match are set and its map opens
-/// in mission mode.
+/// mission's goals and rewards at the chosen difficulty, and the player's energy, which gold or a
+/// watched video buys. Start asks the server to start the selected mission; once it agrees, the
+/// mission's controller and match are set and its map opens in mission mode.
 /// </summary>
 public class MissionMenu : MonoBehaviour
 {
@@ -41,6 +41,8 @@ public class MissionMenu : MonoBehaviour
     public Text[] textNumberOfRewards;
     public RewardSpriteList rewardSpriteList;
 
+    public Text energyText;
+
     [HideInInspector]
     public int selectedMissionID = -1;
 
@@ -70,6 +72,10 @@ public class MissionMenu : MonoBehaviour
     {
         EventManager.Instance.AddListener(ActionType.GET_MISSION_DATA, GetMissionDataCallback, true);
         EventManager.Instance.AddListener(ActionType.START_MISSION, StartMissionCallback, true);
+        EventManager.Instance.AddListener(ActionType.BUY_ENERGY, BuyEnergyCallback, true);
+        EventManager.Instance.AddListener(ActionType.VIEW_ADS_GET_ENERGY, ViewAdsGetEnergyCallback, true);
+        EventManager.Instance.AddListener(ActionType.VIDEO_ADS_VIEW_COMPLETED, VideoAdsViewCompleted, true);
+        EventManager.Instance.AddListener(ActionType.VIDEO_ADS_FAILED_TO_LOAD, VideoAdsFailedToLoad, true);
         if (DataCache.isNeedRefreshMission)
         {
             GameManager.Instance.signalR.achievementHub.UpdateMission();
@@ -133,6 +139,24 @@ public class MissionMenu : MonoBehaviour
     }
 
     /// <summary>
+    /// Buy-energy button: energyPack is the pack the server sells (sent under "19").
+    /// </summary>
+    public void BuyEnergyOnClick(int energyPack)
+    {
+        GameManager.Instance.signalR.achievementHub.BuyEnergy(energyPack);
+        MenuSoundManager.Instance.PlayButtonPress();
+    }
+
+    /// <summary>
+    /// Free button: energy for a watched rewarded video.
+    /// </summary>
+    public void FreeEnergyOnClick()
+    {
+        AdsController.ShowRewardBasedVideo(ViewAdsReward.ENERGY);
+        MenuSoundManager.Instance.PlayButtonPress();
+    }
+
+    /// <summary>
     /// The selected mission's goals and rewards at the chosen difficulty, as the battle's mission
     /// board shows them (UIController.SetupMissionGUI).
     /// </summary>
@@ -163,6 +187,11 @@ public class MissionMenu : MonoBehaviour
         }
     }
 
+    private void ShowEnergy()
+    {
+        energyText.text = GameManager.Instance.signalR.dataCache.MISSION.energy.ToString();
+    }
+
     /// <summary>
     /// Fills each row from the mission of the same index; the row of MissionData.missionID stays
     /// lit and the others are dimmed.
@@ -186,6 +215,7 @@ public class MissionMenu : MonoBehaviour
             }
         }
         ShowMissionInfo();
+        ShowEnergy();
     }
 
     /// <summary>
@@ -265,4 +295,49 @@ public class MissionMenu : MonoBehaviour
             missionDialog.ShowErrorDialog(ResponseCode.BAD_FORMAT_DATA);
         }
     }
+
+    #region Energy
+    // No code fixes these replies; the format chosen: the code under "0", the energy the player
+    // has now under "57" (as StartMission's reply) and, for a purchase, the gold left under "15"
+    // (as the shop's replies). Too little gold comes back as NOT_ENOUGH_DOLLAR.
+
+    private void BuyEnergyCallback(string data)
+    {
+        Dictionary<string, string> reply = ServiceResponse.ReadReply(data, missionDialog);
+        if (reply != null)
+        {
+            GameManager.Instance.signalR.dataCache.PLAYER.dollar = int.Parse(reply["15"]);
+            HeaderMenu.SetMoney();
+            SetEnergy(reply);
+        }
+    }
+
+    private void ViewAdsGetEnergyCallback(string data)
+    {
+        Dictionary<string, string> reply = ServiceResponse.ReadReply(data, missionDialog);
+        if (reply != null)
+        {
+            SetEnergy(reply);
+        }
+    }
+
+    private void SetEnergy(Dictionary<string, string> reply)
+    {
+        GameManager.Instance.signalR.dataCache.MISSION.energy = int.Parse(reply["57"]);
+        ShowEnergy();
+    }
+
+    private void VideoAdsViewCompleted(string data)
+    {
+        if (AdsController.viewAdsRewardType == ViewAdsReward.ENERGY)
+        {
+            GameManager.Instance.signalR.achievementHub.ViewAdsGetEnergy();
+        }
+    }
+
+    private void VideoAdsFailedToLoad(string data)
+    {
+        missionDialog.ShowDialog(Mission_Mapping.Instance.dataLanguage.noVideo, DialogAction.STAY, true);
+    }
+    #endregion
 }

@@ -21,4 +21,5 @@ public class MissionText : IText
     public string chapterTitle;
     public string chapterDesc;
     public string changeSoldier;
+    public string noVideo;
 }

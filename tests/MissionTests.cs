@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AdNetwork;
 using BestHTTP.SignalR;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -81,6 +82,7 @@ public class MissionTests : AchievementHubTest
     void MissionScreen(string chapter0, int secondsSinceRestore = 0, string reply = null)
     {
         InScene<MissionDescMapping>();
+        Mapping<Mission_Mapping>();
         dialog = Dialog();
         rows = new MissionRow[3];
         for (int i = 0; i < rows.Length; i++)
@@ -97,6 +99,7 @@ public class MissionTests : AchievementHubTest
             m.missionRewards = Enumerable.Range(0, 9).Select(i => Ui<Image>("reward" + i)).ToArray();
             m.textNumberOfRewards = Enumerable.Range(0, 9).Select(i => Ui<Text>("number" + i)).ToArray();
             m.rewardSpriteList = InScene<RewardSpriteList>(r => r.silver = new Sprite { name = "silver" });
+            m.energyText = Ui<Text>("energy");
         });
         EngineHost.Frame();
         Assert.Single(server.CallsOf("AchievementHub", "UpdateMission"));
@@ -148,6 +151,41 @@ public class MissionTests : AchievementHubTest
         Assert.Equal(5, MissionData.missionController.missionInfo.bot_difficulty[1].Sum(b => b.number));
         Assert.Equal((GameMode.TEAM_DEATH_MATCH, 10, 5), (ChooseMapData.ModeName, ChooseMapData.NumberPlayer, ChooseMapData.Target));
         Assert.Equal("Loading", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void EnergyIsBoughtWithGoldOrGotForAWatchedVideoAndShown()
+    {
+        GameManager.Instance.signalR.dataCache.PLAYER = new PLAYER { dollar = 100 };
+        MissionScreen(null);
+        Assert.Equal("5", menu.energyText.text);
+
+        menu.BuyEnergyOnClick(0);
+        Assert.Equal(new Dictionary<string, string> { { "19", "0" } }, LastRequest("BuyEnergy"));
+        Reply("BuyEnergyCallback", new Dictionary<string, string> { { "0", "0" }, { "57", "10" }, { "15", "95" } });
+        menu.BuyEnergyOnClick(1);
+        Assert.Equal(new Dictionary<string, string> { { "19", "1" } }, LastRequest("BuyEnergy"));
+        Reply("BuyEnergyCallback", new Dictionary<string, string> { { "0", "0" }, { "57", "30" }, { "15", "80" } });
+        Assert.Equal(("30", 30, 80), (menu.energyText.text, GameManager.Instance.signalR.dataCache.MISSION.energy, GameManager.Instance.signalR.dataCache.PLAYER.dollar));
+
+        menu.BuyEnergyOnClick(1);
+        Reply("BuyEnergyCallback", new Dictionary<string, string> { { "0", ((int)ResponseCode.NOT_ENOUGH_DOLLAR).ToString() } });
+        Assert.Equal(("You do not have enough gold.", DialogAction.CHARGE_MONEY), (dialog.message.text, BaseNoticeDialog.action));
+        Assert.Equal(("30", 80), (menu.energyText.text, GameManager.Instance.signalR.dataCache.PLAYER.dollar));
+
+        // no video to watch: the message, and nothing asked of the server
+        menu.FreeEnergyOnClick();
+        Assert.Equal("No video is available now.", dialog.message.text);
+        Assert.Empty(server.CallsOf("AchievementHub", "ViewAdsGetEnergy"));
+
+        // a video watched to its end (the network has one ad, then none again)
+        AdNetworkService.SetFill(AdFormat.RewardedVideo, true);
+        AdsController.RequestRewardBasedVideo();
+        AdNetworkService.SetFill(AdFormat.RewardedVideo, false);
+        menu.FreeEnergyOnClick();
+        Assert.Equal(((int)ViewAdsReward.ENERGY).ToString(), LastRequest("ViewAdsGetEnergy")["71"]);
+        Reply("ViewAdsGetEnergyCallback", new Dictionary<string, string> { { "0", "0" }, { "57", "31" } });
+        Assert.Equal("31", menu.energyText.text);
     }
 
     [Theory]

@@ -2,13 +2,15 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Screen of the Mission scene: the mission rows on the map, filled from the game's missions
 /// (DataLoader.missionInfoList) with the player's stars from the server's MISSION data (asked for
-/// again when DataCache says so), the map previews they show and the notice dialog. Start asks the
-/// server to start the selected mission; once it agrees, the mission's controller is set and its
-/// map opens in mission mode.
+/// again when DataCache says so), the map previews they show and the notice dialog; the selected
+/// mission's goals and rewards at the chosen difficulty, and the player's energy, which gold or a
+/// watched video buys. Start asks the server to start the selected mission; once it agrees, the
+/// mission's controller and match are set and its map opens in mission mode.
 /// </summary>
 public class MissionMenu : MonoBehaviour
 {
@@ -25,6 +27,21 @@ public class MissionMenu : MonoBehaviour
     /// Where each row's map picture sits, by row.
     /// </summary>
     public MissionMapPositionItem[] missionMapPositions;
+
+    /// <summary>
+    /// Goal of each sub-mission of the selected mission, by sub-mission.
+    /// </summary>
+    public Text[] requirementTexts;
+
+    /// <summary>
+    /// Reward slots, three a sub-mission as on the battle's mission board: slot i * 3 + j shows
+    /// the j-th reward of sub-mission i; slots the chosen difficulty does not use are hidden.
+    /// </summary>
+    public Image[] missionRewards;
+    public Text[] textNumberOfRewards;
+    public RewardSpriteList rewardSpriteList;
+
+    public Text energyText;
 
     [HideInInspector]
     public int selectedMissionID = -1;
@@ -55,6 +72,10 @@ public class MissionMenu : MonoBehaviour
     {
         EventManager.Instance.AddListener(ActionType.GET_MISSION_DATA, GetMissionDataCallback, true);
         EventManager.Instance.AddListener(ActionType.START_MISSION, StartMissionCallback, true);
+        EventManager.Instance.AddListener(ActionType.BUY_ENERGY, BuyEnergyCallback, true);
+        EventManager.Instance.AddListener(ActionType.VIEW_ADS_GET_ENERGY, ViewAdsGetEnergyCallback, true);
+        EventManager.Instance.AddListener(ActionType.VIDEO_ADS_VIEW_COMPLETED, VideoAdsViewCompleted, true);
+        EventManager.Instance.AddListener(ActionType.VIDEO_ADS_FAILED_TO_LOAD, VideoAdsFailedToLoad, true);
         if (DataCache.isNeedRefreshMission)
         {
             GameManager.Instance.signalR.achievementHub.UpdateMission();
@@ -88,6 +109,7 @@ public class MissionMenu : MonoBehaviour
                 missionRows[i].OnMissionRowSelected(false);
             }
         }
+        ShowMissionInfo();
     }
 
     /// <summary>
@@ -100,6 +122,7 @@ public class MissionMenu : MonoBehaviour
         if (MissionUtils.IsDifficultyUnlocked(missionData, (MissionData.MISSION_DIFFICULTY)difficulty))
         {
             MissionData.difficulty = (MissionDifficulty)difficulty;
+            ShowMissionInfo();
         }
     }
 
@@ -113,6 +136,60 @@ public class MissionMenu : MonoBehaviour
         {
             GameManager.Instance.signalR.achievementHub.StartMission(MissionData.chapterID, MissionData.missionID, MissionData.difficulty);
         }
+    }
+
+    /// <summary>
+    /// Buy-energy button: energyPack is the pack the server sells (sent under "19").
+    /// </summary>
+    public void BuyEnergyOnClick(int energyPack)
+    {
+        GameManager.Instance.signalR.achievementHub.BuyEnergy(energyPack);
+        MenuSoundManager.Instance.PlayButtonPress();
+    }
+
+    /// <summary>
+    /// Free button: energy for a watched rewarded video.
+    /// </summary>
+    public void FreeEnergyOnClick()
+    {
+        AdsController.ShowRewardBasedVideo(ViewAdsReward.ENERGY);
+        MenuSoundManager.Instance.PlayButtonPress();
+    }
+
+    /// <summary>
+    /// The selected mission's goals and rewards at the chosen difficulty, as the battle's mission
+    /// board shows them (UIController.SetupMissionGUI).
+    /// </summary>
+    private void ShowMissionInfo()
+    {
+        MissionInfo missionInfo = DataLoader.missionInfoList[MissionData.missionID];
+        for (int i = 0; i < requirementTexts.Length && i < missionInfo.sub_mission.Count; i++)
+        {
+            requirementTexts[i].text = MissionDescription.GetDescription(missionInfo.sub_mission[i]);
+        }
+        for (int i = 0; i < missionRewards.Length; i++)
+        {
+            missionRewards[i].gameObject.SetActive(false);
+        }
+        List<List<MissionReward>> rewards = DataLoader.GetMissionRewardListByDifficulty(DataLoader.missionRewardList[MissionData.missionID], MissionData.difficulty);
+        for (int i = 0; i < rewards.Count; i++)
+        {
+            for (int j = 0; j < rewards[i].Count; j++)
+            {
+                RewardType rewardType = (RewardType)rewards[i][j].type;
+                int rewardIndex = i * 3 + j;
+                missionRewards[rewardIndex].sprite = rewardType == RewardType.EXP_CARD
+                    ? rewardSpriteList.GetRandomEXPCard((ExpCard)rewards[i][j].meta)
+                    : rewardSpriteList.GetRewardSprite(rewardType, ExpCard.SMALL, SoldierClass.MEDIC);
+                textNumberOfRewards[rewardIndex].text = rewards[i][j].number.ToString();
+                missionRewards[rewardIndex].gameObject.SetActive(true);
+            }
+        }
+    }
+
+    private void ShowEnergy()
+    {
+        energyText.text = GameManager.Instance.signalR.dataCache.MISSION.energy.ToString();
     }
 
     /// <summary>
@@ -137,6 +214,8 @@ public class MissionMenu : MonoBehaviour
                 missionRows[i].OnMissionRowSelected(false);
             }
         }
+        ShowMissionInfo();
+        ShowEnergy();
     }
 
     /// <summary>
@@ -192,6 +271,22 @@ public class MissionMenu : MonoBehaviour
             MissionData.missionController = new MissionData.MissionController(DataLoader.missionInfoList[MissionData.missionID], DataLoader.missionRewardList[MissionData.missionID]);
             GameManager.playMode = PlayMode.OFFLINE;
             GameManager.offlineMode = OfflineMode.MISSION;
+            // The match is set for the mission, not left from the last one: team death match, as
+            // only it counts "win match", a goal of every mission. The bots the mission lists for
+            // the difficulty are the enemy side, and the player's side is as large (the player and
+            // allied bots): NumberPlayer = 2 x listed bots gives botList (NumberPlayer - 1) room
+            // for all of them and each side the alive count (NumberPlayer / 2) a round starts
+            // with. The match is won at 5 rounds, the fewest a team match offers (RoomMenu): 5
+            // rounds against the 5 bots every mission lists give 25 enemies, more than any count
+            // goal asks for.
+            int bots = 0;
+            foreach (MissionBot bot in MissionData.missionController.missionInfo.bot_difficulty[(int)MissionData.difficulty])
+            {
+                bots += bot.number;
+            }
+            ChooseMapData.ModeName = GameMode.TEAM_DEATH_MATCH;
+            ChooseMapData.NumberPlayer = bots * 2;
+            ChooseMapData.Target = 5;
             Loading.LoadScene(ServiceUtils.GetMapScene((MapName)MissionData.missionController.missionInfo.map));
         }
         catch (Exception ex)
@@ -200,4 +295,49 @@ public class MissionMenu : MonoBehaviour
             missionDialog.ShowErrorDialog(ResponseCode.BAD_FORMAT_DATA);
         }
     }
+
+    #region Energy
+    // No code fixes these replies; the format chosen: the code under "0", the energy the player
+    // has now under "57" (as StartMission's reply) and, for a purchase, the gold left under "15"
+    // (as the shop's replies). Too little gold comes back as NOT_ENOUGH_DOLLAR.
+
+    private void BuyEnergyCallback(string data)
+    {
+        Dictionary<string, string> reply = ServiceResponse.ReadReply(data, missionDialog);
+        if (reply != null)
+        {
+            GameManager.Instance.signalR.dataCache.PLAYER.dollar = int.Parse(reply["15"]);
+            HeaderMenu.SetMoney();
+            SetEnergy(reply);
+        }
+    }
+
+    private void ViewAdsGetEnergyCallback(string data)
+    {
+        Dictionary<string, string> reply = ServiceResponse.ReadReply(data, missionDialog);
+        if (reply != null)
+        {
+            SetEnergy(reply);
+        }
+    }
+
+    private void SetEnergy(Dictionary<string, string> reply)
+    {
+        GameManager.Instance.signalR.dataCache.MISSION.energy = int.Parse(reply["57"]);
+        ShowEnergy();
+    }
+
+    private void VideoAdsViewCompleted(string data)
+    {
+        if (AdsController.viewAdsRewardType == ViewAdsReward.ENERGY)
+        {
+            GameManager.Instance.signalR.achievementHub.ViewAdsGetEnergy();
+        }
+    }
+
+    private void VideoAdsFailedToLoad(string data)
+    {
+        missionDialog.ShowDialog(Mission_Mapping.Instance.dataLanguage.noVideo, DialogAction.STAY, true);
+    }
+    #endregion
 }

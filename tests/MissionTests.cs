@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using AdNetwork;
 using BestHTTP.SignalR;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -22,6 +25,20 @@ public abstract class AchievementHubTest : GameTest
     protected static T Ui<T>(string name) where T : Component
     {
         return new GameObject(name, typeof(RectTransform)).AddComponent<T>();
+    }
+
+    /// <summary>A screen's text mapping, woken with a label for each of its Text fields and no Text list.</summary>
+    protected static T Mapping<T>(Action<T> inspector = null) where T : MonoBehaviour
+    {
+        return InScene<T>(m =>
+        {
+            foreach (var field in typeof(T).GetFields())
+            {
+                if (field.FieldType == typeof(Text)) field.SetValue(m, Ui<Text>(field.Name));
+                if (field.FieldType == typeof(Text[])) field.SetValue(m, new Text[0]);
+            }
+            inspector?.Invoke(m);
+        });
     }
 
     protected static DialogModule Dialog()
@@ -65,6 +82,7 @@ public class MissionTests : AchievementHubTest
     void MissionScreen(string chapter0, int secondsSinceRestore = 0, string reply = null)
     {
         InScene<MissionDescMapping>();
+        Mapping<Mission_Mapping>();
         dialog = Dialog();
         rows = new MissionRow[3];
         for (int i = 0; i < rows.Length; i++)
@@ -77,6 +95,11 @@ public class MissionTests : AchievementHubTest
             m.mapPreview = new Sprite[8];
             m.missionRows = rows;
             m.missionMapPositions = new[] { new MissionMapPositionItem(), new MissionMapPositionItem(), new MissionMapPositionItem() };
+            m.requirementTexts = new[] { Ui<Text>("goal1"), Ui<Text>("goal2"), Ui<Text>("goal3") };
+            m.missionRewards = Enumerable.Range(0, 9).Select(i => Ui<Image>("reward" + i)).ToArray();
+            m.textNumberOfRewards = Enumerable.Range(0, 9).Select(i => Ui<Text>("number" + i)).ToArray();
+            m.rewardSpriteList = InScene<RewardSpriteList>(r => r.silver = new Sprite { name = "silver" });
+            m.energyText = Ui<Text>("energy");
         });
         EngineHost.Frame();
         Assert.Single(server.CallsOf("AchievementHub", "UpdateMission"));
@@ -84,17 +107,36 @@ public class MissionTests : AchievementHubTest
         Reply("UpdateMissionCallback", reply ?? JsonConvert.SerializeObject(new Dictionary<string, string> { { "0", "0" }, { "8", JsonConvert.SerializeObject(mission) } }));
     }
 
+    string[] Goals() { return Array.ConvertAll(menu.requirementTexts, t => t.text); }
+
+    /// <summary>The number in each reward slot, "-" where the slot is hidden.</summary>
+    string Rewards() { return string.Join(" ", menu.missionRewards.Select((r, i) => r.gameObject.activeSelf ? menu.textNumberOfRewards[i].text : "-")); }
+
     [Fact]
     public void PickedMissionStartsOnItsMapInMissionModeWithItsController()
     {
-        MissionScreen("[{\"Id\":1,\"easy\":7,\"medium\":1}]");
+        // the last match: a 4-player death match
+        ChooseMapData.ModeName = GameMode.DEATH_MATCH;
+        ChooseMapData.NumberPlayer = 4;
+        ChooseMapData.Target = 10;
+        MissionScreen("[{\"Id\":0,\"easy\":1},{\"Id\":1,\"easy\":7,\"medium\":1}]");
         Assert.Equal("Mission 1", rows[0].title.text);
         Assert.Equal("Mission 2", rows[1].title.text);
-        Assert.Equal("0/12", rows[0].missionStar.text);
+        Assert.Equal("1/12", rows[0].missionStar.text);
         Assert.Equal("4/12", rows[1].missionStar.text);
+        Assert.Equal(new[] { "Kill 3 enemies", "Die below 5 times", "Win match" }, Goals());
+        Assert.Equal("200 - - 200 - - 200 1 -", Rewards());
+        Assert.Equal("silver", menu.missionRewards[0].sprite.name);
+        menu.OnSelectDifficulty((int)MissionDifficulty.MEDIUM);
+        Assert.Equal(new[] { "Kill 5 enemies", "Die below 4 times", "Win match" }, Goals());
+        Assert.Equal("400 - - 400 - - 400 1 -", Rewards());
 
         rows[1].OnMissionRowSelected(true);
+        Assert.Equal(new[] { "Kill 5 enemies", "Headshot 1 enemy", "Win match" }, Goals());
+        Assert.Equal("250 - - 250 - - 250 1 -", Rewards());
         menu.OnSelectDifficulty((int)MissionDifficulty.MEDIUM);
+        Assert.Equal(new[] { "Kill 8 enemies", "Headshot 2 enemies", "Win match" }, Goals());
+        Assert.Equal("500 - - 500 - - 500 1 -", Rewards());
         menu.OnStartMission();
         Assert.Equal(new Dictionary<string, string> { { "54", "0" }, { "53", "1" }, { "55", "1" } }, LastRequest("StartMission"));
 
@@ -104,7 +146,46 @@ public class MissionTests : AchievementHubTest
         Assert.Equal(1, MissionData.missionController.missionInfo.id);
         Assert.Equal(MissionDifficulty.MEDIUM, MissionData.difficulty);
         Assert.Equal(OfflineMode.MISSION, GameManager.offlineMode);
+        // a team match (the one that counts "win match"), the 5 bots listed for MEDIUM against
+        // the player and 4 allies, so OfflineModeController's botList (NumberPlayer - 1) holds them all
+        Assert.Equal(5, MissionData.missionController.missionInfo.bot_difficulty[1].Sum(b => b.number));
+        Assert.Equal((GameMode.TEAM_DEATH_MATCH, 10, 5), (ChooseMapData.ModeName, ChooseMapData.NumberPlayer, ChooseMapData.Target));
         Assert.Equal("Loading", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void EnergyIsBoughtWithGoldOrGotForAWatchedVideoAndShown()
+    {
+        GameManager.Instance.signalR.dataCache.PLAYER = new PLAYER { dollar = 100 };
+        MissionScreen(null);
+        Assert.Equal("5", menu.energyText.text);
+
+        menu.BuyEnergyOnClick(0);
+        Assert.Equal(new Dictionary<string, string> { { "19", "0" } }, LastRequest("BuyEnergy"));
+        Reply("BuyEnergyCallback", new Dictionary<string, string> { { "0", "0" }, { "57", "10" }, { "15", "95" } });
+        menu.BuyEnergyOnClick(1);
+        Assert.Equal(new Dictionary<string, string> { { "19", "1" } }, LastRequest("BuyEnergy"));
+        Reply("BuyEnergyCallback", new Dictionary<string, string> { { "0", "0" }, { "57", "30" }, { "15", "80" } });
+        Assert.Equal(("30", 30, 80), (menu.energyText.text, GameManager.Instance.signalR.dataCache.MISSION.energy, GameManager.Instance.signalR.dataCache.PLAYER.dollar));
+
+        menu.BuyEnergyOnClick(1);
+        Reply("BuyEnergyCallback", new Dictionary<string, string> { { "0", ((int)ResponseCode.NOT_ENOUGH_DOLLAR).ToString() } });
+        Assert.Equal(("You do not have enough gold.", DialogAction.CHARGE_MONEY), (dialog.message.text, BaseNoticeDialog.action));
+        Assert.Equal(("30", 80), (menu.energyText.text, GameManager.Instance.signalR.dataCache.PLAYER.dollar));
+
+        // no video to watch: the message, and nothing asked of the server
+        menu.FreeEnergyOnClick();
+        Assert.Equal("No video is available now.", dialog.message.text);
+        Assert.Empty(server.CallsOf("AchievementHub", "ViewAdsGetEnergy"));
+
+        // a video watched to its end (the network has one ad, then none again)
+        AdNetworkService.SetFill(AdFormat.RewardedVideo, true);
+        AdsController.RequestRewardBasedVideo();
+        AdNetworkService.SetFill(AdFormat.RewardedVideo, false);
+        menu.FreeEnergyOnClick();
+        Assert.Equal(((int)ViewAdsReward.ENERGY).ToString(), LastRequest("ViewAdsGetEnergy")["71"]);
+        Reply("ViewAdsGetEnergyCallback", new Dictionary<string, string> { { "0", "0" }, { "57", "31" } });
+        Assert.Equal("31", menu.energyText.text);
     }
 
     [Theory]
@@ -165,14 +246,7 @@ public class MissionTests : AchievementHubTest
         GameManager.offlineMode = OfflineMode.MISSION;
         MissionData.difficulty = MissionDifficulty.MEDIUM;
         GameController gc = Battle(1);
-        MapLanguageMapping map = InScene<MapLanguageMapping>(m =>
-        {
-            foreach (var field in typeof(MapLanguageMapping).GetFields())
-            {
-                if (field.FieldType == typeof(Text)) field.SetValue(m, Ui<Text>(field.Name));
-                if (field.FieldType == typeof(Text[])) field.SetValue(m, new Text[0]);
-            }
-        });
+        MapLanguageMapping map = Mapping<MapLanguageMapping>();
         MissionProgress panel = InScene<MissionProgress>(p =>
         {
             p.rect = Ui<Image>("panel").rectTransform;
@@ -261,17 +335,11 @@ public class AchievementTests : AchievementHubTest
         rows = new AchievementRow[steps.Length];
         for (int i = 0; i < steps.Length; i++)
         {
-            rows[i] = InScene<AchievementRow>(r => { r.achievementType = steps[i].type; r.id = steps[i].id; r.receiveText = Ui<Text>("receive"); r.progressText = Ui<Text>("progress"); r.receiveButton = Ui<Button>("button"); });
+            rows[i] = InScene<AchievementRow>(r => { r.achievementType = steps[i].type; r.id = steps[i].id; r.receiveText = Ui<Text>("receive"); r.progressText = Ui<Text>("progress"); r.descText = Ui<Text>("desc"); r.receiveButton = Ui<Button>("button"); });
             rows[i].receiveButton.onClick.AddListener(rows[i].ReceiveOnClick);
         }
-        InScene<Achievement_Mapping>(m =>
-        {
-            foreach (var field in typeof(Achievement_Mapping).GetFields())
-            {
-                if (field.FieldType == typeof(Text)) field.SetValue(m, Ui<Text>(field.Name));
-            }
-            m.achievementRows = rows;
-        });
+        Mapping<Achievement_Mapping>(m => m.achievementRows = rows);
+        InScene<AchievementDescMapping>();
         InScene<AchievementMenu>(m => m.achievementDialog = InScene<AchievementDialog>(d => d.dialogModule = dialog));
         EngineHost.Frame();
         Assert.Single(server.CallsOf("AchievementHub", "UpdateAchievement"));
@@ -296,6 +364,7 @@ public class AchievementTests : AchievementHubTest
         AchievementScreen(new ACHIEVEMENT { number_login = 4, achievement_kill_special = 1L << 2, achievement_login_time = 1L | 2L << 2 },
             (AchievementType.ACHIEVEMENT_KILL_SPECIAL, 1), (AchievementType.ACHIEVEMENT_KILL_SPECIAL, 2), (AchievementType.ACHIEVEMENT_LOGIN_TIME, 1));
         Assert.Equal(new[] { "120/100", "120/500", "4/7" }, System.Array.ConvertAll(rows, r => r.progressText.text));
+        Assert.Equal(new[] { "Kill 100 enemies in battles.", "Kill 500 enemies in battles.", "Log in to the game 7 times." }, System.Array.ConvertAll(rows, r => r.descText.text));
         Assert.Equal(new[] { true, false, false }, System.Array.ConvertAll(rows, r => r.receiveButton.interactable));
         Assert.Equal(2, GiftBadge());
 

@@ -133,14 +133,15 @@ public class OfflineBattleTests : GameTest
     /// <summary>
     /// The offline battle scene as a map holds it, for the match in ChooseMapData: camera, HUD (score,
     /// kill feed, pause board), the path graph, spawn points, the game controller with its prefabs and
-    /// the offline controller with its bot manager; then one frame, in which the soldiers spawn.
+    /// the offline controller with its bot manager; then one frame, in which the soldiers spawn. A mission's
+    /// battle keeps the mission chosen.
     /// </summary>
-    void BattleScene()
+    void BattleScene(bool mission = false)
     {
         GameController.Instance = null;
         UIController.Instance = null;
         RoomHub.cachedWaitingRoom = null;
-        MissionData.missionController = null;
+        if (!mission) MissionData.missionController = null;
         UnityEngine.Random.InitState(7);
 
         prefabs = new GameObject("Prefabs");
@@ -179,7 +180,7 @@ public class OfflineBattleTests : GameTest
             u.gamePausePanel = pause;
             u.scorePanel = Fill(Child(u, "Score").AddComponent<ScoreDisplay>());
             Fill(u);
-            u.missionProgress.gameObject.SetActive(false);
+            Fill(u.missionProgress).gameObject.SetActive(false);
             u.killMarkImg = Sprites(8);
             u.killHeadShot = new Sprite { name = "headshot" };
             u.killGrenade = new Sprite { name = "grenade" };
@@ -663,6 +664,28 @@ public class OfflineBattleTests : GameTest
             SoldierData soldier = DataLoader.soldierData[(int)b.agentInfo.className];
             Assert.Equal(soldier.HP + botLevel * soldier.HP_ADD_LEVEL_UP, b.agentInfo.maxHP);
         });
+    }
+
+    [Fact]
+    public void AMissionSpawnsEveryBotItsDataListsAgainstThePlayerAndAlliesFillHisSide()
+    {
+        // the match MissionMenu sets for mission 2 at MEDIUM, which lists 3 + 2 bots
+        DataLoader.LoadData();
+        ProfileManager.Init("battle-test", "pw");
+        InScene<GameManager>(g => { g.password = "pw"; g.saltKey = "salt"; });
+        GameManager.Instance.signalR = new SignalRConnector();
+        GameManager.Instance.signalR.dataCache.PLAYER = new PLAYER();
+        GameManager.Instance.signalR.dataCache.SOLDIER = new SOLDIER();
+        Choose(GameMode.TEAM_DEATH_MATCH, 10, BotLevel.EASY, 5);
+        GameManager.offlineMode = OfflineMode.MISSION;
+        MissionData.difficulty = MissionDifficulty.MEDIUM;
+        MissionData.missionController = new MissionData.MissionController(DataLoader.missionInfoList[1], DataLoader.missionRewardList[1]);
+        BattleScene(mission: true);
+
+        int team = Hero.info.agentInfo.team;
+        Assert.Equal(new[] { SoldierClass.TANK, SoldierClass.TANK, SoldierClass.TANK, SoldierClass.COMMANDO, SoldierClass.COMMANDO },
+            Bots.Where(b => b.agentInfo.team != team).Select(b => b.agentInfo.className).OrderBy(c => c));
+        Assert.Equal(4, Bots.Count(b => b.agentInfo.team == team));
     }
 
     [Fact]

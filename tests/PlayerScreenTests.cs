@@ -60,4 +60,43 @@ public class PlayerScreenTests : RewardScreenTest
         Assert.Equal(DataLoader.responseMessage["NOT_ENOUGH_DOLLAR"], dialog.dialogModule.message.text);
         Assert.Equal("Rambo", cache.PLAYER.player_name);
     }
+
+    static void AssertRemaining(int seconds, string shown)
+    {
+        Assert.Contains(shown, new[] { TimeUtils.FormatTime(seconds), TimeUtils.FormatTime(seconds - 1), TimeUtils.FormatTime(seconds - 2) });
+    }
+
+    [Fact]
+    public void SilverIsBoughtThenUpgradedToGoldAfterARefusalAndTheRemainingTimeCountsFromTheLastPurchase()
+    {
+        LogIn(Sunday);
+        Scene("VIPMenu");
+        var menu = InScene<VipMenu>(m => { Fill(m); m.vipNoticeDialog = dialog; });
+        EngineHost.Frame();
+        Assert.Equal("00:00:00", menu.remainingTime.text);
+        Assert.False(menu.goldUpgradePanel.activeSelf);
+
+        menu.PurchaseOnClick((int)Vip.SILVER);
+        Assert.Equal("1", LastRequest("PlayerHub", "BuyVIP")["64"]);
+        Reply("PlayerHub", "BuyVipCallback", Ok(new PLAYER { vip_level = 1, last_buy_vip = now - Day, dollar = 70, coin = 1000 }));
+        Assert.Equal(1, cache.PLAYER.vip_level);
+        Assert.Equal("70", header.goldText.text);
+        Assert.True(menu.goldUpgradePanel.activeSelf);
+        Assert.False(menu.goldPanel.activeSelf);
+        AssertRemaining(29 * Day, menu.remainingTime.text);
+
+        menu.UpgradeOnClick();
+        Reply("PlayerHub", "BuyVipCallback", Refused(ResponseCode.NOT_ENOUGH_DOLLAR));
+        Assert.Equal(DataLoader.responseMessage["NOT_ENOUGH_DOLLAR"], dialog.dialogModule.message.text);
+        Assert.Equal(1, cache.PLAYER.vip_level);
+
+        menu.UpgradeOnClick();
+        Assert.Equal("2", LastRequest("PlayerHub", "BuyVIP")["64"]);
+        Reply("PlayerHub", "BuyVipCallback", Ok(new PLAYER { vip_level = 2, last_buy_vip = now, dollar = 10, coin = 1000 }));
+        Assert.Equal(2, cache.PLAYER.vip_level);
+        Assert.Equal(now, cache.PLAYER.last_buy_vip);
+        Assert.Equal("10", header.goldText.text);
+        Assert.True(menu.goldPanel.activeSelf);
+        AssertRemaining(30 * Day, menu.remainingTime.text);
+    }
 }

@@ -99,4 +99,50 @@ public class PlayerScreenTests : RewardScreenTest
         Assert.True(menu.goldPanel.activeSelf);
         AssertRemaining(30 * Day, menu.remainingTime.text);
     }
+
+    [Fact]
+    public void TheLeaderboardShowsTheBoardOfItsTabWithThePlayersRowHighlighted()
+    {
+        const int MyId = 7;
+        LogIn(Sunday);
+        server.Send("PlayerHub", "GetPlayerInfoResult", "0", Json(new { id = MyId, name = "Me" }));
+        Ranking.rankType = RankType.DEAD_MATCH_THIS_DAY;
+        // The header's panel, hidden until its Leaderboard button shows it.
+        var panel = new GameObject("Leaderboard");
+        panel.SetActive(false);
+        var ranking = panel.AddComponent<Ranking>();
+        ranking.scroller = Child<EnhancedScroller>(panel.transform);
+        ranking.cellViewPrefab = Child<ViewRankCell>(panel.transform, c =>
+        {
+            // The prefab's row holds its texts and images, so each cell made from it has its own.
+            foreach (Graphic part in new Graphic[] { c.rowImage, c.rank, c.name, c.kill, c.dead, c.win, c.lose, c.killdead, c.rankIcon }) part.transform.SetParent(c.transform);
+            c.outline = c.gameObject.AddComponent<Outline>();
+            c.dayRankSprite = c.weekRankSprite = new Sprite[5];
+        });
+        panel.SetActive(true);
+        Assert.Empty(ranking.scroller.GetComponentsInChildren<ViewRankCell>());
+
+        var day = new Dictionary<int, RankData>
+        {
+            { 2, new RankData { idUser = MyId, name = "Me", killNum = 40, deadNum = 9 } },
+            { 1, new RankData { idUser = 3, name = "Ace", killNum = 50, deadNum = 10 } },
+            { 3, new RankData { idUser = 4, name = "Fox", killNum = 20, deadNum = 12 } },
+        };
+        var week = new Dictionary<int, RankData> { { 1, new RankData { idUser = MyId, name = "Me", winNum = 6, loseNum = 2 } } };
+        Reply("ServicesHub", "GetRankCallback", Json(new Dictionary<string, string> { { "0", "0" }, { "95", "0" }, { "92", Json(day) } }));
+        Reply("ServicesHub", "GetRankCallback", Json(new Dictionary<string, string> { { "0", "0" }, { "95", "3" }, { "92", Json(week) } }));
+
+        ViewRankCell[] cells = ranking.scroller.GetComponentsInChildren<ViewRankCell>();
+        Assert.Equal(new[] { "Ace", "Me", "Fox" }, cells.Select(c => c.name.text));
+        Assert.Equal(new[] { false, true, false }, cells.Select(c => c.outline.enabled));
+        Assert.Equal("40 / 9", cells[1].killdead.text);
+
+        ranking.TabOnClick((int)RankType.TEAM_MATCH_THIS_WEEK);
+        EngineHost.Frame();
+        cells = ranking.scroller.GetComponentsInChildren<ViewRankCell>();
+        Assert.Equal("Me", Assert.Single(cells).name.text);
+        Assert.True(cells[0].outline.enabled);
+        Assert.Equal("6", cells[0].win.text);
+        Assert.Equal("2", cells[0].lose.text);
+    }
 }

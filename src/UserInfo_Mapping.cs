@@ -22,8 +22,8 @@ public class UserInfo_Mapping : MonoBehaviour {
 	public Text ratioKD;
 	public Text ratio;
 	/// <summary>
-	/// kill and death are declared but not assigned in ChangeUserInfoLanguage. Their text is left
-	/// as set in the scene.
+	/// kill and death are declared but not assigned in ChangeUserInfoLanguage: UserInfoMenu writes
+	/// the player's kills and deaths into them.
 	/// </summary>
 	public Text kill;
 	public Text death;

@@ -145,4 +145,25 @@ public class PlayerScreenTests : RewardScreenTest
         Assert.Equal("6", cells[0].win.text);
         Assert.Equal("2", cells[0].lose.text);
     }
+
+    [Fact]
+    public void TheStatisticsShowThePlayersKillsAndDeathsAndTheResultsTheServerSends()
+    {
+        LogIn(Sunday);
+        cache.PLAYER.kill = 30;
+        cache.PLAYER.death = 12;
+        SceneManager.LoadScene("UserInfo");
+        EngineHost.Frame();
+        InScene<UserInfo_Mapping>(Fill);
+        var menu = InScene<UserInfoMenu>(m => { Fill(m); m.userInfoDialog = Dialog<UserInfoDialog>(); });
+        EngineHost.Frame();
+
+        Assert.Equal("30", UserInfo_Mapping.Instance.kill.text);
+        Assert.Equal("12", UserInfo_Mapping.Instance.death.text);
+        Assert.Equal("2.5", menu.ratioKDText.text);
+        Assert.Single(server.CallsOf("PlayerHub", "GetGameResultData"));
+        Reply("PlayerHub", "GetGameResultDataCallback", Enc(new Dictionary<string, string> { { "5", Json(new GAME_RESULT { won_rounds = 10, lost_rounds = 6, won_matches = 3, lost_matches = 1 }) } }));
+
+        Assert.Equal(new[] { "10", "6", "3", "1", "75%" }, new[] { menu.wonRoundsText, menu.lostRoundsText, menu.wonMatchesText, menu.lostMatchesText, menu.winRatioText }.Select(t => t.text));
+    }
 }

@@ -153,12 +153,9 @@ public class MainMenu : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// The main menu's language data has no no-video text, so the battle's (Map) is shown.
-    /// </summary>
     public void VideoAdsFailedToLoad(string data)
     {
-        mainMenuDialog.ShowDialog(((MapLanguageText)LanguageLoad.GetData(SceneID.Map, LanguageLoad.currentLanguage)).noVideo, DialogAction.STAY, true);
+        mainMenuDialog.ShowDialog(MainMenu_Mapping.Instance.dataLanguage.noVideo, DialogAction.STAY, true);
     }
 
     /// <summary>

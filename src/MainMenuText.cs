@@ -14,4 +14,5 @@ public class MainMenuText : IText
     public string freeTitle;
     public string multiPlayer;
     public string misson;
+    public string noVideo;
 }

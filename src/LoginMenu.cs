@@ -61,10 +61,11 @@ public class LoginMenu : MonoBehaviour
 
     /// <summary>
     /// Starts the log-in through the chosen region's proxy (GameManager.PRODUCTION_PROXY_URL),
-    /// which names the game server.
+    /// which names the game server. A new log-in ends an earlier kick by another device's log-in.
     /// </summary>
     public void StartLogin()
     {
+        GameManager.Instance.isKickedByLoggedOtherPlayer = false;
         GameManager.Instance.signalR.ConnectProxy(GameManager.PRODUCTION_PROXY_URL, ProfileManager.userProfile.userName);
     }
 

@@ -102,9 +102,13 @@ public class MainMenu : MonoBehaviour
     }
 
     #region Buttons
+    /// <summary>
+    /// Joins the server's lobby, as the waiting room's way back does, and opens it.
+    /// </summary>
     public void MultiplayerOnClick()
     {
         MenuSoundManager.Instance.PlayButtonPress();
+        GameManager.Instance.signalR.roomHub.JoinLobby();
         ServiceUtils.LoadLargeScene("Lobby");
     }
 

@@ -140,6 +140,12 @@ public class LoginTests : GameTest, IDisposable
         EngineHost.Frame();
         menu.ChooseRegionOnClick();
         Assert.True(chooser.regionToggleList[0].isOn);
+        PlayRegion(serverFull);
+    }
+
+    /// <summary>In the open chooser: Play on the second region, then the proxy's reply.</summary>
+    void PlayRegion(bool serverFull = false)
+    {
         chooser.RegionOnClick(1);
         chooser.PlayOnClick();
         Assert.True(EngineHost.RunUntil(() => Link?.proxyConnection?.Server.CallsOf("ProxyHub", "GetConnection").Count == 1, 10));
@@ -200,6 +206,40 @@ public class LoginTests : GameTest, IDisposable
         menu.ChooseRegionOnClick();
         Assert.True(chooser.regionToggleList[1].isOn);
         Assert.False(chooser.regionToggleList[0].isOn);
+    }
+
+    [Fact]
+    public void AKickedPlayerLogsInAgainAndMultiplayerJoinsTheLobby()
+    {
+        api.answer = GuestLogin;
+        StartLogin();
+        Assert.True(Until(() => Link.isConnected));
+        Link.connection.Server.Send("PlayerHub", "GetPlayerDataCallback", PlayerDataReply("Hero"));
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 10));
+        Link.connection.Server.Send("GameHub", "KickByNewLoggedPlayer");
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Login", 10));
+
+        BuildLoginScene();
+        EngineHost.Frame();
+        menu.ChooseRegionOnClick();
+        PlayRegion();
+        Assert.True(Until(() => Link.isConnected && Link.connection.Server.CallsOf("PlayerHub", "GetPlayerData").Count == 1));
+        Link.connection.Server.Send("PlayerHub", "GetPlayerDataCallback", PlayerDataReply("Hero"));
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 10));
+        InScene<MainMenu>().MultiplayerOnClick();
+
+        Assert.Single(Link.connection.Server.CallsOf("RoomHub", "JL"));
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Loading", 5));
+        InScene<Loading_Mapping>();
+        InScene<Loading>(l =>
+        {
+            l.loading = new[] { new GameObject("layout").AddComponent<Image>() };
+            l.tip = new[] { new GameObject("tip").AddComponent<Text>() };
+            l.smallIndicator = l.mediumIndicator = l.largeIndicator = new GameObject("indicator", typeof(RectTransform)).AddComponent<Image>();
+        });
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name != "Loading", 10));
+        EngineHost.Run(2);
+        Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
     }
 
     [Fact]

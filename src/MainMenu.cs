@@ -49,35 +49,42 @@ public class MainMenu : MonoBehaviour
         EventManager.Instance.AddListener(ActionType.VIEW_ADS_GET_GOLD, ViewAdsRewardCallback, true);
         EventManager.Instance.AddListener(ActionType.VIEW_ADS_GET_SILVER, ViewAdsRewardCallback, true);
         EventManager.Instance.AddListener(ActionType.VIEW_ADS_GET_GRENADE, ViewAdsRewardCallback, true);
-        // The event panel, with the events asked for at log-in, opens by itself on the first visit of a session.
-        // The events, and the first-purchase rewards asked for with them, come after this screen started: each
-        // reply opens it again.
-        if (newEventPanel != null && GameManager.Instance != null && GameManager.Instance.shouldShowNewEventPanel)
+        if (newEventPanel != null && GameManager.Instance != null)
         {
-            GameManager.Instance.shouldShowNewEventPanel = false;
-            newEventPanel.gameObject.SetActive(true);
-            EventManager.Instance.AddListener(ActionType.GET_GAME_EVENT, ShowNewEventPanel, true);
-            EventManager.Instance.AddListener(ActionType.GET_FIRST_TIME_PURCHASE_REWARD_DATA, ShowNewEventPanel, true);
+            // The first-purchase offer's button follows its show rule on every visit.
+            FirstTimePurchase offer = newEventPanel.gameObject.GetComponentInChildren<FirstTimePurchase>(true);
+            if (offer != null)
+            {
+                offer.firstTimePurchaseButton.SetActive(offer.CheckShowButton());
+            }
+            // The event panel, with the events asked for at log-in, opens by itself on the first visit of a session.
+            // The events, the first-purchase rewards asked for with them and the combo pack asked for with its
+            // event may come after this screen started: each reply opens it again.
+            if (GameManager.Instance.shouldShowNewEventPanel)
+            {
+                GameManager.Instance.shouldShowNewEventPanel = false;
+                ShowNewEventPanel(null);
+                EventManager.Instance.AddListener(ActionType.GET_GAME_EVENT, ShowNewEventPanel, true);
+                EventManager.Instance.AddListener(ActionType.GET_FIRST_TIME_PURCHASE_REWARD_DATA, ShowNewEventPanel, true);
+                EventManager.Instance.AddListener(ActionType.GET_COMBO_PACK, ShowNewEventPanel, true);
+            }
         }
     }
 
     /// <summary>
-    /// Opens the event panel on the events that have come. The first-purchase offer, when shown, sets
-    /// its button by its show rule and comes to the front by its login table, once.
+    /// Opens the event panel on the events that have come. The first-purchase offer, when shown, comes
+    /// to the front by its login table, once: the profile keeps that it was shown.
     /// </summary>
     void ShowNewEventPanel(string data)
     {
         newEventPanel.gameObject.SetActive(true);
         newEventPanel.CheckShowEventPanel();
         FirstTimePurchase offer = newEventPanel.FirstTimePurchaseController;
-        if (offer != null)
+        if (offer != null && offer.CheckAutoShowPanel())
         {
-            offer.firstTimePurchaseButton.SetActive(offer.CheckShowButton());
-            if (offer.CheckAutoShowPanel())
-            {
-                ProfileManager.userProfile.isFirstTimePurchasePanelShown.Set(true);
-                newEventPanel.ShowPanel(GameEventType.FIRST_TIME_PURCHASE);
-            }
+            ProfileManager.userProfile.isFirstTimePurchasePanelShown.Set(true);
+            ProfileManager.SaveAll();
+            newEventPanel.ShowPanel(GameEventType.FIRST_TIME_PURCHASE);
         }
     }
 
@@ -157,9 +164,19 @@ public class MainMenu : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// No video for a free button; the event panel's trial gun leaves for the Shop without one.
+    /// </summary>
     public void VideoAdsFailedToLoad(string data)
     {
-        mainMenuDialog.ShowDialog(MainMenu_Mapping.Instance.dataLanguage.noVideo, DialogAction.STAY, true);
+        switch (AdsController.viewAdsRewardType)
+        {
+            case ViewAdsReward.GOLD:
+            case ViewAdsReward.SILVER:
+            case ViewAdsReward.GRENADE:
+                mainMenuDialog.ShowDialog(MainMenu_Mapping.Instance.dataLanguage.noVideo, DialogAction.STAY, true);
+                break;
+        }
     }
 
     /// <summary>

@@ -171,7 +171,6 @@ public class RewardEventTests : RewardScreenTest
         ftp = Tab<FirstTimePurchase>(GameEventType.FIRST_TIME_PURCHASE, f =>
         {
             f.newEventPanel = panel;
-            f.firstTimePurchaseButton.SetActive(false);
             f.rewardList = new List<FirstTimePurchaseRewardItem>();
             for (int i = 0; i < 3; i++) f.rewardList.Add(Child<FirstTimePurchaseRewardItem>(null, r => r.toggle.image = Child<Image>(null)));
         });
@@ -236,6 +235,16 @@ public class RewardEventTests : RewardScreenTest
         Assert.False(trial.gameObject.activeSelf);
         Assert.Equal("Gold VIP \n10% EXP bonus\n10% silver bonus\n", vip.goldBonusText.text);
         Assert.Equal(1, panel.eventIndicator.currentIndicator);
+
+        // With no video, the trial gun goes on to the Shop without the main menu's notice; a free button shows it.
+        InScene<MainMenu_Mapping>(Fill);
+        tabs[GameEventType.TRY_GUN_FREE].onClick.Invoke();
+        trial.OnUseNowClick();
+        Assert.Single(server.CallsOf("ShopHub", "EquipPrimary"));
+        string noVideo = MainMenu_Mapping.Instance.dataLanguage.noVideo;
+        Assert.NotEqual(noVideo, dialog.dialogModule.message.text);
+        MainMenu.Instance.FreeGoldOnClick();
+        Assert.Equal(noVideo, dialog.dialogModule.message.text);
     }
 
     [Theory]
@@ -295,9 +304,11 @@ public class RewardEventTests : RewardScreenTest
         Assert.False(buy.dialog.activeSelf);
     }
 
+    /// <summary>The combo pack's event comes to the open main menu; the pack itself comes after it.</summary>
     void ComboOnSale()
     {
         LogIn(Sunday);
+        MainMenuScene();
         SendEvents(Event(GameEventType.COMBO_PACK, Data("6", "5", "1", "0.1")));
         Assert.Equal(5, server.CallsOf("ShopHub", "GetComboPackInfo")[0].Arguments[0]);
         var pack = new COMBO_PACK
@@ -311,7 +322,6 @@ public class RewardEventTests : RewardScreenTest
             }
         };
         Reply("ShopHub", "GetComboPackInfoCallback", Json(Data("0", "0", "96", Json(pack))));
-        MainMenuScene();
     }
 
     [Fact]
@@ -379,7 +389,6 @@ public class RewardEventTests : RewardScreenTest
         FirstPurchaseOffer(10 * Day, 5);
         Assert.True(ftp.gameObject.activeSelf);
         Assert.True(ftp.firstTimePurchaseButton.activeSelf);
-        Assert.True(ProfileManager.userProfile.isFirstTimePurchasePanelShown);
         Assert.Equal("Claim", ftp.purchaseButtonText.text);
         Assert.False(ftp.countDownTimePanel.activeSelf);
         Assert.False(ftp.rewardList[0].toggle.interactable);
@@ -398,6 +407,15 @@ public class RewardEventTests : RewardScreenTest
         Assert.Equal("SVD", ftp.gunName.text);
         Assert.True(panel.panelCongratulationEvent.activeSelf);
         Assert.False(tabs[GameEventType.FIRST_TIME_PURCHASE].gameObject.activeSelf);
+
+        // A restart keeps that the offer was auto-shown; the next visit hides the button of the claimed offer.
+        ProfileManager.userProfile = null;
+        ProfileManager.Init("reward-test", "pw");
+        Assert.True(ProfileManager.userProfile.isFirstTimePurchasePanelShown);
+        SceneManager.LoadScene("MainMenu");
+        EngineHost.Frame();
+        MainMenuScene();
+        Assert.False(ftp.firstTimePurchaseButton.activeSelf);
     }
 
     [Fact]
@@ -430,6 +448,7 @@ public class RewardEventTests : RewardScreenTest
         FirstPurchaseOffer(age, moneyCharged, claimed, code);
 
         Assert.Equal(code == null ? 0 : 1, server.CallsOf("RewardHub", "GetFirstTimePurchaseRewardData").Count);
+        Assert.Equal(moneyCharged > 0 && !claimed, ftp.firstTimePurchaseButton.activeSelf);
         Assert.False(ftp.gameObject.activeSelf);
         Assert.False(tabs[GameEventType.FIRST_TIME_PURCHASE].gameObject.activeSelf);
         Assert.False(panel.gameObject.activeSelf);

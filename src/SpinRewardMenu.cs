@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,6 +12,10 @@ public class SpinRewardMenu : MonoBehaviour
     public Button freeSpinButton;
     public Text coinTxt;
     public Text dollarTxt;
+    /// <summary>
+    /// The lucky wheel's slots in the order of the scene's wheel; a spin's reply is the index of the one it stops on.
+    /// </summary>
+    public WheelSlot[] wheelSlots;
 
     private static SpinRewardMenu instance;
 
@@ -98,11 +101,9 @@ public class SpinRewardMenu : MonoBehaviour
     /// </summary>
     private void SpinCallback(string data)
     {
-        if (ReceiveReward(data))
-        {
-            freeSpinButton.interactable = false;
-            GameManager.Instance.signalR.dataCache.REWARD.last_spin = TimeUtils.GetCurrentTimeInSecond();
-        }
+        ReceiveReward(data);
+        freeSpinButton.interactable = false;
+        GameManager.Instance.signalR.dataCache.REWARD.last_spin = TimeUtils.GetCurrentTimeInSecond();
     }
 
     private void SpinByViewVideoCallback(string data)
@@ -111,26 +112,18 @@ public class SpinRewardMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Both spins answer alike; the format is chosen here, as no code fixes it: plain JSON with the code
-    /// under "0" and the reward's gold under "15" and silver under "14", the keys of the online-time gift's
-    /// reply. A refusal shows the screen's dialog and credits nothing.
+    /// Both spins answer alike (RewardHub.SpinCallback): the index of the wheel's slot where the spin stops,
+    /// whose reward is credited and shown.
     /// </summary>
-    private bool ReceiveReward(string data)
+    private void ReceiveReward(string data)
     {
-        Dictionary<string, string> reply = ServiceResponse.ReadReply(data, spinRewardDialog);
-        if (reply == null)
-        {
-            return false;
-        }
-        int gold = int.Parse(reply["15"]);
-        int silver = int.Parse(reply["14"]);
-        GameManager.Instance.signalR.dataCache.PLAYER.dollar += gold;
-        GameManager.Instance.signalR.dataCache.PLAYER.coin += silver;
+        WheelSlot slot = wheelSlots[int.Parse(data)];
+        GameManager.Instance.signalR.dataCache.PLAYER.dollar += slot.gold;
+        GameManager.Instance.signalR.dataCache.PLAYER.coin += slot.silver;
         HeaderMenu.SetMoney();
 
-        coinTxt.text = silver > 0 ? "+" + silver : string.Empty;
-        dollarTxt.text = gold > 0 ? "+" + gold : string.Empty;
-        return true;
+        coinTxt.text = slot.silver > 0 ? "+" + slot.silver : string.Empty;
+        dollarTxt.text = slot.gold > 0 ? "+" + slot.gold : string.Empty;
     }
     #endregion
 }

@@ -659,11 +659,6 @@ public class RewardSpinTests : RewardScreenTest
     SpinRewardMenu spin;
     OnlineGiftNoticeDialog dialog;
 
-    static string Spun(string code, string gold = "0", string silver = "0")
-    {
-        return Json(new Dictionary<string, string> { { "0", code }, { "15", gold }, { "14", silver } });
-    }
-
     /// <summary>The spin reward scene with its dialog and texts, a rewarded video ready or not, last spun two days ago; the screen asks for a free spin.</summary>
     void SpinScene(bool hasAd)
     {
@@ -674,7 +669,7 @@ public class RewardSpinTests : RewardScreenTest
         EngineHost.Frame();
         InScene<SpinReward_Mapping>(Fill);
         dialog = Dialog<OnlineGiftNoticeDialog>();
-        spin = InScene<SpinRewardMenu>(s => { Fill(s); s.spinRewardDialog = dialog; });
+        spin = InScene<SpinRewardMenu>(s => { Fill(s); s.spinRewardDialog = dialog; s.wheelSlots = new[] { new WheelSlot { silver = 100 }, new WheelSlot { gold = 5 }, new WheelSlot { silver = 300 } }; });
         EngineHost.Frame();
         Assert.Single(server.CallsOf("RewardHub", "CanSpin"));
     }
@@ -688,7 +683,7 @@ public class RewardSpinTests : RewardScreenTest
 
         spin.FreeSpinOnClick();
         Assert.Single(server.CallsOf("RewardHub", "Spin"));
-        Reply("RewardHub", "SpinCallback", Spun("0", gold: "5"));
+        Reply("RewardHub", "SpinCallback", 1);
         Assert.Equal(105, cache.PLAYER.dollar);
         Assert.Equal("+5", spin.dollarTxt.text);
         Assert.False(spin.freeSpinButton.interactable);
@@ -696,29 +691,25 @@ public class RewardSpinTests : RewardScreenTest
 
         spin.SpinNowOnClick();
         Assert.Equal(((int)ViewAdsReward.SPIN).ToString(), LastRequest("RewardHub", "SpinByViewVideo")["71"]);
-        Reply("RewardHub", "SpinByViewVideoCallback", Spun("0", silver: "300"));
+        Reply("RewardHub", "SpinByViewVideoCallback", 2);
         Assert.Equal(1300, cache.PLAYER.coin);
         Assert.Equal(105, cache.PLAYER.dollar);
         Assert.Equal("+300", spin.coinTxt.text);
         Assert.Equal(string.Empty, spin.dollarTxt.text);
     }
 
-    [Theory]
-    [InlineData(false, "No video is available now.")]
-    [InlineData(true, "Something went wrong. Please try again.")]
-    public void WithoutAVideoOrWithARefusalNoSpinIsPaid(bool hasAd, string shown)
+    [Fact]
+    public void WithoutAVideoNoSpinIsAskedFor()
     {
-        SpinScene(hasAd);
+        SpinScene(false);
         Reply("RewardHub", "CanSpinCallback", false);
         Assert.False(spin.freeSpinButton.interactable);
 
         spin.SpinNowOnClick();
-        if (hasAd) Reply("RewardHub", "SpinByViewVideoCallback", Spun("1", silver: "300"));
 
-        Assert.Equal(hasAd ? 1 : 0, server.CallsOf("RewardHub", "SpinByViewVideo").Count);
-        Assert.Equal(shown, dialog.dialogModule.message.text);
+        Assert.Empty(server.CallsOf("RewardHub", "SpinByViewVideo"));
+        Assert.Equal("No video is available now.", dialog.dialogModule.message.text);
         Assert.Equal(1000, cache.PLAYER.coin);
-        Assert.Equal(string.Empty, spin.coinTxt.text);
     }
 }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json;
 using OnePF;
 using UnityEngine;
@@ -80,7 +81,8 @@ public class PurchaseMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// The reply has the code under "0" and the player's silver and gold under "14" and "15".
+    /// The reply has the code under "0", the player's silver and gold under "14" and "15" and the account's charged
+    /// total (ACHIEVEMENT.money_charged) under "61", a key chosen here as no code names one.
     /// </summary>
     private void PurchaseIAPCallback(string data)
     {
@@ -95,10 +97,7 @@ public class PurchaseMenu : MonoBehaviour
             PLAYER player = GameManager.Instance.signalR.dataCache.PLAYER;
             player.coin = int.Parse(reply["14"]);
             player.dollar = int.Parse(reply["15"]);
-            // The reply has no amount: the account is only marked as charged, so the first-purchase
-            // offer turns to its claim now; the next log-in brings the charged total.
-            ACHIEVEMENT achievement = GameManager.Instance.signalR.dataCache.ACHIEVEMENT;
-            achievement.money_charged = Math.Max(achievement.money_charged, 1);
+            GameManager.Instance.signalR.dataCache.ACHIEVEMENT.money_charged = double.Parse(reply["61"], CultureInfo.InvariantCulture);
             HeaderMenu.SetMoney();
             purchaseNoticeDialog.ShowDialog(_HeaderMenu_Mapping.Instance.dataHeaderInstance.buySuccess, DialogAction.STAY, true);
         }

@@ -428,7 +428,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void APaidPackIsSentToTheServerWhoseReplyCreditsTheGold()
+    public void APaidPackIsSentToTheServerWhoseReplyCreditsTheGoldAndSetsTheChargedTotal()
     {
         PurchaseMenu purchaseMenu = PurchaseScene();
         OnePF.OpenIAB.ApproveNextPurchaseForTest();
@@ -438,10 +438,10 @@ public class ShopTests : GameTest
 
         Dictionary<string, string> request = LastRequest("PurchaseIAP");
         Assert.Equal("goldpack1", JsonConvert.DeserializeObject<Dictionary<string, string>>(request["60"])["Sku"]);
-        Reply("PurchaseIAPCallback", new Dictionary<string, string> { { "0", "0" }, { "14", "5000" }, { "15", "150" } });
+        Reply("PurchaseIAPCallback", new Dictionary<string, string> { { "0", "0" }, { "14", "5000" }, { "15", "150" }, { "61", "59.98" } });
 
         Assert.Equal("150", header.goldText.text);
-        Assert.True(cache.ACHIEVEMENT.money_charged > 0);
+        Assert.Equal(59.98, DataCache.achievementController.GetAchievementMoneyProgress());
         Assert.Equal("Purchase successful.", dialog.message.text);
     }
     #endregion

@@ -20,7 +20,7 @@ public abstract class RewardScreenTest : GameTest, IDisposable
     protected DataCache cache;
     protected int now;
 
-    protected void LogIn(int serverTime, REWARD reward = null, int moneyCharged = 0, string dailyReward = null)
+    protected void LogIn(int serverTime, REWARD reward = null, int moneyCharged = 0, Dictionary<string, string> dailyLogin = null)
     {
         now = serverTime;
         DataCache.eventController = new EventDataController();
@@ -47,7 +47,7 @@ public abstract class RewardScreenTest : GameTest, IDisposable
             { "10", Json(reward ?? new REWARD { created_time = serverTime - 5 * Day, last_spin = serverTime, last_claim_sunday_gift = serverTime }) },
             { "6", "[]" },
         };
-        if (dailyReward != null) playerData.Add("73", dailyReward);
+        foreach (var pair in dailyLogin ?? new Dictionary<string, string>()) playerData.Add(pair.Key, pair.Value);
         Reply("PlayerHub", "GetPlayerDataCallback", Enc(playerData));
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
     }
@@ -715,22 +715,27 @@ public class RewardSpinTests : RewardScreenTest
 
 public class RewardDailyLoginTests : RewardScreenTest
 {
+    /// <summary>Without "46" the reward's content ("73") alone shows no panel.</summary>
     [Theory]
-    [InlineData("{\"gold\":5,\"silver\":0}", "5", "0")]
-    [InlineData("{\"gold\":0,\"silver\":300}", "0", "300")]
-    [InlineData(null, null, null)]
-    public void TheDayRewardOfThePlayerDataShowsOnceOnTheMainMenu(string reward, string gold, string silver)
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TheDailyRewardOfThePlayerDataShowsOnceOnTheMainMenu(bool daily)
     {
-        LogIn(Sunday, dailyReward: reward);
+        var dailyLogin = new Dictionary<string, string> { { "73", "{\"gold\":5,\"silver\":300}" } };
+        if (daily) { dailyLogin.Add("46", "3"); dailyLogin.Add("47_1", "2"); dailyLogin.Add("74", "2"); }
+        LogIn(Sunday, dailyLogin: dailyLogin);
         InScene<DailyLogin_Mapping>(Fill);
-        var panel = InScene<DailyLoginPanel>(Fill);
+        var panel = InScene<DailyLoginPanel>(p => { Fill(p); p.expCardTxt = new[] { Child<Text>(null), Child<Text>(null) }; });
         EngineHost.Frame();
 
-        Assert.Equal(reward != null, panel.gameObject.activeSelf);
-        if (reward != null)
+        Assert.Equal(daily, panel.gameObject.activeSelf);
+        if (daily)
         {
-            Assert.Equal(gold, panel.dollarTxt.text);
-            Assert.Equal(silver, panel.coinTxt.text);
+            Assert.Equal("5", panel.dollarTxt.text);
+            Assert.Equal("300", panel.coinTxt.text);
+            Assert.Equal("TANK", panel.expCardTxt[0].text);
+            Assert.False(panel.expCardTxt[1].gameObject.activeSelf);
+            Assert.Equal("2", panel.rewardMultiplierTxt.text);
             panel.CloseOnClick();
             Assert.False(panel.gameObject.activeSelf);
         }

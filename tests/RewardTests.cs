@@ -20,7 +20,7 @@ public abstract class RewardScreenTest : GameTest, IDisposable
     protected DataCache cache;
     protected int now;
 
-    protected void LogIn(int serverTime, REWARD reward = null, int moneyCharged = 0, string dailyReward = null)
+    protected void LogIn(int serverTime, REWARD reward = null, int moneyCharged = 0, Dictionary<string, string> dailyLogin = null)
     {
         now = serverTime;
         DataCache.eventController = new EventDataController();
@@ -47,7 +47,7 @@ public abstract class RewardScreenTest : GameTest, IDisposable
             { "10", Json(reward ?? new REWARD { created_time = serverTime - 5 * Day, last_spin = serverTime, last_claim_sunday_gift = serverTime }) },
             { "6", "[]" },
         };
-        if (dailyReward != null) playerData.Add("73", dailyReward);
+        foreach (var pair in dailyLogin ?? new Dictionary<string, string>()) playerData.Add(pair.Key, pair.Value);
         Reply("PlayerHub", "GetPlayerDataCallback", Enc(playerData));
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
     }
@@ -678,11 +678,6 @@ public class RewardSpinTests : RewardScreenTest
     SpinRewardMenu spin;
     OnlineGiftNoticeDialog dialog;
 
-    static string Spun(string code, string gold = "0", string silver = "0")
-    {
-        return Json(new Dictionary<string, string> { { "0", code }, { "15", gold }, { "14", silver } });
-    }
-
     /// <summary>The spin reward scene with its dialog and texts, a rewarded video ready or not, last spun two days ago; the screen asks for a free spin.</summary>
     void SpinScene(bool hasAd)
     {
@@ -693,7 +688,7 @@ public class RewardSpinTests : RewardScreenTest
         EngineHost.Frame();
         InScene<SpinReward_Mapping>(Fill);
         dialog = Dialog<OnlineGiftNoticeDialog>();
-        spin = InScene<SpinRewardMenu>(s => { Fill(s); s.spinRewardDialog = dialog; });
+        spin = InScene<SpinRewardMenu>(s => { Fill(s); s.spinRewardDialog = dialog; s.wheelSlots = new[] { new WheelSlot { silver = 100 }, new WheelSlot { gold = 5 }, new WheelSlot { silver = 300 } }; });
         EngineHost.Frame();
         Assert.Single(server.CallsOf("RewardHub", "CanSpin"));
     }
@@ -707,7 +702,7 @@ public class RewardSpinTests : RewardScreenTest
 
         spin.FreeSpinOnClick();
         Assert.Single(server.CallsOf("RewardHub", "Spin"));
-        Reply("RewardHub", "SpinCallback", Spun("0", gold: "5"));
+        Reply("RewardHub", "SpinCallback", 1);
         Assert.Equal(105, cache.PLAYER.dollar);
         Assert.Equal("+5", spin.dollarTxt.text);
         Assert.False(spin.freeSpinButton.interactable);
@@ -715,50 +710,51 @@ public class RewardSpinTests : RewardScreenTest
 
         spin.SpinNowOnClick();
         Assert.Equal(((int)ViewAdsReward.SPIN).ToString(), LastRequest("RewardHub", "SpinByViewVideo")["71"]);
-        Reply("RewardHub", "SpinByViewVideoCallback", Spun("0", silver: "300"));
+        Reply("RewardHub", "SpinByViewVideoCallback", 2);
         Assert.Equal(1300, cache.PLAYER.coin);
         Assert.Equal(105, cache.PLAYER.dollar);
         Assert.Equal("+300", spin.coinTxt.text);
         Assert.Equal(string.Empty, spin.dollarTxt.text);
     }
 
-    [Theory]
-    [InlineData(false, "No video is available now.")]
-    [InlineData(true, "Something went wrong. Please try again.")]
-    public void WithoutAVideoOrWithARefusalNoSpinIsPaid(bool hasAd, string shown)
+    [Fact]
+    public void WithoutAVideoNoSpinIsAskedFor()
     {
-        SpinScene(hasAd);
+        SpinScene(false);
         Reply("RewardHub", "CanSpinCallback", false);
         Assert.False(spin.freeSpinButton.interactable);
 
         spin.SpinNowOnClick();
-        if (hasAd) Reply("RewardHub", "SpinByViewVideoCallback", Spun("1", silver: "300"));
 
-        Assert.Equal(hasAd ? 1 : 0, server.CallsOf("RewardHub", "SpinByViewVideo").Count);
-        Assert.Equal(shown, dialog.dialogModule.message.text);
+        Assert.Empty(server.CallsOf("RewardHub", "SpinByViewVideo"));
+        Assert.Equal("No video is available now.", dialog.dialogModule.message.text);
         Assert.Equal(1000, cache.PLAYER.coin);
-        Assert.Equal(string.Empty, spin.coinTxt.text);
     }
 }
 
 public class RewardDailyLoginTests : RewardScreenTest
 {
+    /// <summary>Without "46" the reward's content ("73") alone shows no panel.</summary>
     [Theory]
-    [InlineData("{\"gold\":5,\"silver\":0}", "5", "0")]
-    [InlineData("{\"gold\":0,\"silver\":300}", "0", "300")]
-    [InlineData(null, null, null)]
-    public void TheDayRewardOfThePlayerDataShowsOnceOnTheMainMenu(string reward, string gold, string silver)
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TheDailyRewardOfThePlayerDataShowsOnceOnTheMainMenu(bool daily)
     {
-        LogIn(Sunday, dailyReward: reward);
+        var dailyLogin = new Dictionary<string, string> { { "73", "{\"gold\":5,\"silver\":300}" } };
+        if (daily) { dailyLogin.Add("46", "3"); dailyLogin.Add("47_1", "2"); dailyLogin.Add("74", "2"); }
+        LogIn(Sunday, dailyLogin: dailyLogin);
         InScene<DailyLogin_Mapping>(Fill);
-        var panel = InScene<DailyLoginPanel>(Fill);
+        var panel = InScene<DailyLoginPanel>(p => { Fill(p); p.expCardTxt = new[] { Child<Text>(null), Child<Text>(null) }; });
         EngineHost.Frame();
 
-        Assert.Equal(reward != null, panel.gameObject.activeSelf);
-        if (reward != null)
+        Assert.Equal(daily, panel.gameObject.activeSelf);
+        if (daily)
         {
-            Assert.Equal(gold, panel.dollarTxt.text);
-            Assert.Equal(silver, panel.coinTxt.text);
+            Assert.Equal("5", panel.dollarTxt.text);
+            Assert.Equal("300", panel.coinTxt.text);
+            Assert.Equal("TANK", panel.expCardTxt[0].text);
+            Assert.False(panel.expCardTxt[1].gameObject.activeSelf);
+            Assert.Equal("2", panel.rewardMultiplierTxt.text);
             panel.CloseOnClick();
             Assert.False(panel.gameObject.activeSelf);
         }

@@ -288,12 +288,10 @@ public class MissionTests : AchievementHubTest
         Assert.Equal(saved, LastRequest("SaveMission")["56"]);
     }
 
-    /// <summary>Mission 3's first goal (kill, in 120 seconds): a new round clears the kills only while the chosen difficulty's target is not reached.</summary>
+    /// <summary>Mission 3's first goal (kill 5, in a time the difficulty sets): a new round clears the kills only while the chosen difficulty's target is not reached.</summary>
     [Theory]
     [InlineData(MissionDifficulty.EASY, 4, 0)]
-    [InlineData(MissionDifficulty.EASY, 5, 5)]
-    [InlineData(MissionDifficulty.HARD, 9, 0)]
-    [InlineData(MissionDifficulty.HARD, 10, 10)]
+    [InlineData(MissionDifficulty.HARD, 5, 5)]
     public void NewRoundClearsTimedGoalsNotYetReachedAtTheChosenDifficulty(MissionDifficulty difficulty, int kills, int left)
     {
         MissionData.difficulty = difficulty;
@@ -301,6 +299,16 @@ public class MissionTests : AchievementHubTest
         gc.HeroStats.kill = kills;
         gc.HeroStats.SetNewRound();
         Assert.Equal(left, gc.HeroStats.kill);
+    }
+
+    /// <summary>A timed goal counts within one round, so it asks for no more than the enemies a round holds: the bots the mission lists.</summary>
+    [Fact]
+    public void EachTimedGoalCanBeMetWithinARound()
+    {
+        foreach (MissionInfo mission in DataLoader.missionInfoList)
+            for (int d = 0; d < 4; d++)
+                foreach (var sub in mission.sub_mission.Where(s => s.requirement_list[d].limit.Any(l => l.limit_type == (int)MissionLimit.TIME)))
+                    Assert.True(sub.requirement_list[d].value <= mission.bot_difficulty[d].Sum(b => b.number), mission.name);
     }
 
     /// <summary>The battle's controller (not woken: no scene camera) with the player's hero, for the given mission.</summary>

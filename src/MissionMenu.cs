@@ -46,6 +46,12 @@ public class MissionMenu : MonoBehaviour
     [HideInInspector]
     public int selectedMissionID = -1;
 
+    /// <summary>
+    /// Start was pressed while the cached energy was stale: it is checked again once, when the
+    /// fresh MISSION data arrives.
+    /// </summary>
+    private bool isStartPending;
+
     private static MissionMenu instance;
 
     public static MissionMenu Instance
@@ -128,11 +134,12 @@ public class MissionMenu : MonoBehaviour
 
     /// <summary>
     /// Start button. When energy may have been restored since the cached MISSION data, the data
-    /// is asked for again and the player starts once it is shown.
+    /// is asked for again and the start goes on once it is shown.
     /// </summary>
     public void OnStartMission()
     {
-        if (GameManager.Instance.signalR.achievementHub.CheckMissionEnergy())
+        isStartPending = !GameManager.Instance.signalR.achievementHub.CheckMissionEnergy();
+        if (!isStartPending)
         {
             GameManager.Instance.signalR.achievementHub.StartMission(MissionData.chapterID, MissionData.missionID, MissionData.difficulty);
         }
@@ -249,6 +256,14 @@ public class MissionMenu : MonoBehaviour
             return;
         }
         SetMissionRows();
+        if (isStartPending)
+        {
+            isStartPending = false;
+            if (GameManager.Instance.signalR.achievementHub.CheckMissionEnergy())
+            {
+                GameManager.Instance.signalR.achievementHub.StartMission(MissionData.chapterID, MissionData.missionID, MissionData.difficulty);
+            }
+        }
     }
 
     /// <summary>

@@ -103,8 +103,13 @@ public class MissionTests : AchievementHubTest
         });
         EngineHost.Frame();
         Assert.Single(server.CallsOf("AchievementHub", "UpdateMission"));
+        Reply("UpdateMissionCallback", reply ?? MissionReply(chapter0, secondsSinceRestore));
+    }
+
+    static string MissionReply(string chapter0, int secondsSinceRestore)
+    {
         var mission = new MISSION { energy = 5, last_restore = TimeUtils.GetCurrentTimeInSecond() - secondsSinceRestore, chapter_0 = chapter0 };
-        Reply("UpdateMissionCallback", reply ?? JsonConvert.SerializeObject(new Dictionary<string, string> { { "0", "0" }, { "8", JsonConvert.SerializeObject(mission) } }));
+        return JsonConvert.SerializeObject(new Dictionary<string, string> { { "0", "0" }, { "8", JsonConvert.SerializeObject(mission) } });
     }
 
     string[] Goals() { return Array.ConvertAll(menu.requirementTexts, t => t.text); }
@@ -188,17 +193,17 @@ public class MissionTests : AchievementHubTest
         Assert.Equal("31", menu.energyText.text);
     }
 
+    /// <summary>One press starts: at once, or once energy may have been restored, after the missions asked for again are shown.</summary>
     [Theory]
-    [InlineData(0, true)]
-    [InlineData(359, true)]
-    [InlineData(360, false)]
-    [InlineData(4000, false)]
-    public void StartAsksForTheMissionsAgainOnceEnergyMayHaveBeenRestored(int secondsSinceRestore, bool starts)
+    [InlineData(359, 1)]
+    [InlineData(360, 2)]
+    public void StartAsksForTheMissionsAgainOnceEnergyMayHaveBeenRestoredThenStarts(int secondsSinceRestore, int updates)
     {
         MissionScreen(null, secondsSinceRestore);
         menu.OnStartMission();
-        Assert.Equal(starts, server.CallsOf("AchievementHub", "StartMission").Count == 1);
-        Assert.Equal(starts ? 1 : 2, server.CallsOf("AchievementHub", "UpdateMission").Count);
+        Assert.Equal(updates, server.CallsOf("AchievementHub", "UpdateMission").Count);
+        Reply("UpdateMissionCallback", MissionReply(null, 0));
+        Assert.Single(server.CallsOf("AchievementHub", "StartMission"));
     }
 
     [Theory]

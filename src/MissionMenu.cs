@@ -164,8 +164,9 @@ public class MissionMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// The selected mission's goals and rewards at the chosen difficulty, as the battle's mission
-    /// board shows them (UIController.SetupMissionGUI).
+    /// The selected mission's goals and rewards at the chosen difficulty, the rewards as the
+    /// battle's mission board shows them (UIController.SetupMissionRewards): repeat rewards for
+    /// sub-missions already done.
     /// </summary>
     private void ShowMissionInfo()
     {
@@ -178,20 +179,7 @@ public class MissionMenu : MonoBehaviour
         {
             missionRewards[i].gameObject.SetActive(false);
         }
-        List<List<MissionReward>> rewards = DataLoader.GetMissionRewardListByDifficulty(DataLoader.missionRewardList[MissionData.missionID], MissionData.difficulty);
-        for (int i = 0; i < rewards.Count; i++)
-        {
-            for (int j = 0; j < rewards[i].Count; j++)
-            {
-                RewardType rewardType = (RewardType)rewards[i][j].type;
-                int rewardIndex = i * 3 + j;
-                missionRewards[rewardIndex].sprite = rewardType == RewardType.EXP_CARD
-                    ? rewardSpriteList.GetRandomEXPCard((ExpCard)rewards[i][j].meta)
-                    : rewardSpriteList.GetRewardSprite(rewardType, ExpCard.SMALL, SoldierClass.MEDIC);
-                textNumberOfRewards[rewardIndex].text = rewards[i][j].number.ToString();
-                missionRewards[rewardIndex].gameObject.SetActive(true);
-            }
-        }
+        UIController.SetupMissionRewards(DataLoader.missionRewardList[MissionData.missionID], missionRewards, textNumberOfRewards, rewardSpriteList);
     }
 
     private void ShowEnergy()

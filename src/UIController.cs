@@ -689,7 +689,12 @@ public class UIController : MonoBehaviour
         StartCoroutine(DelayShowDynamicStar());
     }
 
-    public void SetupMissionGUI(bool[] missions)
+    /// <summary>
+    /// The rewards of the chosen mission (MissionData) at its difficulty, in the reward slots, as a
+    /// win pays them: a sub-mission already done at that difficulty pays its repeat rewards. The
+    /// battle's mission board and the mission screen (MissionMenu) both show them with this.
+    /// </summary>
+    public static void SetupMissionRewards(List<List<List<MissionReward>>> missionRewardInfo, Image[] rewardSlots, Text[] rewardNumbers, RewardSpriteList rewardSpriteList)
     {
         MissionDataRow data = DataCache.missionController.GetMissionData(MissionData.chapterID, MissionData.missionID);
         int rawMissionProgress = 0;
@@ -706,9 +711,8 @@ public class UIController : MonoBehaviour
             missionProgress[i] = BitOperationUtils.IsOn(rawMissionProgress, i);
         }
 
-        mainMissionDescription.text = MissionData.missionController.missionInfo.name;
         List<List<MissionReward>> missionRewards = DataLoader.GetMissionRewardListByDifficulty(
-            MissionData.missionController.missionRewardInfo, MissionData.difficulty);
+            missionRewardInfo, MissionData.difficulty);
 
         // reward[0,1,2] -> mission[0], reward[3,4,5] -> mission[1], reward[6,7,8] -> mission[2]
         for (int i = 0; i < missionRewards.Count; i++)
@@ -718,50 +722,56 @@ public class UIController : MonoBehaviour
                 RewardType rewardType = (RewardType)missionRewards[i][j].type;
                 // Each mission owns three consecutive reward slots. For example, mission 1, reward
                 // 2 is slot 5. This needs at most 3 rewards per mission and 9 slots in
-                // missionRewards and textNumberOfRewards.
+                // rewardSlots and rewardNumbers.
                 int rewardIndex = i * 3 + j;
                 if (missionProgress[i] == false) //hoàn thành nhiệm vụ, bình thường
                 {
                     if (rewardType == RewardType.EXP_CARD)
                     {
                         ExpCard rarity = (ExpCard)missionRewards[i][j].meta;
-                        this.missionRewards[rewardIndex].sprite = rewardSpriteList.GetRandomEXPCard(rarity);
+                        rewardSlots[rewardIndex].sprite = rewardSpriteList.GetRandomEXPCard(rarity);
                     }
                     else
                     {
-                        this.missionRewards[rewardIndex].sprite = rewardSpriteList.GetRewardSprite(rewardType,
+                        rewardSlots[rewardIndex].sprite = rewardSpriteList.GetRewardSprite(rewardType,
                             ExpCard.SMALL, SoldierClass.MEDIC);
                     }
-                    this.missionRewards[rewardIndex].gameObject.SetActive(true);
-                    this.textNumberOfRewards[rewardIndex].text = missionRewards[i][j].number.ToString();
+                    rewardSlots[rewardIndex].gameObject.SetActive(true);
+                    rewardNumbers[rewardIndex].text = missionRewards[i][j].number.ToString();
                 }
                 else //đã hoàn thành nhiệm vụ, sửa lại phần thưởng
                 {
                     switch (rewardType)
                     {
                         case RewardType.SILVER:
-                            this.missionRewards[rewardIndex].sprite = rewardSpriteList.GetRewardSprite(rewardType, ExpCard.SMALL, SoldierClass.MEDIC);
+                            rewardSlots[rewardIndex].sprite = rewardSpriteList.GetRewardSprite(rewardType, ExpCard.SMALL, SoldierClass.MEDIC);
                             // A repeat completion pays a fifth of the silver, with integer
                             // division. For example, 500 becomes 100 and 7 becomes 1.
-                            this.textNumberOfRewards[rewardIndex].text = (missionRewards[i][j].number / 5).ToString();
-                            this.missionRewards[rewardIndex].gameObject.SetActive(true);
+                            rewardNumbers[rewardIndex].text = (missionRewards[i][j].number / 5).ToString();
+                            rewardSlots[rewardIndex].gameObject.SetActive(true);
                             break;
                         case RewardType.EXP_CARD:
                             // A repeat completion always shows a small EXP card with no count,
                             // whatever rarity the first-time reward had.
-                            this.missionRewards[rewardIndex].sprite = rewardSpriteList.GetRandomEXPCard(ExpCard.SMALL);
-                            this.textNumberOfRewards[rewardIndex].text = string.Empty;
-                            this.missionRewards[rewardIndex].gameObject.SetActive(true);
+                            rewardSlots[rewardIndex].sprite = rewardSpriteList.GetRandomEXPCard(ExpCard.SMALL);
+                            rewardNumbers[rewardIndex].text = string.Empty;
+                            rewardSlots[rewardIndex].gameObject.SetActive(true);
                             break;
                         default:
-                            this.textNumberOfRewards[rewardIndex].text = string.Empty;
-                            this.missionRewards[rewardIndex].gameObject.SetActive(false);
+                            rewardNumbers[rewardIndex].text = string.Empty;
+                            rewardSlots[rewardIndex].gameObject.SetActive(false);
                             break;
                     }
                 }
                 
             }
         }
+    }
+
+    public void SetupMissionGUI(bool[] missions)
+    {
+        mainMissionDescription.text = MissionData.missionController.missionInfo.name;
+        SetupMissionRewards(MissionData.missionController.missionRewardInfo, missionRewards, textNumberOfRewards, rewardSpriteList);
 
         // missions must not be longer than textMissions, starMissions or sub_mission. A failed
         // mission grays its star and its three reward slots.

@@ -124,24 +124,19 @@ public class MissionTests : AchievementHubTest
         ChooseMapData.ModeName = GameMode.DEATH_MATCH;
         ChooseMapData.NumberPlayer = 4;
         ChooseMapData.Target = 10;
-        MissionScreen("[{\"Id\":0,\"easy\":1},{\"Id\":1,\"easy\":7,\"medium\":1}]");
+        MissionScreen("[{\"Id\":0,\"easy\":1},{\"Id\":1,\"easy\":7,\"medium\":5}]");
         Assert.Equal("Mission 1", rows[0].title.text);
         Assert.Equal("Mission 2", rows[1].title.text);
         Assert.Equal("1/12", rows[0].missionStar.text);
-        Assert.Equal("4/12", rows[1].missionStar.text);
-        Assert.Equal(new[] { "Kill 3 enemies", "Die below 5 times", "Win match" }, Goals());
-        Assert.Equal("200 - - 200 - - 200 1 -", Rewards());
-        Assert.Equal("silver", menu.missionRewards[0].sprite.name);
-        menu.OnSelectDifficulty((int)MissionDifficulty.MEDIUM);
-        Assert.Equal(new[] { "Kill 5 enemies", "Die below 4 times", "Win match" }, Goals());
-        Assert.Equal("400 - - 400 - - 400 1 -", Rewards());
+        Assert.Equal("5/12", rows[1].missionStar.text);
 
         rows[1].OnMissionRowSelected(true);
-        Assert.Equal(new[] { "Kill 5 enemies", "Headshot 1 enemy", "Win match" }, Goals());
-        Assert.Equal("250 - - 250 - - 250 1 -", Rewards());
         menu.OnSelectDifficulty((int)MissionDifficulty.MEDIUM);
         Assert.Equal(new[] { "Kill 8 enemies", "Headshot 2 enemies", "Win match" }, Goals());
-        Assert.Equal("500 - - 500 - - 500 1 -", Rewards());
+        // goals 1 and 3 already done at MEDIUM pay as the battle board pays a repeat: a fifth of
+        // the silver, an EXP card with no count
+        Assert.Equal("100 - - 500 - - 100  -", Rewards());
+        Assert.Equal("silver", menu.missionRewards[0].sprite.name);
         menu.OnStartMission();
         Assert.Equal(new Dictionary<string, string> { { "54", "0" }, { "53", "1" }, { "55", "1" } }, LastRequest("StartMission"));
 

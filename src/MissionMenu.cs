@@ -290,6 +290,9 @@ public class MissionMenu : MonoBehaviour
             ChooseMapData.ModeName = GameMode.TEAM_DEATH_MATCH;
             ChooseMapData.NumberPlayer = bots * 2;
             ChooseMapData.Target = 5;
+            // The bots' reaction and guns follow the mission's difficulty, LEGENDARY as HARD (the
+            // bots' hardest level).
+            ChooseMapData.Difficulty = (BotLevel)Mathf.Min((int)MissionData.difficulty, (int)BotLevel.HARD);
             Loading.LoadScene(ServiceUtils.GetMapScene((MapName)MissionData.missionController.missionInfo.map));
         }
         catch (Exception ex)

@@ -120,10 +120,11 @@ public class MissionTests : AchievementHubTest
     [Fact]
     public void PickedMissionStartsOnItsMapInMissionModeWithItsController()
     {
-        // the last match: a 4-player death match
+        // the last match: the tutorial's
         ChooseMapData.ModeName = GameMode.DEATH_MATCH;
         ChooseMapData.NumberPlayer = 4;
         ChooseMapData.Target = 10;
+        ChooseMapData.Difficulty = BotLevel.TUTORIAL;
         MissionScreen("[{\"Id\":0,\"easy\":1},{\"Id\":1,\"easy\":7,\"medium\":5}]");
         Assert.Equal("Mission 1", rows[0].title.text);
         Assert.Equal("Mission 2", rows[1].title.text);
@@ -149,7 +150,7 @@ public class MissionTests : AchievementHubTest
         // a team match (the one that counts "win match"), the 5 bots listed for MEDIUM against
         // the player and 4 allies, so OfflineModeController's botList (NumberPlayer - 1) holds them all
         Assert.Equal(5, MissionData.missionController.missionInfo.bot_difficulty[1].Sum(b => b.number));
-        Assert.Equal((GameMode.TEAM_DEATH_MATCH, 10, 5), (ChooseMapData.ModeName, ChooseMapData.NumberPlayer, ChooseMapData.Target));
+        Assert.Equal((GameMode.TEAM_DEATH_MATCH, 10, 5, BotLevel.MEDIUM), (ChooseMapData.ModeName, ChooseMapData.NumberPlayer, ChooseMapData.Target, ChooseMapData.Difficulty));
         Assert.Equal("Loading", SceneManager.GetActiveScene().name);
     }
 

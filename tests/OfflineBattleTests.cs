@@ -676,7 +676,7 @@ public class OfflineBattleTests : GameTest
         GameManager.Instance.signalR = new SignalRConnector();
         GameManager.Instance.signalR.dataCache.PLAYER = new PLAYER();
         GameManager.Instance.signalR.dataCache.SOLDIER = new SOLDIER();
-        Choose(GameMode.TEAM_DEATH_MATCH, 10, BotLevel.EASY, 5);
+        Choose(GameMode.TEAM_DEATH_MATCH, 10, BotLevel.MEDIUM, 5);
         GameManager.offlineMode = OfflineMode.MISSION;
         MissionData.difficulty = MissionDifficulty.MEDIUM;
         MissionData.missionController = new MissionData.MissionController(DataLoader.missionInfoList[1], DataLoader.missionRewardList[1]);

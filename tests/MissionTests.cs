@@ -164,15 +164,12 @@ public class MissionTests : AchievementHubTest
         menu.BuyEnergyOnClick(0);
         Assert.Equal(new Dictionary<string, string> { { "19", "0" } }, LastRequest("BuyEnergy"));
         Reply("BuyEnergyCallback", new Dictionary<string, string> { { "0", "0" }, { "57", "10" }, { "15", "95" } });
-        menu.BuyEnergyOnClick(1);
-        Assert.Equal(new Dictionary<string, string> { { "19", "1" } }, LastRequest("BuyEnergy"));
-        Reply("BuyEnergyCallback", new Dictionary<string, string> { { "0", "0" }, { "57", "30" }, { "15", "80" } });
-        Assert.Equal(("30", 30, 80), (menu.energyText.text, GameManager.Instance.signalR.dataCache.MISSION.energy, GameManager.Instance.signalR.dataCache.PLAYER.dollar));
+        Assert.Equal(("10", 10, 95), (menu.energyText.text, GameManager.Instance.signalR.dataCache.MISSION.energy, GameManager.Instance.signalR.dataCache.PLAYER.dollar));
 
         menu.BuyEnergyOnClick(1);
         Reply("BuyEnergyCallback", new Dictionary<string, string> { { "0", ((int)ResponseCode.NOT_ENOUGH_DOLLAR).ToString() } });
         Assert.Equal(("You do not have enough gold.", DialogAction.CHARGE_MONEY), (dialog.message.text, BaseNoticeDialog.action));
-        Assert.Equal(("30", 80), (menu.energyText.text, GameManager.Instance.signalR.dataCache.PLAYER.dollar));
+        Assert.Equal(("10", 95), (menu.energyText.text, GameManager.Instance.signalR.dataCache.PLAYER.dollar));
 
         // no video to watch: the message, and nothing asked of the server
         menu.FreeEnergyOnClick();

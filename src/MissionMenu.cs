@@ -46,6 +46,12 @@ public class MissionMenu : MonoBehaviour
     [HideInInspector]
     public int selectedMissionID = -1;
 
+    /// <summary>
+    /// Start was pressed while the cached energy was stale: it is checked again once, when the
+    /// fresh MISSION data arrives.
+    /// </summary>
+    private bool isStartPending;
+
     private static MissionMenu instance;
 
     public static MissionMenu Instance
@@ -128,11 +134,12 @@ public class MissionMenu : MonoBehaviour
 
     /// <summary>
     /// Start button. When energy may have been restored since the cached MISSION data, the data
-    /// is asked for again and the player starts once it is shown.
+    /// is asked for again and the start goes on once it is shown.
     /// </summary>
     public void OnStartMission()
     {
-        if (GameManager.Instance.signalR.achievementHub.CheckMissionEnergy())
+        isStartPending = !GameManager.Instance.signalR.achievementHub.CheckMissionEnergy();
+        if (!isStartPending)
         {
             GameManager.Instance.signalR.achievementHub.StartMission(MissionData.chapterID, MissionData.missionID, MissionData.difficulty);
         }
@@ -157,8 +164,9 @@ public class MissionMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// The selected mission's goals and rewards at the chosen difficulty, as the battle's mission
-    /// board shows them (UIController.SetupMissionGUI).
+    /// The selected mission's goals and rewards at the chosen difficulty, the rewards as the
+    /// battle's mission board shows them (UIController.SetupMissionRewards): repeat rewards for
+    /// sub-missions already done.
     /// </summary>
     private void ShowMissionInfo()
     {
@@ -171,20 +179,7 @@ public class MissionMenu : MonoBehaviour
         {
             missionRewards[i].gameObject.SetActive(false);
         }
-        List<List<MissionReward>> rewards = DataLoader.GetMissionRewardListByDifficulty(DataLoader.missionRewardList[MissionData.missionID], MissionData.difficulty);
-        for (int i = 0; i < rewards.Count; i++)
-        {
-            for (int j = 0; j < rewards[i].Count; j++)
-            {
-                RewardType rewardType = (RewardType)rewards[i][j].type;
-                int rewardIndex = i * 3 + j;
-                missionRewards[rewardIndex].sprite = rewardType == RewardType.EXP_CARD
-                    ? rewardSpriteList.GetRandomEXPCard((ExpCard)rewards[i][j].meta)
-                    : rewardSpriteList.GetRewardSprite(rewardType, ExpCard.SMALL, SoldierClass.MEDIC);
-                textNumberOfRewards[rewardIndex].text = rewards[i][j].number.ToString();
-                missionRewards[rewardIndex].gameObject.SetActive(true);
-            }
-        }
+        UIController.SetupMissionRewards(DataLoader.missionRewardList[MissionData.missionID], missionRewards, textNumberOfRewards, rewardSpriteList);
     }
 
     private void ShowEnergy()
@@ -249,6 +244,14 @@ public class MissionMenu : MonoBehaviour
             return;
         }
         SetMissionRows();
+        if (isStartPending)
+        {
+            isStartPending = false;
+            if (GameManager.Instance.signalR.achievementHub.CheckMissionEnergy())
+            {
+                GameManager.Instance.signalR.achievementHub.StartMission(MissionData.chapterID, MissionData.missionID, MissionData.difficulty);
+            }
+        }
     }
 
     /// <summary>
@@ -287,6 +290,9 @@ public class MissionMenu : MonoBehaviour
             ChooseMapData.ModeName = GameMode.TEAM_DEATH_MATCH;
             ChooseMapData.NumberPlayer = bots * 2;
             ChooseMapData.Target = 5;
+            // The bots' reaction and guns follow the mission's difficulty, LEGENDARY as HARD (the
+            // bots' hardest level).
+            ChooseMapData.Difficulty = (BotLevel)Mathf.Min((int)MissionData.difficulty, (int)BotLevel.HARD);
             Loading.LoadScene(ServiceUtils.GetMapScene((MapName)MissionData.missionController.missionInfo.map));
         }
         catch (Exception ex)

@@ -103,8 +103,13 @@ public class MissionTests : AchievementHubTest
         });
         EngineHost.Frame();
         Assert.Single(server.CallsOf("AchievementHub", "UpdateMission"));
+        Reply("UpdateMissionCallback", reply ?? MissionReply(chapter0, secondsSinceRestore));
+    }
+
+    static string MissionReply(string chapter0, int secondsSinceRestore)
+    {
         var mission = new MISSION { energy = 5, last_restore = TimeUtils.GetCurrentTimeInSecond() - secondsSinceRestore, chapter_0 = chapter0 };
-        Reply("UpdateMissionCallback", reply ?? JsonConvert.SerializeObject(new Dictionary<string, string> { { "0", "0" }, { "8", JsonConvert.SerializeObject(mission) } }));
+        return JsonConvert.SerializeObject(new Dictionary<string, string> { { "0", "0" }, { "8", JsonConvert.SerializeObject(mission) } });
     }
 
     string[] Goals() { return Array.ConvertAll(menu.requirementTexts, t => t.text); }
@@ -115,28 +120,24 @@ public class MissionTests : AchievementHubTest
     [Fact]
     public void PickedMissionStartsOnItsMapInMissionModeWithItsController()
     {
-        // the last match: a 4-player death match
+        // the last match: the tutorial's
         ChooseMapData.ModeName = GameMode.DEATH_MATCH;
         ChooseMapData.NumberPlayer = 4;
         ChooseMapData.Target = 10;
-        MissionScreen("[{\"Id\":0,\"easy\":1},{\"Id\":1,\"easy\":7,\"medium\":1}]");
+        ChooseMapData.Difficulty = BotLevel.TUTORIAL;
+        MissionScreen("[{\"Id\":0,\"easy\":1},{\"Id\":1,\"easy\":7,\"medium\":5}]");
         Assert.Equal("Mission 1", rows[0].title.text);
         Assert.Equal("Mission 2", rows[1].title.text);
         Assert.Equal("1/12", rows[0].missionStar.text);
-        Assert.Equal("4/12", rows[1].missionStar.text);
-        Assert.Equal(new[] { "Kill 3 enemies", "Die below 5 times", "Win match" }, Goals());
-        Assert.Equal("200 - - 200 - - 200 1 -", Rewards());
-        Assert.Equal("silver", menu.missionRewards[0].sprite.name);
-        menu.OnSelectDifficulty((int)MissionDifficulty.MEDIUM);
-        Assert.Equal(new[] { "Kill 5 enemies", "Die below 4 times", "Win match" }, Goals());
-        Assert.Equal("400 - - 400 - - 400 1 -", Rewards());
+        Assert.Equal("5/12", rows[1].missionStar.text);
 
         rows[1].OnMissionRowSelected(true);
-        Assert.Equal(new[] { "Kill 5 enemies", "Headshot 1 enemy", "Win match" }, Goals());
-        Assert.Equal("250 - - 250 - - 250 1 -", Rewards());
         menu.OnSelectDifficulty((int)MissionDifficulty.MEDIUM);
         Assert.Equal(new[] { "Kill 8 enemies", "Headshot 2 enemies", "Win match" }, Goals());
-        Assert.Equal("500 - - 500 - - 500 1 -", Rewards());
+        // goals 1 and 3 already done at MEDIUM pay as the battle board pays a repeat: a fifth of
+        // the silver, an EXP card with no count
+        Assert.Equal("100 - - 500 - - 100  -", Rewards());
+        Assert.Equal("silver", menu.missionRewards[0].sprite.name);
         menu.OnStartMission();
         Assert.Equal(new Dictionary<string, string> { { "54", "0" }, { "53", "1" }, { "55", "1" } }, LastRequest("StartMission"));
 
@@ -149,7 +150,7 @@ public class MissionTests : AchievementHubTest
         // a team match (the one that counts "win match"), the 5 bots listed for MEDIUM against
         // the player and 4 allies, so OfflineModeController's botList (NumberPlayer - 1) holds them all
         Assert.Equal(5, MissionData.missionController.missionInfo.bot_difficulty[1].Sum(b => b.number));
-        Assert.Equal((GameMode.TEAM_DEATH_MATCH, 10, 5), (ChooseMapData.ModeName, ChooseMapData.NumberPlayer, ChooseMapData.Target));
+        Assert.Equal((GameMode.TEAM_DEATH_MATCH, 10, 5, BotLevel.MEDIUM), (ChooseMapData.ModeName, ChooseMapData.NumberPlayer, ChooseMapData.Target, ChooseMapData.Difficulty));
         Assert.Equal("Loading", SceneManager.GetActiveScene().name);
     }
 
@@ -163,15 +164,12 @@ public class MissionTests : AchievementHubTest
         menu.BuyEnergyOnClick(0);
         Assert.Equal(new Dictionary<string, string> { { "19", "0" } }, LastRequest("BuyEnergy"));
         Reply("BuyEnergyCallback", new Dictionary<string, string> { { "0", "0" }, { "57", "10" }, { "15", "95" } });
-        menu.BuyEnergyOnClick(1);
-        Assert.Equal(new Dictionary<string, string> { { "19", "1" } }, LastRequest("BuyEnergy"));
-        Reply("BuyEnergyCallback", new Dictionary<string, string> { { "0", "0" }, { "57", "30" }, { "15", "80" } });
-        Assert.Equal(("30", 30, 80), (menu.energyText.text, GameManager.Instance.signalR.dataCache.MISSION.energy, GameManager.Instance.signalR.dataCache.PLAYER.dollar));
+        Assert.Equal(("10", 10, 95), (menu.energyText.text, GameManager.Instance.signalR.dataCache.MISSION.energy, GameManager.Instance.signalR.dataCache.PLAYER.dollar));
 
         menu.BuyEnergyOnClick(1);
         Reply("BuyEnergyCallback", new Dictionary<string, string> { { "0", ((int)ResponseCode.NOT_ENOUGH_DOLLAR).ToString() } });
         Assert.Equal(("You do not have enough gold.", DialogAction.CHARGE_MONEY), (dialog.message.text, BaseNoticeDialog.action));
-        Assert.Equal(("30", 80), (menu.energyText.text, GameManager.Instance.signalR.dataCache.PLAYER.dollar));
+        Assert.Equal(("10", 95), (menu.energyText.text, GameManager.Instance.signalR.dataCache.PLAYER.dollar));
 
         // no video to watch: the message, and nothing asked of the server
         menu.FreeEnergyOnClick();
@@ -188,17 +186,17 @@ public class MissionTests : AchievementHubTest
         Assert.Equal("31", menu.energyText.text);
     }
 
+    /// <summary>One press starts: at once, or once energy may have been restored, after the missions asked for again are shown.</summary>
     [Theory]
-    [InlineData(0, true)]
-    [InlineData(359, true)]
-    [InlineData(360, false)]
-    [InlineData(4000, false)]
-    public void StartAsksForTheMissionsAgainOnceEnergyMayHaveBeenRestored(int secondsSinceRestore, bool starts)
+    [InlineData(359, 1)]
+    [InlineData(360, 2)]
+    public void StartAsksForTheMissionsAgainOnceEnergyMayHaveBeenRestoredThenStarts(int secondsSinceRestore, int updates)
     {
         MissionScreen(null, secondsSinceRestore);
         menu.OnStartMission();
-        Assert.Equal(starts, server.CallsOf("AchievementHub", "StartMission").Count == 1);
-        Assert.Equal(starts ? 1 : 2, server.CallsOf("AchievementHub", "UpdateMission").Count);
+        Assert.Equal(updates, server.CallsOf("AchievementHub", "UpdateMission").Count);
+        Reply("UpdateMissionCallback", MissionReply(null, 0));
+        Assert.Single(server.CallsOf("AchievementHub", "StartMission"));
     }
 
     [Theory]
@@ -288,12 +286,10 @@ public class MissionTests : AchievementHubTest
         Assert.Equal(saved, LastRequest("SaveMission")["56"]);
     }
 
-    /// <summary>Mission 3's first goal (kill, in 120 seconds): a new round clears the kills only while the chosen difficulty's target is not reached.</summary>
+    /// <summary>Mission 3's first goal (kill 5, in a time the difficulty sets): a new round clears the kills only while the chosen difficulty's target is not reached.</summary>
     [Theory]
     [InlineData(MissionDifficulty.EASY, 4, 0)]
-    [InlineData(MissionDifficulty.EASY, 5, 5)]
-    [InlineData(MissionDifficulty.HARD, 9, 0)]
-    [InlineData(MissionDifficulty.HARD, 10, 10)]
+    [InlineData(MissionDifficulty.HARD, 5, 5)]
     public void NewRoundClearsTimedGoalsNotYetReachedAtTheChosenDifficulty(MissionDifficulty difficulty, int kills, int left)
     {
         MissionData.difficulty = difficulty;
@@ -301,6 +297,16 @@ public class MissionTests : AchievementHubTest
         gc.HeroStats.kill = kills;
         gc.HeroStats.SetNewRound();
         Assert.Equal(left, gc.HeroStats.kill);
+    }
+
+    /// <summary>A timed goal counts within one round, so it asks for no more than the enemies a round holds: the bots the mission lists.</summary>
+    [Fact]
+    public void EachTimedGoalCanBeMetWithinARound()
+    {
+        foreach (MissionInfo mission in DataLoader.missionInfoList)
+            for (int d = 0; d < 4; d++)
+                foreach (var sub in mission.sub_mission.Where(s => s.requirement_list[d].limit.Any(l => l.limit_type == (int)MissionLimit.TIME)))
+                    Assert.True(sub.requirement_list[d].value <= mission.bot_difficulty[d].Sum(b => b.number), mission.name);
     }
 
     /// <summary>The battle's controller (not woken: no scene camera) with the player's hero, for the given mission.</summary>

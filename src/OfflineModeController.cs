@@ -627,6 +627,7 @@ public class OfflineModeController : MonoBehaviour
 		{
 			GameController.Instance.HeroStats.SetNewRound();
 			UIController.Instance.missionProgress.NewRound = true;
+			playTimeInSecond = 0;
 			// Adding 1 keeps the mission duration on screen for the first second, the same as the
 			// 121 above.
 			roundDurationInSecond = MissionData.missionController.missionInfo.time_Difficulty[(int)MissionData.difficulty].duration + 1;
@@ -697,7 +698,7 @@ public class OfflineModeController : MonoBehaviour
             // what win condition for each mission
             if (roundDurationInSecond <= 0)
 			{
-				// Mission play time resets on every timeout, so it measures time within the
+				// Mission play time resets here and in NewRound, so it measures time within the
 				// current round.
 				playTimeInSecond = 0;
 				if(ChooseMapData.ModeName == GameMode.DEATH_MATCH)

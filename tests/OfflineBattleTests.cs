@@ -666,10 +666,9 @@ public class OfflineBattleTests : GameTest
         });
     }
 
-    [Fact]
-    public void AMissionSpawnsEveryBotItsDataListsAgainstThePlayerAndAlliesFillHisSide()
+    /// <summary>The battle of the mission (by index) at MEDIUM, in the match MissionMenu sets for it.</summary>
+    void MissionBattle(int missionID)
     {
-        // the match MissionMenu sets for mission 2 at MEDIUM, which lists 3 + 2 bots
         DataLoader.LoadData();
         ProfileManager.Init("battle-test", "pw");
         InScene<GameManager>(g => { g.password = "pw"; g.saltKey = "salt"; });
@@ -679,13 +678,46 @@ public class OfflineBattleTests : GameTest
         Choose(GameMode.TEAM_DEATH_MATCH, 10, BotLevel.MEDIUM, 5);
         GameManager.offlineMode = OfflineMode.MISSION;
         MissionData.difficulty = MissionDifficulty.MEDIUM;
-        MissionData.missionController = new MissionData.MissionController(DataLoader.missionInfoList[1], DataLoader.missionRewardList[1]);
+        MissionData.missionController = new MissionData.MissionController(DataLoader.missionInfoList[missionID], DataLoader.missionRewardList[missionID]);
         BattleScene(mission: true);
+    }
+
+    [Fact]
+    public void AMissionSpawnsEveryBotItsDataListsAgainstThePlayerAndAlliesFillHisSide()
+    {
+        // mission 2 at MEDIUM lists 3 + 2 bots
+        MissionBattle(1);
 
         int team = Hero.info.agentInfo.team;
         Assert.Equal(new[] { SoldierClass.TANK, SoldierClass.TANK, SoldierClass.TANK, SoldierClass.COMMANDO, SoldierClass.COMMANDO },
             Bots.Where(b => b.agentInfo.team != team).Select(b => b.agentInfo.className).OrderBy(c => c));
         Assert.Equal(4, Bots.Count(b => b.agentInfo.team == team));
+    }
+
+    /// <summary>Mission 3's timed goal (5 kills in 75 s at MEDIUM) counts from each round's start, also after a round that ran past the time and ended by wipe-out.</summary>
+    [Fact]
+    public void AMissionsTimedGoalCountsItsTimeWithinEachRound()
+    {
+        MissionBattle(2);
+        AIController[] enemies = Bots.Where(b => b.agentInfo.team != Hero.info.agentInfo.team).ToArray();
+        ui.DisableDescriptAndStartMission();
+        Fight();
+        Seconds(76);
+        Assert.True(game.InCombat);
+        foreach (AIController enemy in enemies)
+        {
+            Shoot(enemy, "Body", 1000);
+        }
+        Assert.Equal(0, game.HeroStats.kill);
+
+        Seconds(6.1f);
+        Fight();
+        foreach (AIController enemy in enemies)
+        {
+            Shoot(enemy, "Body", 1000);
+        }
+        Assert.Equal(5, game.HeroStats.kill);
+        Assert.True(game.CalculateMissionProgress()[0]);
     }
 
     [Fact]

@@ -627,6 +627,7 @@ public class OfflineModeController : MonoBehaviour
 		{
 			GameController.Instance.HeroStats.SetNewRound();
 			UIController.Instance.missionProgress.NewRound = true;
+			// Mission play time measures time within the current round, however the last one ended.
 			playTimeInSecond = 0;
 			// Adding 1 keeps the mission duration on screen for the first second, the same as the
 			// 121 above.
@@ -698,9 +699,6 @@ public class OfflineModeController : MonoBehaviour
             // what win condition for each mission
             if (roundDurationInSecond <= 0)
 			{
-				// Mission play time resets here and in NewRound, so it measures time within the
-				// current round.
-				playTimeInSecond = 0;
 				if(ChooseMapData.ModeName == GameMode.DEATH_MATCH)
 				{
 					if(!waitingForEndGame)

@@ -765,7 +765,7 @@ public class AIController : BaseAgent
                 isDead = true;
             }
 
-            if (GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId == onlineBotInfo.inGameId)
+            if (GameManager.Instance.curJoinedGame.c4Boom != null && GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId == onlineBotInfo.inGameId)
             {
                 SetC4Indicator(false);
             }
@@ -832,7 +832,7 @@ public class AIController : BaseAgent
                 isDead = true;
             }
 
-            if (GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId == onlineBotInfo.inGameId)
+            if (GameManager.Instance.curJoinedGame.c4Boom != null && GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId == onlineBotInfo.inGameId)
             {
                 SetC4Indicator(false);
             }
@@ -898,7 +898,7 @@ public class AIController : BaseAgent
                 isDead = true;
             }
 
-            if (GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId == onlineBotInfo.inGameId)
+            if (GameManager.Instance.curJoinedGame.c4Boom != null && GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId == onlineBotInfo.inGameId)
             {
                 SetC4Indicator(false);
             }

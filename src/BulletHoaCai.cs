@@ -237,6 +237,7 @@ public class BulletHoaCai : ExtendBehaviour2D
             {
                 zombieController.GetDamage(damage * 2, this.id, WeaponType.GUN_TANK, BodyPart.HEAD, startPoint, false);
             }
+            gameObject.SetActive(false);
         }
         else if (other.transform.CompareTag("Zombie"))
         {
@@ -245,6 +246,7 @@ public class BulletHoaCai : ExtendBehaviour2D
             {
                 zombieController.GetDamage(this.isCrit ? damageCrit : damage, this.id, WeaponType.GUN_TANK, BodyPart.BODY, startPoint, this.isCrit);
             }
+            gameObject.SetActive(false);
         }
         else if (other.transform.root.CompareTag("Map"))
         { 

@@ -172,6 +172,12 @@ public class BulletRocket : ExtendBehaviour2D
             }
             else if (firstParent.CompareTag("Enemy"))
             {
+                // Enemies are hit by Friend or Player shots, or by any shot in deathmatch.
+                if (!(string.Equals(shooterTag, "Friend") || string.Equals(this.shooterTag, "Player")
+                    || (GameManager.Instance.curJoinedGame.mode == MatchType.DEATH_MATCH)))
+                {
+                    continue;
+                }
                 var heroController = GameController.Instance.GetHeroController(int.Parse(firstParent.name));
                 if (heroController)
                 {

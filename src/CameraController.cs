@@ -18,6 +18,7 @@ public class CameraController : ExtendBehaviour2D
         {
             // Cancels a pending delayed change from ChangeTarget.
             StopAllCoroutines();
+            isChangingTarget = false;
             target = value;
         }
     }

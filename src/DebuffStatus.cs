@@ -292,8 +292,8 @@ public class DebuffStatus
                     heroController.moveForce = 0;
                     heroController.jumpForce = 0;
                     heroController.isStuned = true;
-                    // Stun state is broadcast on start. EndDebuffHero does not broadcast the
-                    // return of movement forces.
+                    // Stun state is broadcast on start. EndDebuffHero broadcasts the return of
+                    // movement forces.
                     heroController.ChangeStatusOnline(true);
                     break;
             }
@@ -336,6 +336,7 @@ public class DebuffStatus
                     heroController.moveForce = 40f;
                     heroController.jumpForce = 265f;
                     heroController.isStuned = false;
+                    heroController.ChangeStatusOnline(true);
                     break;
             }
         }

@@ -134,12 +134,12 @@ public class EnhancementDataController
 	}
 
 	/// <summary>
-	/// Returns 0 whenever the enhancing list is null, even if level data exists for the weapon.
+	/// Returns 0 when no level data exists for the weapon.
 	/// </summary>
 	public int GetWeaponLevel( int weaponID, WeaponCategory category, EnhanceType type )
 	{
 		int weaponLevel = 0;
-		if ( enhancingItemList != null )
+		if ( GetWeaponLevelList( category ) != null )
 		{
 			WeaponLevel weaponObj = GetWeaponLevelObject( weaponID, category );
 			if ( weaponObj != null )

@@ -37,7 +37,7 @@ public class EventCombo : MonoBehaviour
             // the cache.
             SetData(string.Empty);
             GameEvent gameEvent = DataCache.eventController.IsInEventTime(GameEventType.COMBO_PACK);
-            if (gameEvent.occurTime.time.Count > 0)
+            if (gameEvent != null && gameEvent.occurTime.time.Count > 0)
             {
                 endTime = gameEvent.occurTime.time[0].end;
             }

@@ -67,7 +67,7 @@ public class EventDataController
 
         if (data.ContainsKey(key))
         {
-            float.TryParse(data[key], out result);
+            float.TryParse(data[key], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result);
         }
 
         return result;

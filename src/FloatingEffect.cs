@@ -11,14 +11,20 @@ public class FloatingEffect : MonoBehaviour
 
     public LeanTweenType floatingDownType;
 
+    private float baseY;
+
     private void OnEnable()
     {
+        baseY = transform.localPosition.y;
         StartCoroutine(StartFloating());
     }
 
     private void OnDisable()
     {
         LeanTween.cancel(gameObject);
+        Vector3 pos = transform.localPosition;
+        pos.y = baseY;
+        transform.localPosition = pos;
     }
 
     IEnumerator StartFloating()

@@ -485,7 +485,7 @@ public class GameController : MonoBehaviour
         {
             case GameMode.DEATH_MATCH:
                 List<Node> respawnPoints = Instance.deathmatchRespawnPoints.nodeList;
-                result = respawnPoints[UnityEngine.Random.Range(0, respawnPoints.Count - 1)].position;
+                result = respawnPoints[UnityEngine.Random.Range(0, respawnPoints.Count)].position;
                 break;
             case GameMode.TEAM_DEATH_MATCH:
                 List<Node> nodeList = null;
@@ -500,7 +500,7 @@ public class GameController : MonoBehaviour
                     nodeList = Instance.TerroristTeamRespawnPoints.nodeList;
                 }
 
-                result = nodeList[UnityEngine.Random.Range(0, nodeList.Count - 1)].position;
+                result = nodeList[UnityEngine.Random.Range(0, nodeList.Count)].position;
                 break;
         }
         // Z is zeroed so spawns stay on the 2D gameplay plane whatever depth the nodes sit at.
@@ -510,7 +510,7 @@ public class GameController : MonoBehaviour
 
     /// <summary>
     /// Returns an index, not a position, so every client can look up the same node. Empty lists
-    /// give 0, and the last node is again never chosen. A team that is neither SWAT nor TERRORIST
+    /// give 0. A team that is neither SWAT nor TERRORIST
     /// leaves nodeList null, and Count then throws.
     /// </summary>
     public int GetRespawnPointId(int gameMode, int team)
@@ -522,7 +522,7 @@ public class GameController : MonoBehaviour
                 List<Node> respawnPoints = Instance.deathmatchRespawnPoints.nodeList;
                 if (respawnPoints.Count > 0)
                 {
-                    result = UnityEngine.Random.Range(0, respawnPoints.Count - 1);
+                    result = UnityEngine.Random.Range(0, respawnPoints.Count);
                 }
                 break;
             case GameMode.TEAM_DEATH_MATCH:
@@ -541,7 +541,7 @@ public class GameController : MonoBehaviour
 
                 if (nodeList.Count > 0)
                 {
-                    result = UnityEngine.Random.Range(0, nodeList.Count - 1);
+                    result = UnityEngine.Random.Range(0, nodeList.Count);
                 }
                 break;
         }
@@ -750,8 +750,8 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// An empty limit list always passes. With several limits only the last one decides, because
-    /// each pass overwrites returnValue. A TIME limit always passes here.
+    /// An empty limit list always passes. With several limits every one of them must pass.
+    /// A TIME limit always passes here.
     /// </summary>
     public bool CheckRequirementLimit(List<Limit> limitList)
     {
@@ -782,6 +782,8 @@ public class GameController : MonoBehaviour
                     returnValue = PlayerController.SecondaryGunScript.gunID == limitList[i].limit_value;
                     break;
             }
+            if (!returnValue)
+                return false;
         }
         return returnValue;
     }

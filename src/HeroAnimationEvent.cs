@@ -107,9 +107,9 @@ public class HeroAnimationEvent : MonoBehaviour
                     element.gameObject.SetActive(true);
                     if (GameManager.playMode == PlayMode.ZOMBIE)
                     {
-                        // The zombie branch reads heroControl with no bot check, so a bot throwing
-                        // in zombie mode has no thrower ID to use.
-                        element.throwerId = heroControl.zombiePlayerInfo.playerID;
+                        // In zombie mode a hero is identified by its zombie player ID and a bot
+                        // by its agent ID.
+                        element.throwerId = this.isBot ? aiControl.agentInfo.id : heroControl.zombiePlayerInfo.playerID;
                     }
                     else
                     {
@@ -124,7 +124,7 @@ public class HeroAnimationEvent : MonoBehaviour
                     element = Instantiate(GameController.Instance.grenadePrefab, this.PositionCreateNade(), Quaternion.identity) as Grenade;
                     if (GameManager.playMode == PlayMode.ZOMBIE)
                     {
-                        element.throwerId = heroControl.zombiePlayerInfo.playerID;
+                        element.throwerId = this.isBot ? aiControl.agentInfo.id : heroControl.zombiePlayerInfo.playerID;
                     }
                     else
                     {

@@ -724,6 +724,10 @@ public class HeroController : ExtendBehaviour2D
 
     private void OnTriggerStay2D(Collider2D other)
     {
+        if (isDead)
+        {
+            return;
+        }
         if (other.CompareTag("BoomSide") && !isOtherPlayer)
         {
             curBoomZone = other.GetComponent<BoomZone>();

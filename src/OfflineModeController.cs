@@ -439,15 +439,14 @@ public class OfflineModeController : MonoBehaviour
 		}
 		else
 		{
+			int movedCount = 0;
 			for(int i = 0; i < botList.Length; i ++)
 			{
 				if(botList[i].agentInfo.team == (int)deadTeam)
 				{
 					botList[i].transform.position = newPosition;
-					// Here i is still the array position, not a count of matching bots. With team
-					// filtering, fewer than numberBot bots can be moved, or the loop can stop
-					// before it reaches a matching bot.
-					if(i + 1 >= numberBot)
+					// Here the cap counts matching bots moved, not array positions.
+					if(++movedCount >= numberBot)
 					{
 						break;
 					}
@@ -891,7 +890,7 @@ public class OfflineModeController : MonoBehaviour
 						{
 							// Mission bots from bot_difficulty go on the enemy side. If the list
 							// is shorter than botList, team deathmatch fills the rest with allies
-							// below. In deathmatch those slots stay null.
+							// below. In deathmatch botList is trimmed to the bots created.
 							botList[soldierIndex] = Instantiate(aiTerroristPrefabs[soldierClassIndex], Vector3.zero, Quaternion.identity) as BaseAgent;
 						}
 						else
@@ -931,6 +930,7 @@ public class OfflineModeController : MonoBehaviour
 						botList[soldierIndex].SetAllyLevelInMission(MissionData.difficulty);
 					}
 				}
+				Array.Resize(ref botList, soldierIndex);
 			}
 			else
 			{

@@ -135,6 +135,9 @@ public class OnlineModeController : MonoBehaviour
             }
             // Events queued before this controller subscribed are replayed after the map, players
             // and HUD are ready. The same replay runs again when the app regains focus.
+            // Only set on the online path. It is a fresh iterator, so a StopCoroutine before the first
+            // plant affects nothing.
+            boomBeep = PlayBoomBeep();
             ExecutePendingAction();
 
             StartCoroutine(CheckLag());
@@ -162,9 +165,6 @@ public class OnlineModeController : MonoBehaviour
             this.enabled = false;
             return;
         }
-        // Only set on the online path. It is a fresh iterator, so a StopCoroutine before the first
-        // plant affects nothing.
-        boomBeep = PlayBoomBeep();
     }
 
     private void Update()
@@ -282,9 +282,16 @@ public class OnlineModeController : MonoBehaviour
             boom2.c4Boom.ActivateC4();
             boom2.isC4Planted = true;
         }
-        // The carrier's indicator is looked up among human players only. It relies on
-        // c4Boom.carriedPlayerId being an entry in playerCtrlList.
-        playerCtrlList[GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId].SetC4Indicator(false);
+        // The carrier may be a human or a bot, so both dictionaries are checked.
+        if (playerCtrlList.ContainsKey(GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId))
+        {
+            playerCtrlList[GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId].SetC4Indicator(false);
+        }
+
+        if (botCtrlList.ContainsKey(GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId))
+        {
+            botCtrlList[GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId].SetC4Indicator(false);
+        }
     }
 
     private void ExplodeBoom(string boomSide)

@@ -969,7 +969,6 @@ public class ZombieController : ExtendBehaviour2D
     {
         timeCrit = new WaitForSeconds(1f);
         delayTime = new WaitForSeconds(0.4f);
-        GameController.Instance.playerTrans = transform;
         // statusController is only created in Start, so Update must not run before Start.
         statusController = new ZombieStatusController(this);
     }

@@ -131,9 +131,10 @@ public class ZombieDebuffStatus
                 case EffectType.STUN:
                     zombieController.stunEffect.Stop();
                     zombieController.isStuned = false;
-                    // moveSpeedOld is 0 unless a slow ran on this same instance, so a plain stun
-                    // falls back to defaultSpeed.
-                    zombieController.maxSpeed = moveSpeedOld > 0 ? moveSpeedOld : zombieController.defaultSpeed;
+                    // A slow still running resumes at the slowed speed it stored; with none (or
+                    // none stored, as on a client that only received it) full speed comes back.
+                    ZombieDebuffStatus slow = zombieController.statusController.GetDebuff(EffectType.SLOW);
+                    zombieController.maxSpeed = slow != null && slow.moveSpeedOld > 0 ? slow.moveSpeedOld : zombieController.defaultSpeed;
                     break;
             }
         }

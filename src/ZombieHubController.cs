@@ -220,7 +220,7 @@ public class ZombieHubController
 
 	public void OnPlayerSelfKill(int playerID)
 	{
-		if(playerList.ContainsKey(playerID))
+		if(playerList != null && playerList.ContainsKey(playerID))
 		{
 			playerList[playerID].state.hp = 0;
 			EventManager.Instance.Invoke (ActionType.RECEIVE_PLAYER_SELF_KILL, playerID);
@@ -270,7 +270,9 @@ public class ZombieHubController
 	public void OnItemRemoved(string data)
 	{
 		int itemID =  int.Parse(data);
-		itemList.Remove (itemID);
+		if (itemList != null) {
+			itemList.Remove (itemID);
+		}
 
 		EventManager.Instance.Invoke (ActionType.ON_ZOMBIE_ITEM_REMOVED, itemID);
 	}
@@ -279,7 +281,7 @@ public class ZombieHubController
 	{
 		List<int> expiredItems =  JsonConvert.DeserializeObject<List<int>>(data);
 
-		for(int i = 0; i < expiredItems.Count; i++)
+		for(int i = 0; itemList != null && i < expiredItems.Count; i++)
 		{
 			itemList.Remove (expiredItems[i]);
 		}

@@ -34,7 +34,7 @@ public class EventUtils {
 	{
 		float result = defaultValue;
 		if (data.ContainsKey (key)) {
-			float.TryParse (data [key], out result);
+			float.TryParse (data [key], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result);
 		}
 		return result;
 	}

@@ -204,6 +204,7 @@ public class OnlineBattleTests : GameTest
         gc.heros = new[] { new HeroClass { swatPrefab = hero, terroristPrefab = hero, listGuns = new[] { primary } } };
         gc.commonGuns = new[] { secondary };
         gc.c4Prefab = c4;
+        gc.damageTextPrefab = Fill(Prefab("Damage").AddComponent<TextEffect>());
         gc.SwatTeamRespawnPoints = Points("Swat", -10);
         gc.TerroristTeamRespawnPoints = Points("Terrorist", 10);
         gc.deathmatchRespawnPoints = Points("DeathMatch", 0);
@@ -419,6 +420,28 @@ public class OnlineBattleTests : GameTest
         Assert.False(ui.c4Mark.activeSelf);
         Assert.False(online.boom1.c4Boom.gameObject.activeSelf);
         Assert.Equal(WarningState.DEFUSED, online.boom1.c4Boom.state);
+    }
+
+    [Fact]
+    public void ABotCarryingTheBombPlantsItAndLosesItsMark()
+    {
+        Battle((int)GameMode.BOMB, c4: new { state = 0, carriedPlayerId = 3 });
+        server.Send("GameHub", "PlantC4", "1");
+        EngineHost.Frame();
+        Assert.True(online.boom1.isC4Planted);
+        Assert.False(C4Indicator(online.botCtrlList[3]).activeSelf);
+    }
+
+    [Fact]
+    public void ABotIKillInATeamMatchFallsAndIsInTheKillFeed()
+    {
+        Battle((int)GameMode.TEAM_DEATH_MATCH);
+        AIController bot = online.botCtrlList[3];
+        bot.GetDamage(500, 1, WeaponType.GUN_COMMANDO, BodyPart.BODY, Vector3.zero, false, "Player");
+        EngineHost.Run(2);
+        Assert.True(bot.ragdoll.enabled);
+        Assert.False(bot.nameDisplay.gameObject.activeSelf);
+        Assert.Equal("Bot", feed.rows[0].dead.text);
     }
 
     [Theory]

@@ -342,6 +342,7 @@ public class ZombieTests : GameTest
         // It stands up, then turns left along the path to the wall.
         EngineHost.Run(240);
         Assert.False(zombie.facingRight);
+        Assert.Same(me.transform, GameController.Instance.playerTransform);
         // At the wall (where its walk would take it), it strikes it.
         zombie.transform.position = wall.position + Vector3.right;
         EngineHost.Run(120);
@@ -602,5 +603,20 @@ public class ZombieTests : GameTest
         // The AI master tells the others when the fire starts and ends.
         var synced = server.CallsOf("ZombieHub", "SyncZombieDebuffStatusList").ConvertAll(call => (string)call.Arguments[2]);
         Assert.Equal(new[] { "[{\"0\":5,\"1\":2.0,\"2\":10.0,\"3\":" + dealer + "}]", "[]" }, synced);
+    }
+
+    [Theory]
+    [InlineData(5f, 0.75f)]
+    [InlineData(1f, 1f)]
+    public void AStunnedZombieWalksOnAtTheSpeedOfTheSlowStillOnIt(float slowTime, float speedLeft)
+    {
+        StartGame();
+        ZombieController zombie = Spawn(5);
+        EngineHost.Frame();
+        zombie.statusController.AddDebuff(EffectType.SLOW, slowTime, 0.25f, MyId);
+        zombie.statusController.AddDebuff(EffectType.STUN, 2f, 0, MyId);
+        Assert.Equal(0, zombie.maxSpeed);
+        EngineHost.Run(150);
+        Assert.Equal(zombie.defaultSpeed * speedLeft, zombie.maxSpeed, 3);
     }
 }

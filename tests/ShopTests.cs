@@ -339,6 +339,22 @@ public class ShopTests : GameTest
         Assert.True(menu.enhanceSuccessEffect.activeSelf);
     }
 
+    [Fact]
+    public void AnEnhancementIsPricedAtTheWeaponsLevelAlsoWhenNoneIsUnderWay()
+    {
+        Online("Enhancement");
+        cache.PLAYER.dollar = 7;
+        // The MP5's damage is at level 1, whose next step costs 10 gold; nothing is being enhanced.
+        cache.ENHANCEMENT = new ENHANCEMENT { medic = "[{\"id\":0,\"damage_level\":1}]" };
+        DataCache.enhancementController.InitEnhancement();
+        EnhancementScene();
+
+        menu.Enhance();
+
+        Assert.Empty(server.CallsOf("ShopHub", "EnhanceItem"));
+        Assert.Equal("You do not have enough gold.", dialog.message.text);
+    }
+
     [Theory]
     [InlineData(EnhanceType.ENHANCE_DAMAGE, 1, 50, "This weapon is already being enhanced.")]
     [InlineData(EnhanceType.ENHANCE_AMMO, 4, 50, "You can enhance at most four weapons at a time.")]

@@ -648,7 +648,7 @@ public class AIController : BaseAgent
         if (other.CompareTag("C4")
                 && GameController.Instance.PlayerController.info.isAIMaster
                 && GameManager.Instance.curJoinedGame.c4Boom.state == (int)ObjectState.DROPPED
-                && onlineBotInfo.stateData.teamId == 2)
+                && onlineBotInfo.stateData.teamId == (int)TeamID.TERRORIST)
         {
             PickUpC4();
         }
@@ -1035,7 +1035,7 @@ public class AIController : BaseAgent
         {
             transform.position = onlineBotInfo.stateData.position.Vector3();
             hpDisplay.SetHp(onlineBotInfo.classData.maxHp);
-            if (onlineBotInfo.stateData.teamId == 2)
+            if (onlineBotInfo.stateData.teamId == (int)TeamID.TERRORIST)
                 Flip();
         }
 

@@ -50,7 +50,7 @@ public class C4Controller : ExtendBehaviour2D
 
         // Thresholds are 50%, 75% and 100% of C4_TIME: with 40 they are 20, 30 and 40. Each step
         // needs the previous state, so at most one step happens per frame.
-        if (GameManager.Instance.curJoinedGame.c4Boom.state == 2)
+        if (GameManager.Instance.curJoinedGame.c4Boom.state == C4Status.PLANTED)
         {
             if (GameManager.Instance.curJoinedGame.c4Boom.waitingTime >= GameData.C4_TIME * 0.5f && state == WarningState.GREEN_ALERT)
             {

@@ -333,7 +333,7 @@ public class Gun : ExtendBehaviour2D
                                 // Enemy-tagged targets take damage only in mode 0, or when the
                                 // shooter itself is not tagged Enemy. This stops an enemy-team
                                 // shooter from hurting its own side.
-                                if (GameManager.Instance.curJoinedGame.mode == 0 || (GameManager.Instance.curJoinedGame.mode != 0
+                                if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.DEATH_MATCH || (GameManager.Instance.curJoinedGame.mode != (int)GameMode.DEATH_MATCH
                                     && ((playerControl && !playerControl.CompareTag("Enemy")) || (aiControl && !aiControl.CompareTag("Enemy")))))
                                 {
                                 hitPoint = hits[i].point;

@@ -623,7 +623,7 @@ public class HeroController : ExtendBehaviour2D
         }
 
         // The C4 is picked up only while it is in state 1, and only by team 2.
-        if (other.CompareTag("C4") && !isOtherPlayer && GameManager.Instance.curJoinedGame.c4Boom.state == 1 && info.stateData.teamId == 2)
+        if (other.CompareTag("C4") && !isOtherPlayer && GameManager.Instance.curJoinedGame.c4Boom.state == (int)ObjectState.DROPPED && info.stateData.teamId == (int)TeamID.TERRORIST)
         {
             PickUpC4();
         }
@@ -633,14 +633,14 @@ public class HeroController : ExtendBehaviour2D
             curBoomZone = other.GetComponent<BoomZone>();
             // Team 2 plants only while carrying the C4 and only if nothing is planted in this zone
             // and the bomb is not in state 2.
-            if (!curBoomZone.isC4Planted && GameManager.Instance.curJoinedGame.c4Boom.state != 2
-                && GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId == info.inGameId && info.stateData.teamId == 2)
+            if (!curBoomZone.isC4Planted && GameManager.Instance.curJoinedGame.c4Boom.state != C4Status.PLANTED
+                && GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId == info.inGameId && info.stateData.teamId == (int)TeamID.TERRORIST)
             {
                 StartCoroutine(PlantC4());
             }
             // Team 1 starts defusing only when no one is defusing yet (defusingPlayerId < 0).
             // OnTriggerStay2D retries this so a player already standing in the zone can start.
-            if (info.stateData.teamId == 1 && curBoomZone.isC4Planted && !curBoomZone.isC4Defusing && curBoomZone.defusingPlayerId < 0)
+            if (info.stateData.teamId == (int)TeamID.SWAT && curBoomZone.isC4Planted && !curBoomZone.isC4Defusing && curBoomZone.defusingPlayerId < 0)
             {
                 StartCoroutine(DefuseC4());
             }
@@ -695,7 +695,7 @@ public class HeroController : ExtendBehaviour2D
             curBoomZone = other.GetComponent<BoomZone>();
             // Leaving the zone stops only the action this player started: their own defuse, or a
             // plant of the C4 they carry.
-            if (info.stateData.teamId == 1 && info.inGameId == curBoomZone.defusingPlayerId && curBoomZone.isC4Planted && curBoomZone.isC4Defusing)
+            if (info.stateData.teamId == (int)TeamID.SWAT && info.inGameId == curBoomZone.defusingPlayerId && curBoomZone.isC4Planted && curBoomZone.isC4Defusing)
             {
                 if (defuseC4Coroutine != null)
                 {
@@ -703,7 +703,7 @@ public class HeroController : ExtendBehaviour2D
                 }
                 curBoomZone.CancelBoomAction();
             }
-            if (info.stateData.teamId == 2 && GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId == info.inGameId && !curBoomZone.isC4Planted)
+            if (info.stateData.teamId == (int)TeamID.TERRORIST && GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId == info.inGameId && !curBoomZone.isC4Planted)
             {
                 if (plantC4Coroutine != null)
                 {
@@ -731,7 +731,7 @@ public class HeroController : ExtendBehaviour2D
         if (other.CompareTag("BoomSide") && !isOtherPlayer)
         {
             curBoomZone = other.GetComponent<BoomZone>();
-            if (info.stateData.teamId == 1 && curBoomZone.isC4Planted && !curBoomZone.isC4Defusing && curBoomZone.defusingPlayerId < 0)
+            if (info.stateData.teamId == (int)TeamID.SWAT && curBoomZone.isC4Planted && !curBoomZone.isC4Defusing && curBoomZone.defusingPlayerId < 0)
             {
                 StartCoroutine(DefuseC4());
             }
@@ -868,7 +868,7 @@ public class HeroController : ExtendBehaviour2D
         }
         else
         {
-            if (info.stateData.teamId == 2 && !isOtherPlayer)
+            if (info.stateData.teamId == (int)TeamID.TERRORIST && !isOtherPlayer)
             {
                 Flip();
             }
@@ -1902,7 +1902,7 @@ public class HeroController : ExtendBehaviour2D
             info.stateData.Hp = info.classData.maxHp;
             hpDisplay.SetHp(info.stateData.Hp, isOtherPlayer);
 
-            if (info.stateData.teamId == 2 && !isOtherPlayer)
+            if (info.stateData.teamId == (int)TeamID.TERRORIST && !isOtherPlayer)
             {
                 Flip();
             }
@@ -3249,7 +3249,7 @@ public class HeroController : ExtendBehaviour2D
         {
             return;
         }
-        if (GameManager.Instance.curJoinedGame.c4Boom.state == 2)
+        if (GameManager.Instance.curJoinedGame.c4Boom.state == C4Status.PLANTED)
         {
             return;
         }

@@ -82,7 +82,7 @@ public class OnlineModeController : MonoBehaviour
             EventManager.Instance.AddListener(ActionType.SyncBotInfoWhenGamePlaying, SyncBotInfoInGame);
             EventManager.Instance.AddListener(ActionType.ON_DISCONNECTED, Disconnect, false);
 
-            if (GameManager.Instance.curJoinedGame.mode == 2)
+            if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.BOMB_DEFUSAL)
             {
                 EventManager.Instance.AddListener(ActionType.DropC4, DropBoom);
                 EventManager.Instance.AddListener(ActionType.PickUpc4, PickUpBoom);
@@ -100,7 +100,7 @@ public class OnlineModeController : MonoBehaviour
                 }
             }
 
-            if (GameManager.Instance.curJoinedGame.mode == 4)
+            if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.CAPTURE_THE_FLAG)
             {
                 EventManager.Instance.AddListener(ActionType.MoveUpFlag, MoveUpFlag);
                 EventManager.Instance.AddListener(ActionType.MoveDownFlag, MoveDownFlag);
@@ -112,13 +112,13 @@ public class OnlineModeController : MonoBehaviour
             SyncBotInfo(string.Empty);
             InitMap();
 
-            if (GameManager.Instance.curJoinedGame.mode == 2)
+            if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.BOMB_DEFUSAL)
             {
                 c4Explosion = Instantiate(c4ExplosionPrefab);
             }
 
             UIController.Instance.scorePanel.UpdateTime(0);
-            if (GameManager.Instance.curJoinedGame.mode == 0)
+            if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.DEATH_MATCH)
             {
                 UIController.Instance.scorePanel.UpdateScoreDeathMatch(GameManager.Instance.playerInfo.statisticData.kill, GameManager.Instance.playerInfo.statisticData.dead);
             }
@@ -445,7 +445,7 @@ public class OnlineModeController : MonoBehaviour
 
         // Team 1 is SWAT. Every other team id is treated as terrorist. The behaviour module gets
         // its allies first and its enemies second.
-        if (botInfo.stateData.teamId == 1)
+        if (botInfo.stateData.teamId == (int)TeamID.SWAT)
         {
             swatAgentList.Add(bot.agentInfo);
             bot.behaviourModule.Init(swatAgentList, terroristAgentList);
@@ -485,7 +485,7 @@ public class OnlineModeController : MonoBehaviour
 
         bot.nameDisplay.text = bot.onlineBotInfo.name;
 
-        if (GameManager.Instance.curJoinedGame.mode == 0)
+        if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.DEATH_MATCH)
         {
             if (botInfo.id != GameManager.Instance.playerInfo.id)
             {
@@ -494,7 +494,7 @@ public class OnlineModeController : MonoBehaviour
         }
         else
         {
-            if (bot.onlineBotInfo.stateData.teamId == 2)
+            if (bot.onlineBotInfo.stateData.teamId == (int)TeamID.TERRORIST)
             {
                  bot.nameDisplay.color = Color.red;
             }
@@ -508,7 +508,7 @@ public class OnlineModeController : MonoBehaviour
         bot.hpDisplay.MaxHP = bot.onlineBotInfo.classData.maxHp;
 
         // In mode 3, boss bots get a fixed 500 HP and a 500 max.
-        if (GameManager.Instance.curJoinedGame.mode == 3)
+        if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.BOSS)
         {
             if (inGameId == GameManager.Instance.curJoinedGame.swatBossId || inGameId == GameManager.Instance.curJoinedGame.terroristBossId)
             {
@@ -540,7 +540,7 @@ public class OnlineModeController : MonoBehaviour
         if (playerInfo != null)
         {
             HeroController playerCrtl;
-            if (playerInfo.stateData.teamId == 1)
+            if (playerInfo.stateData.teamId == (int)TeamID.SWAT)
             {
                 // The hero is instantiated at height 10 and then moved to the origin. It is placed
                 // properly below, once its info is known.
@@ -597,7 +597,7 @@ public class OnlineModeController : MonoBehaviour
                 playerCrtl.isOtherPlayer = true;
             }
 
-            if (GameManager.Instance.curJoinedGame.mode == 0)
+            if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.DEATH_MATCH)
             {
                 if (playerInfo.id != GameManager.Instance.playerInfo.id)
                 {
@@ -606,13 +606,13 @@ public class OnlineModeController : MonoBehaviour
             }
             else
             {
-                if (playerCrtl.info.stateData.teamId == 2)
+                if (playerCrtl.info.stateData.teamId == (int)TeamID.TERRORIST)
                 {
                     playerCrtl.nameDisplay.color = Color.red;
                 }
             }
 
-            if (GameManager.Instance.curJoinedGame.mode == 3)
+            if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.BOSS)
             {
                 if (inGameId == GameManager.Instance.curJoinedGame.swatBossId || inGameId == GameManager.Instance.curJoinedGame.terroristBossId)
                 {
@@ -632,7 +632,7 @@ public class OnlineModeController : MonoBehaviour
             }
 
             // Both teams' agent lists also hold the humans, so bots can target them.
-            if (playerCrtl.info.stateData.teamId == 1)
+            if (playerCrtl.info.stateData.teamId == (int)TeamID.SWAT)
             {
                 swatAgentList.Add(playerCrtl.info.agentInfo);
             }
@@ -678,7 +678,7 @@ public class OnlineModeController : MonoBehaviour
             }
         }
 
-        if (GameManager.Instance.curJoinedGame.mode == 4)
+        if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.CAPTURE_THE_FLAG)
         {
             flagList = new Dictionary<int, FlagZone>();
             for (int i = 0; i < GameManager.Instance.curJoinedGame.map.flags.Count; i++)
@@ -763,7 +763,7 @@ public class OnlineModeController : MonoBehaviour
         GameManager.Instance.curJoinedGame.AddPlayer(playerInfo);
         GameManager.Instance.updatedGame.AddPlayer(playerInfo);
         GameManager.Instance.isNewPlayerInOtherMachine = true;
-        if (playerInfo.stateData.teamId == 1)
+        if (playerInfo.stateData.teamId == (int)TeamID.SWAT)
         {
             playerCrtl = MonoBehaviour.Instantiate(GameController.Instance.heros[playerInfo.classData.classId].swatPrefab, Vector3.up * 10, Quaternion.identity) as HeroController;
         }
@@ -778,13 +778,13 @@ public class OnlineModeController : MonoBehaviour
         playerCrtl.info.stateData.SetRespawnPosition((GameMode)GameManager.Instance.curJoinedGame.mode);
         playerCrtl.transform.position.Set(0, 10, 0);
         playerCrtl.nameDisplay.text = playerCrtl.info.name;
-        if (GameManager.Instance.curJoinedGame.mode == 0)
+        if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.DEATH_MATCH)
         {
             playerCrtl.nameDisplay.color = Color.red;
         }
         else
         {
-            if (playerCrtl.info.stateData.teamId == 2)
+            if (playerCrtl.info.stateData.teamId == (int)TeamID.TERRORIST)
             {
                 playerCrtl.nameDisplay.color = Color.red;
             }
@@ -898,7 +898,7 @@ public class OnlineModeController : MonoBehaviour
         }
 
         UIController.Instance.ShowC4Mark(false);
-        if (GameManager.Instance.curJoinedGame.mode == 4)
+        if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.CAPTURE_THE_FLAG)
         {
             for (int i = 0; i < flagList.Count; i++)
             {
@@ -916,7 +916,7 @@ public class OnlineModeController : MonoBehaviour
 
         // In mode 2 the bomb sites are always reset at the end of a round. The earlier reset
         // covers only the case where the C4 exploded.
-        if (GameManager.Instance.curJoinedGame.mode == 2)
+        if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.BOMB_DEFUSAL)
         {
             ResetBoomSide();
         }
@@ -946,7 +946,7 @@ public class OnlineModeController : MonoBehaviour
         {
             // In mode 0 every other player is an enemy. In team modes the tag follows whether the
             // team id matches the local player's.
-            if (GameManager.Instance.curJoinedGame.mode == 0) //solo mod
+            if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.DEATH_MATCH) //solo mod
             {
                 playerCrtl.gameObject.tag = "Enemy";
             }
@@ -967,7 +967,7 @@ public class OnlineModeController : MonoBehaviour
     private void SetPlayerTag(AIController botCtrl)
     {
         // Bots have no local-player case, so they are always tagged Enemy or Friend.
-        if (GameManager.Instance.curJoinedGame.mode == 0) //solo mod
+        if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.DEATH_MATCH) //solo mod
         {
             botCtrl.gameObject.tag = "Enemy";
         }
@@ -991,7 +991,7 @@ public class OnlineModeController : MonoBehaviour
         {
             ResetAllPlayerAction(false);
 
-            if (GameManager.Instance.curJoinedGame.mode == 0)
+            if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.DEATH_MATCH)
             {
                 UIController.Instance.scorePanel.UpdateScoreDeathMatch(GameManager.Instance.playerInfo.statisticData.kill, GameManager.Instance.playerInfo.statisticData.dead);
             }
@@ -1015,7 +1015,7 @@ public class OnlineModeController : MonoBehaviour
         // The keys are copied to an array so the loop stays valid even if an update changes the
         // controller dictionary.
         int[] playerIdList = playerCtrlList.Keys.ToArray();
-        if (GameManager.Instance.curJoinedGame.mode == 4)
+        if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.CAPTURE_THE_FLAG)
         {
             UIController.Instance.scorePanel.UpdateFlagPointBar(GameManager.Instance.curJoinedGame.swatFlagPoint, GameManager.Instance.curJoinedGame.terroristFlagPoint);
         }
@@ -1033,7 +1033,7 @@ public class OnlineModeController : MonoBehaviour
                     SyncAiMaster(heroInfo, hero);
                     if (playerIdList[i] == GameManager.Instance.playerInfo.inGameId)
                     {
-                        if (GameManager.Instance.curJoinedGame.mode == 0)
+                        if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.DEATH_MATCH)
                         {
                             // The death-match HUD is redrawn only when the kill or death count
                             // differs from the cached values.
@@ -1125,7 +1125,7 @@ public class OnlineModeController : MonoBehaviour
 
                 // Mode 3 bosses drop back to their class max HP and lose the boss effect for the
                 // next round.
-                if (GameManager.Instance.curJoinedGame.mode == 3)
+                if (GameManager.Instance.curJoinedGame.mode == (int)GameMode.BOSS)
                 {
                     playerCtrl.hpDisplay.MaxHP = playerCtrl.info.classData.maxHp;
                     playerCtrl.SetBossEffect(false);

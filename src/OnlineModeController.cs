@@ -282,16 +282,8 @@ public class OnlineModeController : MonoBehaviour
             boom2.c4Boom.ActivateC4();
             boom2.isC4Planted = true;
         }
-        // The carrier may be a human or a bot, so both dictionaries are checked.
-        if (playerCtrlList.ContainsKey(GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId))
-        {
-            playerCtrlList[GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId].SetC4Indicator(false);
-        }
-
-        if (botCtrlList.ContainsKey(GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId))
-        {
-            botCtrlList[GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId].SetC4Indicator(false);
-        }
+        // The carrier, human or bot, loses its mark as on a drop.
+        DropBoom(GameManager.Instance.curJoinedGame.c4Boom.carriedPlayerId.ToString());
     }
 
     private void ExplodeBoom(string boomSide)

@@ -122,9 +122,9 @@ public class FirstTimePurchase : MonoBehaviour
     {
         if (focusStatus == true)
         {
-            // On regaining focus the count is rebuilt from one day minus the player's age in
-            // seconds. The pause time is then subtracted again below.
-            countTime = TimeUtils.secondsPerDay - GameManager.Instance.timeFromPlayerCreated;
+            // On regaining focus the count is rebuilt, as in SetInfo, from the whole show window
+            // minus the player's age in seconds. The pause time is then subtracted again below.
+            countTime = TimeUtils.secondsPerDay * DataLoader.firstTimePurchaseShowDataList.Count - GameManager.Instance.timeFromPlayerCreated;
             countDownTimeText.text = TimeUtils.FormatTime(countTime);
         }
         if (focusStatus == false)

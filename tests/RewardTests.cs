@@ -433,6 +433,10 @@ public class RewardEventTests : RewardScreenTest
         EngineHost.Run(61);
         Assert.Equal(TimeUtils.FormatTime(3 * Day - created - 1), ftp.countDownTimeText.text);
         Assert.Equal(created + 1, GameManager.Instance.timeFromPlayerCreated);
+        // Back from another app, the count still runs to the end of the three days.
+        ftp.gameObject.SendMessage("OnApplicationFocus", false);
+        ftp.gameObject.SendMessage("OnApplicationFocus", true);
+        Assert.Equal(TimeUtils.FormatTime(3 * Day - created - 1), ftp.countDownTimeText.text);
 
         ftp.purchaseButton.onClick.Invoke();
         EngineHost.Frame();

@@ -188,16 +188,16 @@ public class FirstTimePurchase : MonoBehaviour
                 if (day < DataLoader.firstTimePurchaseShowDataList.Count)
                 {
                     int loginTimes = DataLoader.firstTimePurchaseShowDataList[day].LoginTimes.Count;
-                    if ((int)todayLoginTimes < (int)loginTimes)
+                    if ((int)todayLoginTimes <= (int)loginTimes)
                     {
-                        // Uses todayLoginTimes - 1, so a count of 0 reads index -1 and throws.
+                        // ProfileManager counts this start from 1, so start n reads row n - 1.
                         int showPercentage = DataLoader.firstTimePurchaseShowDataList[day].LoginTimes[(int)ProfileManager.userProfile.todayLoginTimes - 1].showPercentage;
                         if (showPercentage > 0)
                         {
-                            // Range(1, 101) gives 1 to 100, and the check is strict, so a
-                            // showPercentage of 50 shows on 49 rolls out of 100.
+                            // Range(1, 101) gives 1 to 100, so a showPercentage of 50 shows
+                            // on 50 rolls out of 100, and 100 on every roll.
                             int percent = UnityEngine.Random.Range(1, 101);
-                            if (percent < showPercentage)
+                            if (percent <= showPercentage)
                             {
                                 SetInfo(FistTimeRewardPanelState.NOT_PURCHASED);
                                 result = true;

@@ -443,6 +443,19 @@ public class RewardEventTests : RewardScreenTest
         Assert.Equal("PurchaseMenu", SceneManager.GetActiveScene().name);
     }
 
+    [Fact]
+    public void TheFirstPurchaseOfferAutoShowsByTheRowOfTodaysStart()
+    {
+        // Day 0 shows it at 100%, 50% and 30% on the first, second and third start.
+        FirstPurchaseOffer(10 * 3600, 0);
+        ProfileManager.userProfile.isFirstTimePurchasePanelShown.Set(false);
+        UnityEngine.Random.InitState(30); // the roll is 100
+        Assert.True(ftp.CheckAutoShowPanel());
+        ProfileManager.userProfile.todayLoginTimes.Set(3);
+        UnityEngine.Random.InitState(30);
+        Assert.False(ftp.CheckAutoShowPanel());
+    }
+
     [Theory]
     [InlineData(3 * Day, 0, false, null)]
     [InlineData(10 * Day, 5, true, null)]

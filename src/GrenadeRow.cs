@@ -116,9 +116,6 @@ public class GrenadeRow : WeaponRow {
 
     public void SetEquip(bool isEquip)
     {
-        // This always shows the equip button, even after SetInfo hid it for an empty stock, so the
-        // call order matters.
-        equipButton.gameObject.SetActive(true);
         if (isEquip)
         {
             equipButton.interactable = false;

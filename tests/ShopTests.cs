@@ -223,6 +223,7 @@ public class ShopTests : GameTest
     {
         ShopScene();
         GrenadeRow flash = grenadeRows[1];
+        Assert.False(flash.equipButton.gameObject.activeSelf); // none in stock
         Press(flash.buyByDollarButton);
         Assert.Equal(new Dictionary<string, string> { { "42", "2" }, { "45", "0" } }, LastRequest("BuyGrenade"));
         Reply("BuyGrenadeCallback", new Dictionary<string, string> { { "0", "0" }, { "42", "2" }, { "45", "0" }, { "15", "49" } });

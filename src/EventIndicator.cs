@@ -17,13 +17,13 @@ public class EventIndicator : MonoBehaviour {
 	private int maxCount;
 	/// <summary>
 	/// Grows the list by cloning the first dot as needed, but never destroys dots; extra ones are
-	/// only hidden. An indicatorList with no entries, or a number of 0 or less, makes the final
-	/// color line index out of range. Paging always resets to the first dot.
+	/// only hidden. An indicatorList with no entries makes the final color line index out of
+	/// range. Paging always resets to the first dot.
 	/// </summary>
 	public void SetInfo(int number) {
 		maxCount = indicatorList.Count;
 		currentIndicator = 0;
-		if (maxCount > number) {
+		if (maxCount >= number) {
 			for (int i = 0; i < maxCount; i++) {
 				if (i < number) {
 					indicatorList[i].gameObject.SetActive(true);

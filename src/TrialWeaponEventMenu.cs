@@ -106,9 +106,8 @@ public class TrialWeaponEventMenu : MonoBehaviour
             }
             else
             {
-                GameManager.Instance.signalR.shopHub.EquipSecondary(item.weaponID, (SoldierClass)GameManager.Instance.signalR.dataCache.PLAYER.selected_class);
-                // The server call uses the player's selected_class but the cache uses
-                // CharacterSelector.selectedSoldierClass; these can differ.
+                CharacterSelector.selectedSoldierClass = (SoldierClass)GameManager.Instance.signalR.dataCache.PLAYER.selected_class;
+                GameManager.Instance.signalR.shopHub.EquipSecondary(item.weaponID, CharacterSelector.selectedSoldierClass);
                 DataCache.shopController.EquipSecondaryWeapon(CharacterSelector.selectedSoldierClass, item.weaponID);
             }
 

@@ -304,6 +304,24 @@ public class RewardEventTests : RewardScreenTest
         Assert.False(buy.dialog.activeSelf);
     }
 
+    [Fact]
+    public void WithTwoEventsOnTwoDotsBothShowAndATrialPistolGoesToThePlayersClass()
+    {
+        LogIn(Sunday);
+        MainMenuScene();
+        panel.eventIndicator.indicatorList.Add(Child<Image>(null)); // a dot for each of the two events
+        SendEvents(Event(GameEventType.TRY_GUN_FREE, Data("2", ((int)WeaponCategory.PISTOL).ToString(), "3", "1")),
+            Event(GameEventType.VIP_BONUS, Data("4", "0.1", "5", "0.05")));
+        Assert.True(panel.eventIndicator.indicatorList[1].gameObject.activeSelf);
+
+        // A medic who last looked at a commando gun in the shop.
+        CharacterSelector.selectedSoldierClass = SoldierClass.COMMANDO;
+        trial.OnUseNowClick();
+        Assert.Equal("0", LastRequest("ShopHub", "EquipSecondary")["44"]);
+        Assert.Equal(1, DataCache.soldierController.GetSecondaryWeaponID(SoldierClass.MEDIC));
+        Assert.Equal(SoldierClass.MEDIC, CharacterSelector.selectedSoldierClass);
+    }
+
     /// <summary>The combo pack's event comes to the open main menu; the pack itself comes after it.</summary>
     void ComboOnSale()
     {

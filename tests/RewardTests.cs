@@ -304,6 +304,24 @@ public class RewardEventTests : RewardScreenTest
         Assert.False(buy.dialog.activeSelf);
     }
 
+    [Fact]
+    public void WithTwoEventsOnTwoDotsBothShowAndATrialPistolGoesToThePlayersClass()
+    {
+        LogIn(Sunday);
+        MainMenuScene();
+        panel.eventIndicator.indicatorList.Add(Child<Image>(null)); // a dot for each of the two events
+        SendEvents(Event(GameEventType.TRY_GUN_FREE, Data("2", ((int)WeaponCategory.PISTOL).ToString(), "3", "1")),
+            Event(GameEventType.VIP_BONUS, Data("4", "0.1", "5", "0.05")));
+        Assert.True(panel.eventIndicator.indicatorList[1].gameObject.activeSelf);
+
+        // A medic who last looked at a commando gun in the shop.
+        CharacterSelector.selectedSoldierClass = SoldierClass.COMMANDO;
+        trial.OnUseNowClick();
+        Assert.Equal("0", LastRequest("ShopHub", "EquipSecondary")["44"]);
+        Assert.Equal(1, DataCache.soldierController.GetSecondaryWeaponID(SoldierClass.MEDIC));
+        Assert.Equal(SoldierClass.MEDIC, CharacterSelector.selectedSoldierClass);
+    }
+
     /// <summary>The combo pack's event comes to the open main menu; the pack itself comes after it.</summary>
     void ComboOnSale()
     {
@@ -433,10 +451,27 @@ public class RewardEventTests : RewardScreenTest
         EngineHost.Run(61);
         Assert.Equal(TimeUtils.FormatTime(3 * Day - created - 1), ftp.countDownTimeText.text);
         Assert.Equal(created + 1, GameManager.Instance.timeFromPlayerCreated);
+        // Back from another app, the count still runs to the end of the three days.
+        ftp.gameObject.SendMessage("OnApplicationFocus", false);
+        ftp.gameObject.SendMessage("OnApplicationFocus", true);
+        Assert.Equal(TimeUtils.FormatTime(3 * Day - created - 1), ftp.countDownTimeText.text);
 
         ftp.purchaseButton.onClick.Invoke();
         EngineHost.Frame();
         Assert.Equal("PurchaseMenu", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void TheFirstPurchaseOfferAutoShowsByTheRowOfTodaysStart()
+    {
+        // Day 0 shows it at 100%, 50% and 30% on the first, second and third start.
+        FirstPurchaseOffer(10 * 3600, 0);
+        ProfileManager.userProfile.isFirstTimePurchasePanelShown.Set(false);
+        UnityEngine.Random.InitState(30); // the roll is 100
+        Assert.True(ftp.CheckAutoShowPanel());
+        ProfileManager.userProfile.todayLoginTimes.Set(3);
+        UnityEngine.Random.InitState(30);
+        Assert.False(ftp.CheckAutoShowPanel());
     }
 
     [Theory]

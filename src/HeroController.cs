@@ -182,7 +182,7 @@ public class HeroController : ExtendBehaviour2D
         {
             SoldierClass soldierClass;
             bool canUseGrenade;
-            if (RoomHub.cachedWaitingRoom != null && RoomHub.cachedWaitingRoom.mode == (int)GameMode.ZOMBIE)
+            if (GameManager.playMode == PlayMode.ZOMBIE)
             {
                 soldierClass = zombiePlayerInfo.soldier.soldierClass;
                 canUseGrenade = zombiePlayerInfo.input.canUseGrenade;
@@ -250,11 +250,11 @@ public class HeroController : ExtendBehaviour2D
 
     private void Update()
     {
-        // While dead, only respawning is scheduled. isRespawning is expected to keep this from
-        // starting IERespawn again every frame.
+        // While dead, only respawning is scheduled, and only online. isRespawning is expected to
+        // keep this from starting IERespawn again every frame.
         if (isDead)
         {
-            if (!isRespawning && GameManager.Instance.curJoinedGame != null)
+            if (!isRespawning && GameManager.playMode == PlayMode.ONLINE && GameManager.Instance.curJoinedGame != null)
             {
                 switch ((GameMode)GameManager.Instance.curJoinedGame.mode)
                 {

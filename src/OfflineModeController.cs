@@ -351,11 +351,9 @@ public class OfflineModeController : MonoBehaviour
 	public Transform GetNextBotAliveTransform (string name)
 	{
 		Transform nextBot = null;
-		// The bot index is read from the last character of the name, so this assumes names end in
-		// a single digit; with more than ten bots the index wraps and repeats. Starting one past
-		// that index and running Length steps visits every bot once, e.g. 4 bots, name ending "2":
-		// positions 3, 0, 1, 2.
-		int index = (int.Parse(name[name.Length-1].ToString()) + 1) % aiManager.computerPlayer.Length;
+		// Starting one past the index after "AI_" and running Length steps visits every bot once,
+		// e.g. 4 bots, name "AI_2": positions 3, 0, 1, 2.
+		int index = (int.Parse(name.Substring(3)) + 1) % aiManager.computerPlayer.Length;
 		int count = aiManager.computerPlayer.Length + index;
 		for(int i = index; i < count; i ++)
 		{

@@ -570,6 +570,28 @@ public class OfflineBattleTests : GameTest
     }
 
     [Fact]
+    public void AfterOnlinePlayADeadPlayerInAnOfflineTeamMatchStaysDeadAndSpectatesEveryBot()
+    {
+        Choose(GameMode.TEAM_DEATH_MATCH, 12, BotLevel.EASY, 5);
+        BattleScene();
+        // a zombie waiting room and an online death match left from online play; the player starts next frame
+        RoomHub.cachedWaitingRoom = new WaitingRoom { mode = (int)GameMode.ZOMBIE };
+        GameManager.Instance.curJoinedGame = new Game { mode = (int)GameMode.DEATH_MATCH };
+        Fight();
+        Seconds(1);
+        Assert.Same(Hero.transform, game.cameraController.Target);
+
+        Shoot(Hero, "Body", 1000, Bots.First(b => b.tag == "Bot").agentInfo.id, "Bot");
+        Seconds(4.5f);
+        Assert.True(Hero.isDead);
+
+        // from the last of the 11 bots, AI_10, round to the first
+        game.cameraController.Target = Bots[10].transform;
+        ui.ChangeSpecTarget();
+        Assert.Same(Bots[0].transform, game.cameraController.Target);
+    }
+
+    [Fact]
     public void TheTutorialBattleIsTheMatchTheLobbyTutorialSetsUp()
     {
         DataLoader.LoadData();

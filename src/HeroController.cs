@@ -3384,8 +3384,8 @@ public class HeroController : ExtendBehaviour2D
             }
             else
             {
-                // While slowed, the bonus is scaled by debuffData.
-                maxSpeed += bonusSpeed * debuffStatus.debuffData;
+                // While slowed, the bonus is scaled by what the slow leaves, 1 - debuffData.
+                maxSpeed += bonusSpeed * (1 - debuffStatus.debuffData);
             }
         }
     }

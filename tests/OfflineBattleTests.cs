@@ -443,6 +443,21 @@ public class OfflineBattleTests : GameTest
         Assert.False(Hero.isStuned);
     }
 
+    [Fact]
+    public void AWeaponChangeWhileSlowedGivesTheNewWeaponsSpeedLessTheSlow()
+    {
+        Choose(GameMode.DEATH_MATCH, 2, BotLevel.EASY, 10);
+        BattleScene();
+        Fight();
+        // the player drew a blade (speed 3.5 at spawn); his second weapon is a gun (3)
+        Assert.Equal(WeaponType.KNIFE, Hero.GunScript.type);
+        Hero.statusController.AddDebuff(EffectType.SLOW, 3f, 0.3f, Bots[0].agentInfo.id);
+        Assert.Equal(3.5f * 0.7f, Hero.maxSpeed, 4);
+
+        Hero.SwitchWeapon();
+        Assert.Equal(3f * 0.7f, Hero.maxSpeed, 4);
+    }
+
     [Theory]
     [InlineData(GrenadeType.EXPLOSIVE, "Grenade(Clone)")]
     [InlineData(GrenadeType.FLASH_BANG, "Flashbang(Clone)")]

@@ -96,6 +96,8 @@ public class ZombieDebuffStatus
                     moveSpeedOld = zombieController.defaultSpeed * (1 - debuffData);
                     break;
                 case EffectType.STUN:
+                    zombieController.stunEffect.Play();
+                    zombieController.stunCollis.Play();
                     zombieController.maxSpeed = 0; 
                     zombieController.isStuned = true;
                     break;

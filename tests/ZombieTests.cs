@@ -608,14 +608,14 @@ public class ZombieTests : GameTest
     [Theory]
     [InlineData(5f, 0.75f)]
     [InlineData(1f, 1f)]
-    public void AStunnedZombieWalksOnAtTheSpeedOfTheSlowStillOnIt(float slowTime, float speedLeft)
+    public void AStunShowsOnTheZombieThatThenWalksOnAtTheSpeedOfTheSlowStillOnIt(float slowTime, float speedLeft)
     {
         StartGame();
         ZombieController zombie = Spawn(5);
         EngineHost.Frame();
         zombie.statusController.AddDebuff(EffectType.SLOW, slowTime, 0.25f, MyId);
         zombie.statusController.AddDebuff(EffectType.STUN, 2f, 0, MyId);
-        Assert.Equal(0, zombie.maxSpeed);
+        Assert.Equal((0f, true, true), (zombie.maxSpeed, zombie.stunEffect.isPlaying, zombie.stunCollis.isPlaying));
         EngineHost.Run(150);
         Assert.Equal(zombie.defaultSpeed * speedLeft, zombie.maxSpeed, 3);
     }

@@ -615,8 +615,6 @@ public class Gun : ExtendBehaviour2D
                                     {
                                         // In the DIEU_SINH team mode, bots hit every Bot target.
                                         // In other modes only a bot not tagged Bot deals damage.
-                                        // The headshot tag given is null while the body tag is
-                                        // Friend.
                                         if ((int)ChooseMapData.ModeName == (int)TeamMode.DIEU_SINH)
                                         {
                                             if (hits[i].collider.name.Equals("Head"))
@@ -644,7 +642,7 @@ public class Gun : ExtendBehaviour2D
                                                     botEnemy.GetDamage(
                                                     CalculateDamageWithMultiHit(damage * 2, i),
                                                     aiControl.agentInfo.id,
-                                                    type, BodyPart.HEAD, firePoint.position, false, null);
+                                                    type, BodyPart.HEAD, firePoint.position, false, "Friend");
                                                 }
                                                 else
                                                 {

@@ -443,6 +443,21 @@ public class OfflineBattleTests : GameTest
         Assert.False(Hero.isStuned);
     }
 
+    [Fact]
+    public void AWeaponChangeWhileSlowedGivesTheNewWeaponsSpeedLessTheSlow()
+    {
+        Choose(GameMode.DEATH_MATCH, 2, BotLevel.EASY, 10);
+        BattleScene();
+        Fight();
+        // the player drew a blade (speed 3.5 at spawn); his second weapon is a gun (3)
+        Assert.Equal(WeaponType.KNIFE, Hero.GunScript.type);
+        Hero.statusController.AddDebuff(EffectType.SLOW, 3f, 0.3f, Bots[0].agentInfo.id);
+        Assert.Equal(3.5f * 0.7f, Hero.maxSpeed, 4);
+
+        Hero.SwitchWeapon();
+        Assert.Equal(3f * 0.7f, Hero.maxSpeed, 4);
+    }
+
     [Theory]
     [InlineData(GrenadeType.EXPLOSIVE, "Grenade(Clone)")]
     [InlineData(GrenadeType.FLASH_BANG, "Flashbang(Clone)")]
@@ -567,6 +582,28 @@ public class OfflineBattleTests : GameTest
         Assert.Equal((false, Hero.info.agentInfo.maxHP), (Hero.isDead, Hero.info.stateData.Hp));
         Assert.False(ui.deadGrayScreen.activeSelf);
         Assert.Same(Hero.transform, game.cameraController.Target);
+    }
+
+    [Fact]
+    public void AfterOnlinePlayADeadPlayerInAnOfflineTeamMatchStaysDeadAndSpectatesEveryBot()
+    {
+        Choose(GameMode.TEAM_DEATH_MATCH, 12, BotLevel.EASY, 5);
+        BattleScene();
+        // a zombie waiting room and an online death match left from online play; the player starts next frame
+        RoomHub.cachedWaitingRoom = new WaitingRoom { mode = (int)GameMode.ZOMBIE };
+        GameManager.Instance.curJoinedGame = new Game { mode = (int)GameMode.DEATH_MATCH };
+        Fight();
+        Seconds(1);
+        Assert.Same(Hero.transform, game.cameraController.Target);
+
+        Shoot(Hero, "Body", 1000, Bots.First(b => b.tag == "Bot").agentInfo.id, "Bot");
+        Seconds(4.5f);
+        Assert.True(Hero.isDead);
+
+        // from the last of the 11 bots, AI_10, round to the first
+        game.cameraController.Target = Bots[10].transform;
+        ui.ChangeSpecTarget();
+        Assert.Same(Bots[0].transform, game.cameraController.Target);
     }
 
     [Fact]

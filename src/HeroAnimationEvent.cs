@@ -390,13 +390,21 @@ public class HeroAnimationEvent : MonoBehaviour
             {
                 if (!heroControl.CompareTag("Enemy"))
                 {
-                    // Remote hero objects are named by their numeric ID. int.Parse throws on any
-                    // other name.
+                    // Remote hero and online bot objects are named by their numeric ID, looked up
+                    // as a hero first and as a bot second. int.Parse throws on any other name.
                     victim = GameController.Instance.GetHeroController(int.Parse(cols[i].transform.parent.name));
                     if (victim)
                     {
                         victim.GetDamage(heroControl.GunScript.damage, ID, WeaponType.KNIFE, BodyPart.BODY, transform.position, false);
                         
+                    }
+                    else
+                    {
+                        AIController victimBot = GameController.Instance.GetAIController(int.Parse(cols[i].transform.parent.name));
+                        if (victimBot)
+                        {
+                            victimBot.GetDamage(heroControl.GunScript.damage, ID, WeaponType.KNIFE, BodyPart.BODY, transform.position, false, heroControl.tag);
+                        }
                     }
                 }
             }
@@ -410,6 +418,14 @@ public class HeroAnimationEvent : MonoBehaviour
                     {
                         victim.GetDamage(heroControl.GunScript.damage, ID, WeaponType.KNIFE, BodyPart.BODY, transform.position, false);
                         
+                    }
+                    else
+                    {
+                        AIController victimBot = GameController.Instance.GetAIController(int.Parse(cols[i].transform.parent.name));
+                        if (victimBot)
+                        {
+                            victimBot.GetDamage(heroControl.GunScript.damage, ID, WeaponType.KNIFE, BodyPart.BODY, transform.position, false, heroControl.tag);
+                        }
                     }
                 }
             }

@@ -347,15 +347,8 @@ public class Gun : ExtendBehaviour2D
                                 {
                                     if (hits[i].collider.name.Equals("Head"))
                                     {
-                                        // The headshot value goes through
-                                        // CalculateDamageWithMultiHit twice, so a sniper headshot
-                                        // is reduced twice. With damage 50 at hit index 1, 100
-                                        // becomes 80 and then 64. The bot, friend and zombie
-                                        // branches reduce it only once.
                                         tempPlayer.GetDamage(
-                                            CalculateDamageWithMultiHit(
-                                                CalculateDamageWithMultiHit(damage * 2, i),
-                                                i),
+                                            CalculateDamageWithMultiHit(damage * 2, i),
                                             aimControl.isBot ? aiControl.onlineBotInfo.inGameId : playerControl.info.inGameId,
                                             type,
                                             BodyPart.HEAD,
@@ -392,7 +385,7 @@ public class Gun : ExtendBehaviour2D
                                         if (hits[i].collider.name.Equals("Head"))
                                         {
                                             tempEnemyAi.GetDamage(
-                                                CalculateDamageWithMultiHit(CalculateDamageWithMultiHit(damage * 2, i), i),
+                                                CalculateDamageWithMultiHit(damage * 2, i),
                                                 aimControl.isBot ? aiControl.onlineBotInfo.inGameId : playerControl.info.inGameId,
                                                 type, BodyPart.HEAD, firePoint.position, false, tag);
                                         }
@@ -441,7 +434,7 @@ public class Gun : ExtendBehaviour2D
                                             if (hits[i].collider.name.Equals("Head"))
                                             {
                                                 hero.GetDamage(
-                                                    CalculateDamageWithMultiHit(CalculateDamageWithMultiHit(damage * 2, i), i),
+                                                    CalculateDamageWithMultiHit(damage * 2, i),
                                                     aiControl.agentInfo.id,
                                                     type, BodyPart.HEAD, firePoint.position, false);
                                             }
@@ -498,7 +491,7 @@ public class Gun : ExtendBehaviour2D
                                     {
                                         if (hits[i].collider.name.Equals("Head"))
                                         {
-                                            var finalDmg = CalculateDamageWithMultiHit(CalculateDamageWithMultiHit(damage * 2, i), i);
+                                            var finalDmg = CalculateDamageWithMultiHit(damage * 2, i);
                                             hero.GetDamage(
                                                 finalDmg,
                                                 hitterId,

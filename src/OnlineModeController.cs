@@ -313,8 +313,10 @@ public class OnlineModeController : MonoBehaviour
     private void DefuseBoom(string defusedPlayer)
     {
         UIController.Instance.ShowC4Mark(false);
-        boom1.c4Boom.DeActivateC4();
-        boom1.c4Boom.gameObject.SetActive(false);
+        // The message names the defuser, not a side, so the side is the one holding the planted C4.
+        BoomZone boom = boom2.isC4Planted ? boom2 : boom1;
+        boom.c4Boom.DeActivateC4();
+        boom.c4Boom.gameObject.SetActive(false);
         StopCoroutine(boomBeep);
         GameplaySoundManager.Instance.StopBomb();
     }

@@ -407,19 +407,22 @@ public class OnlineBattleTests : GameTest
         Assert.False(Hero(1).isDead);
     }
 
-    [Fact]
-    public void BombDefusedHidesTheMarkAndTheBomb()
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void BombDefusedHidesTheMarkAndTheBombOfThePlantedSite(int site)
     {
         Battle((int)GameMode.BOMB, c4: new { state = 0, carriedPlayerId = 2 });
-        server.Send("GameHub", "PlantC4", "1");
+        BoomZone zone = site == 1 ? online.boom1 : online.boom2;
+        server.Send("GameHub", "PlantC4", site.ToString());
         EngineHost.Frame();
-        Assert.True(online.boom1.c4Boom.gameObject.activeSelf);
+        Assert.True(zone.c4Boom.gameObject.activeSelf);
 
         server.Send("GameHub", "DefuseC4", "1");
         EngineHost.Frame();
         Assert.False(ui.c4Mark.activeSelf);
-        Assert.False(online.boom1.c4Boom.gameObject.activeSelf);
-        Assert.Equal(WarningState.DEFUSED, online.boom1.c4Boom.state);
+        Assert.False(zone.c4Boom.gameObject.activeSelf);
+        Assert.Equal(WarningState.DEFUSED, zone.c4Boom.state);
     }
 
     [Fact]

@@ -793,6 +793,17 @@ public class OnlineModeController : MonoBehaviour
             playerCrtl.gameObject.SetActive(false);
         }
 
+        // As in CreatePlayer, the joiner goes in its team's agent list, so bots can target it.
+        if (playerCrtl.info.stateData.teamId == (int)TeamID.SWAT)
+        {
+            swatAgentList.Add(playerCrtl.info.agentInfo);
+        }
+        else
+        {
+            terroristAgentList.Add(playerCrtl.info.agentInfo);
+        }
+
+        playerCrtl.info.agentInfo.InitAgent(playerCrtl.transform);
         SetPlayerTag(playerCrtl);
     }
 

@@ -462,6 +462,9 @@ public class OnlineBattleTests : GameTest
         Assert.Equal("Late", Hero(4).nameDisplay.text);
         Assert.Equal("room1", GameManager.Instance.curJoinedGame.playerList[4].joinedGameName);
         Assert.Equal(midRound, Hero(4).gameObject.activeSelf);
+        // the terrorist bot's enemies include him
+        Assert.Contains(Hero(4).info.agentInfo, online.swatAgentList);
+        Assert.Same(Hero(4).transform, Hero(4).info.agentInfo.transform);
     }
 
     [Theory]

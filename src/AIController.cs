@@ -1075,6 +1075,7 @@ public class AIController : BaseAgent
         if ((GameManager.playMode == PlayMode.OFFLINE && agentInfo.hp == 0) ||
                 GameManager.playMode == PlayMode.ONLINE && onlineBotInfo.stateData.Hp == 0)
         {
+            killMethod = KillMethod.SELF;
             Die();
         }
 
@@ -2268,6 +2269,14 @@ public class AIController : BaseAgent
         if (onlineBotInfo.stateData.Hp <= 0)
         {
             Transform shooterTransform = GameController.Instance.onlineController.GetHeroTransformByID(onlineBotInfo.stateData.lastDamageDealerId);
+            if (shooterTransform == null)
+            {
+                AIController shooterAI = GameController.Instance.onlineController.GetOnlineAIControllerById(onlineBotInfo.stateData.lastDamageDealerId);
+                if (shooterAI != null)
+                {
+                    shooterTransform = shooterAI.transform;
+                }
+            }
 
             Vector3 dir = Vector3.zero;
 

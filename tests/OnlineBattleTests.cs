@@ -526,6 +526,27 @@ public class OnlineBattleTests : GameTest
         Assert.Empty(server.CallsOf("GameHub", "B"));
         Assert.Equal(-3f, bot.transform.position.x, 1);
         Assert.Equal(2f, bot.transform.position.y, 1);
+
+        // bot 5 kills bot 3: its body is pushed away from bot 5
+        Rigidbody2D body = new GameObject("Body").AddComponent<Rigidbody2D>();
+        online.botCtrlList[3].ragdoll.bodyParts = new[] { body };
+        server.Send("GameHub", "U", Json(new { players = new Dictionary<string, object> { { "3", new {
+            stateData = new { Hp = 0, teamId = 2, position = new { x = 10f, y = 0f }, lastDamageDealerId = 5, lastDamagedWeaponId = (int)WeaponType.GUN_COMMANDO } } } } }));
+        EngineHost.Frame();
+        Assert.True(online.botCtrlList[3].isDead);
+        Assert.True(body.velocity.x > 0);
+    }
+
+    [Fact]
+    public void ABotFallingIntoTheKillZoneShowsItsOwnDeathInTheKillFeed()
+    {
+        Battle((int)GameMode.TEAM_DEATH_MATCH);
+        feed.killMethod[(int)KillMethod.SELF] = new Sprite();
+        online.botCtrlList[3].gameObject.SendMessage("OnTriggerEnter2D", new GameObject("Pit") { tag = "Finish" }.AddComponent<Collider2D>());
+        EngineHost.Run(2);
+        Assert.Equal("Bot", feed.rows[0].killer.text);
+        Assert.Equal("Bot", feed.rows[0].dead.text);
+        Assert.Same(feed.killMethod[(int)KillMethod.SELF], feed.rows[0].killMethod.sprite);
     }
 
     [Fact]

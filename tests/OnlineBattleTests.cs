@@ -407,19 +407,22 @@ public class OnlineBattleTests : GameTest
         Assert.False(Hero(1).isDead);
     }
 
-    [Fact]
-    public void BombDefusedHidesTheMarkAndTheBomb()
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void BombDefusedHidesTheMarkAndTheBombOfThePlantedSite(int site)
     {
         Battle((int)GameMode.BOMB, c4: new { state = 0, carriedPlayerId = 2 });
-        server.Send("GameHub", "PlantC4", "1");
+        BoomZone zone = site == 1 ? online.boom1 : online.boom2;
+        server.Send("GameHub", "PlantC4", site.ToString());
         EngineHost.Frame();
-        Assert.True(online.boom1.c4Boom.gameObject.activeSelf);
+        Assert.True(zone.c4Boom.gameObject.activeSelf);
 
         server.Send("GameHub", "DefuseC4", "1");
         EngineHost.Frame();
         Assert.False(ui.c4Mark.activeSelf);
-        Assert.False(online.boom1.c4Boom.gameObject.activeSelf);
-        Assert.Equal(WarningState.DEFUSED, online.boom1.c4Boom.state);
+        Assert.False(zone.c4Boom.gameObject.activeSelf);
+        Assert.Equal(WarningState.DEFUSED, zone.c4Boom.state);
     }
 
     [Fact]
@@ -459,6 +462,9 @@ public class OnlineBattleTests : GameTest
         Assert.Equal("Late", Hero(4).nameDisplay.text);
         Assert.Equal("room1", GameManager.Instance.curJoinedGame.playerList[4].joinedGameName);
         Assert.Equal(midRound, Hero(4).gameObject.activeSelf);
+        // the terrorist bot's enemies include him
+        Assert.Contains(Hero(4).info.agentInfo, online.swatAgentList);
+        Assert.Same(Hero(4).transform, Hero(4).info.agentInfo.transform);
     }
 
     [Theory]
@@ -520,6 +526,27 @@ public class OnlineBattleTests : GameTest
         Assert.Empty(server.CallsOf("GameHub", "B"));
         Assert.Equal(-3f, bot.transform.position.x, 1);
         Assert.Equal(2f, bot.transform.position.y, 1);
+
+        // bot 5 kills bot 3: its body is pushed away from bot 5
+        Rigidbody2D body = new GameObject("Body").AddComponent<Rigidbody2D>();
+        online.botCtrlList[3].ragdoll.bodyParts = new[] { body };
+        server.Send("GameHub", "U", Json(new { players = new Dictionary<string, object> { { "3", new {
+            stateData = new { Hp = 0, teamId = 2, position = new { x = 10f, y = 0f }, lastDamageDealerId = 5, lastDamagedWeaponId = (int)WeaponType.GUN_COMMANDO } } } } }));
+        EngineHost.Frame();
+        Assert.True(online.botCtrlList[3].isDead);
+        Assert.True(body.velocity.x > 0);
+    }
+
+    [Fact]
+    public void ABotFallingIntoTheKillZoneShowsItsOwnDeathInTheKillFeed()
+    {
+        Battle((int)GameMode.TEAM_DEATH_MATCH);
+        feed.killMethod[(int)KillMethod.SELF] = new Sprite();
+        online.botCtrlList[3].gameObject.SendMessage("OnTriggerEnter2D", new GameObject("Pit") { tag = "Finish" }.AddComponent<Collider2D>());
+        EngineHost.Run(2);
+        Assert.Equal("Bot", feed.rows[0].killer.text);
+        Assert.Equal("Bot", feed.rows[0].dead.text);
+        Assert.Same(feed.killMethod[(int)KillMethod.SELF], feed.rows[0].killMethod.sprite);
     }
 
     [Fact]

@@ -133,9 +133,24 @@ public class AdsTests : GameTest, IDisposable
         Assert.Equal(1, adsServer.Requests.Count(r => r.StartsWith("/icon0.png")));
     }
 
+    [Fact]
+    public void AdsLoadedAheadShowAtOnceWithoutASecondRequest()
+    {
+        var ads = MoreGames(2);
+        ads.LoadAds();
+        Assert.True(LoginTests.Until(() => !ads.IsAdLoading()));
+
+        ads.ShowAd();
+
+        Assert.True(ads.panelAds.activeSelf);
+        Assert.False(ads.loadingIndicator.gameObject.activeSelf);
+        Assert.Single(adsServer.Requests, r => r.StartsWith("/ads/get/"));
+    }
+
     [Theory]
     [InlineData(500, "server error", 500)]
     [InlineData(200, "", 444)]
+    [InlineData(200, "[]", 444)]
     public void FailedAdRequestReportsItsCodeAndClosesThePanel(int status, string body, int reported)
     {
         adsServer.answer = (path, request) => (status, body);

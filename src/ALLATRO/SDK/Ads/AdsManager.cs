@@ -115,6 +115,8 @@ namespace ALLATRO.SDK.Ads
                 {
                     listAdsID.Add(cacheListMultiAds[i].AdLogId);
                 }
+                panelAds.SetActive(true);
+                loadingIndicator.gameObject.SetActive(false);
             }
             else
             {
@@ -145,9 +147,14 @@ namespace ALLATRO.SDK.Ads
 
         private void TakeAdsData(List<AdsData> adsData)
         {
-            // Null or empty data leaves the cache, IDs and slots as they were.
+            // Null or empty data is no ad, as an empty reply is: the panel closes and 444 is reported.
             if (adsData == null || adsData.Count == 0)
             {
+                ResetAds();
+                if (onGetAdsErrorListener != null)
+                {
+                    onGetAdsErrorListener(444, "No ad", null);
+                }
                 return;
             }
 
